@@ -1,5 +1,3 @@
-using Google.GData.Client;
-using Google.GData.Extensions;
 using DDay.iCal;
 using System.Windows.Forms;
 using PrinoVex;

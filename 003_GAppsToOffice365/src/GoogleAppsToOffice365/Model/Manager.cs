@@ -24,7 +24,6 @@ namespace GoogleAppsToOffice365.Model
     using GoogleAppsToOffice365.View;
     using DDay.iCal;
     using DDay.iCal.Serialization.iCalendar;
-    using Google.Apis.Calendar.v3.Data;
 
     public class Manager
     {
