@@ -4,7 +4,7 @@ using System.Text;
 
 namespace GAppsToOffice365.Classes
 {
-    class Common
+    namespace Common
     {
         internal class ClassObjects
         {
@@ -684,7 +684,7 @@ namespace GAppsToOffice365.Classes
 			// name, never null.
 			m_strEntryBelongingUser = string.Empty;
 			m_iEntryCount = 0;
-			m_objDownLoadType = DataSourceCommon.DOWNLOAD_TYPE.MAIL_ITEM_TYPE;
+			m_objDownLoadType = DataSourceCommon.DOWNLOAD_TYPE.EMAILS;
 		}
 
 		/// <summary>
@@ -754,7 +754,7 @@ namespace GAppsToOffice365.Classes
             /// Defaults to MSG format, although both constructors overwrite it with the format they
             /// are given.
             /// </summary>
-            private DataSourceCommon.OUTPUT_MAILSTORE_TYPE m_strEmlFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MAILSTORE_MSG_FORMAT;
+            private DataSourceCommon.OUTPUT_MAILSTORE_TYPE m_strEmlFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG;
             private TORTEZA.Writer.CreateParams m_objCreateParamForSigleItem = null;
             private TORTEZA.SysMessagingItems.GenericMessageItem m_objGenericMessageForSingleItem = null;
             /// <summary>

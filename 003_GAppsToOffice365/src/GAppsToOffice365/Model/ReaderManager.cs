@@ -643,7 +643,7 @@ namespace GAppsToOffice365.Model
                 OnEntryFound += new OnEntryFoundEventHandler(ReaderManager_OnEntryFound);
                 if (OnEntryFound != null)
                 {
-                    OnEntryFoundEventArgs args = new OnEntryFoundEventArgs(iCount, DataSourceCommon.DOWNLOAD_TYPE.Calendar, m_UserName);
+                    OnEntryFoundEventArgs args = new OnEntryFoundEventArgs(iCount, DataSourceCommon.DOWNLOAD_TYPE.CALENDARS, m_UserName);
                     OnEntryFound(this, args);
                 }
             }
@@ -817,7 +817,7 @@ namespace GAppsToOffice365.Model
             {
                 if (OnEntryFound != null)
                 {
-                    OnEntryFoundEventArgs args = new OnEntryFoundEventArgs(iCount, DataSourceCommon.DOWNLOAD_TYPE.Contact, m_UserName);
+                    OnEntryFoundEventArgs args = new OnEntryFoundEventArgs(iCount, DataSourceCommon.DOWNLOAD_TYPE.CONTACTS, m_UserName);
                     OnEntryFound(this, args);
                 }
             }
@@ -1122,7 +1122,7 @@ namespace GAppsToOffice365.Model
             {
                 if (OnEntryFound != null)
                 {
-                    OnEntryFoundEventArgs args = new OnEntryFoundEventArgs(iCount, DataSourceCommon.DOWNLOAD_TYPE.Document, m_UserName);
+                    OnEntryFoundEventArgs args = new OnEntryFoundEventArgs(iCount, DataSourceCommon.DOWNLOAD_TYPE.DOCUMENTS, m_UserName);
                     OnEntryFound(this, args);
                 }
             }

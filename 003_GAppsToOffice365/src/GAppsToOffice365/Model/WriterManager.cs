@@ -11,6 +11,7 @@ using GAppsToOffice365.Classes.Common;
 using GoogleAppsToOffice365.Model;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using TORTEZA.Writer.SysWriterCommon;
 using log4net;
 namespace GAppsToOffice365.Model
@@ -569,7 +570,7 @@ namespace GAppsToOffice365.Model
                             //PerUser Email to define destpath
                             objFolder.m_folderPath = p_folderPath;
                             if (m_UserNWriterObj.ContainsKey(objFolder.m_strMailboxName))
-                                m_WriterObj = (IMailboxWriter.ImailBoxWriter2)m_UserNWriterObj[objFolder.m_strMailboxName];
+                                m_WriterObj = (TORTEZA.Writer.IMailboxWriter.ImailBoxWriter2)m_UserNWriterObj[objFolder.m_strMailboxName];
 
                             if (m_WriterObj != null)
                             {

@@ -12,7 +12,6 @@ using Independentsoft.Exchange.Autodiscover;
 
 using GoogleAppsToOffice365;
 using GAppsToOffice365.Classes.Common;
-using GAppsToOffice365.Classes.Logger;
 using GAppsToOffice365.View;
 using SysFramework.Tools;
 
@@ -333,7 +332,7 @@ namespace GAppsToOffice365.Presenter
         /// </summary>
         /// <param name="p_ExportDataTable"></param>
         /// <param name="p_objExportReport"></param>
-        internal void StartExporting(DataTable p_ExportDataTable, ExportReport p_objExportReport)
+        internal void StartExporting(DataTable p_ExportDataTable, GoogleAppsToOffice365.View.ExportReport p_objExportReport)
         {
             try
             {

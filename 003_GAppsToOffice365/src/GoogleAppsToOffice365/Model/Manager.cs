@@ -18,13 +18,13 @@ namespace GoogleAppsToOffice365.Model
     using SysFramework.Tools;
     using System.Collections.Generic;
     using TORTEZA.Writer;
+    using CreateParams = TORTEZA.Writer.CreateParams;
     using System.ComponentModel;
     using System.Reflection;
     using System.Linq;
     using GoogleAppsToOffice365.View;
     using DDay.iCal;
     using DDay.iCal.Serialization.iCalendar;
-    using Google.Apis.Calendar.v3.Data;
 
     public class Manager
     {
