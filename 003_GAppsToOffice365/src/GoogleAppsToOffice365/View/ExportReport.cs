@@ -1,0 +1,47 @@
+using System.Windows.Forms;
+using GAppsToOffice365.View;
+
+namespace GoogleAppsToOffice365.View
+{
+    /// <summary>
+    /// Export report screen (step 3): one row per account with its counts, time, percent, status
+    /// and action; stop, resume and save the report.
+    /// </summary>
+    public partial class ExportReport : UserControl
+    {
+        #region Variables
+
+        /// <summary>
+        /// Main window the screen is shown in.
+        /// </summary>
+        internal MainForm m_objMainForm = null;
+
+        /// <summary>
+        /// Pause count; Manager restarts the remaining accounts when it reaches 2.
+        /// </summary>
+        internal int m_PauseCount = 0;
+
+        #endregion
+
+        #region Delegates and Events
+
+        public delegate void StopProcess();
+
+        public delegate void ResumeProcess(string p_CurrentAccount);
+
+        public event StopProcess eve_StopProcess;
+
+        public event ResumeProcess eve_ResumeProcess;
+
+        #endregion
+
+        #region Constructor
+
+        public ExportReport()
+        {
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}
