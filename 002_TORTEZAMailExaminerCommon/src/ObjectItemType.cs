@@ -17,6 +17,6 @@ namespace TORTEZA.MailExaminerCommon
     }
     public enum ScanType
     {
-        QuickScan, AdvanceScan, DeepScan
+        QuickScan, AdvanceScan, DeepScan, PL_DATA_File, S_E_T_U_P
     }
 }

@@ -665,7 +665,7 @@ namespace TORTEZA.WebMailReader
                 mailProcessing.m_objMail.m_objMailID = mailid;
                 mailProcessing.m_objMail.m_strEMLFilePath = emlFileName;
 
-                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.Mail;
+                mailProcessing.m_objMail.m_objIPMClassType = IPMClassType.MAIL;
 
                 mailProcessing.MailHeaderPropertiesMapping(emlFileName, folderName, m_DestinationPath, filterOption);
                 item = mailProcessing.m_objMail;

@@ -287,7 +287,7 @@ namespace Office365EWSWriter
                             if (aEmailMessage != null)
                             {
                                 f_itemInfo.Subject = aMail.Subject;
-                                f_itemInfo.FolderPath = aMail.FolderPath;
+                                f_itemInfo.FolderPath = aMail.m_strFolderPath;
                                 _isMiailItemSave = SaveMail(aEmailMessage, f_tempFolderID);
                                 // The EML file on disk is removed only after a confirmed save. A
                                 // failed item keeps its EML file, so a retry can rebuild it with
@@ -316,7 +316,7 @@ namespace Office365EWSWriter
                             if (aConatct != null)
                             {
                                 f_itemInfo.Subject = aContactItem.Subject;
-                                f_itemInfo.FolderPath = aContactItem.FoldePath;
+                                f_itemInfo.FolderPath = aContactItem.FolderPath;
                                 // Contacts, appointments and groups are saved once, with no retry.
                                 // Any exception goes to the outer catch and the method returns
                                 // false.
@@ -1950,7 +1950,7 @@ namespace Office365EWSWriter
             {
                 if (p_sysAppointmentItem.RecurrenceObject!=null)
                 {
-                    switch (p_sysAppointmentItem.RecurrenceObject.m_RecurrencePattern)
+                    switch (p_sysAppointmentItem.RecurrenceObject.RecurrencePattern)
                     {
                         case TORTEZA.SysMessagingItems.RecType.DAILY:
                             // With no interval, a patternless daily recurrence is created and has

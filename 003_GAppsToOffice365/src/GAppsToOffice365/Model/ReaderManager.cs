@@ -858,7 +858,7 @@ namespace GAppsToOffice365.Model
                 // only checked for null.
                 EnqueueMailObj(myMail);
                 Mail myObj = DequeueMailObj();
-                string strGmailid = myMail.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strMailboxID;
+                string strGmailid = myMail.m_objMailID.m_objFolderID.m_objMailboxId.m_strMailboxID;
                 // m_UserIDList is filled in m_Reader2Obj_eGetMailbox, keyed by mailbox id. If the
                 // id is missing, a KeyNotFoundException is caught below and this mail is not
                 // converted or counted.

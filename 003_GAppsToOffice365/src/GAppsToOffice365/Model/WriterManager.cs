@@ -198,7 +198,7 @@ namespace GAppsToOffice365.Model
             {
                 // Only mail failures are recorded. Calendar and contact failures raise no update
                 // here.
-                if (p_objItemInfo.Type == ItemType.MailMessage)
+                if (p_objItemInfo.Type == ItemType.MAIL)
                 {
                     manager.UpdateFailMailDetails(p_objItemInfo);
                 }
@@ -217,21 +217,21 @@ namespace GAppsToOffice365.Model
             {
                 // Each type bumps the shared success count and its own per-type counter, then
                 // reports that running counter to the UI.
-                if (p_objItemInfo.Type == ItemType.MailMessage)
+                if (p_objItemInfo.Type == ItemType.MAIL)
                 {
                     manager.m_Success_Count++;
 
                     manager.m_objReaderMAnager.iMailsCount++;
                     manager.MailFound(manager.m_objReaderMAnager.iMailsCount, null);
                 }
-                else if (p_objItemInfo.Type == ItemType.CalendarFolder)
+                else if (p_objItemInfo.Type == ItemType.APPOINTMENT)
                 {
                     manager.m_Success_Count++;
 
                     manager.m_objReaderMAnager.m_CalCount++;
                     manager.CalendarFound(manager.m_objReaderMAnager.m_CalCount, null);
                 }
-                else if (p_objItemInfo.Type == ItemType.ContactFolder)
+                else if (p_objItemInfo.Type == ItemType.CONTACT)
                 {
                     manager.m_Success_Count++;
 
@@ -569,7 +569,7 @@ namespace GAppsToOffice365.Model
                             //PerUser Email to define destpath
                             objFolder.m_folderPath = p_folderPath;
                             if (m_UserNWriterObj.ContainsKey(objFolder.m_strMailboxName))
-                                m_WriterObj = (IMailboxWriter.ImailBoxWriter2)m_UserNWriterObj[objFolder.m_strMailboxName];
+                                m_WriterObj = (TORTEZA.Writer.IMailboxWriter.ImailBoxWriter2)m_UserNWriterObj[objFolder.m_strMailboxName];
 
                             if (m_WriterObj != null)
                             {

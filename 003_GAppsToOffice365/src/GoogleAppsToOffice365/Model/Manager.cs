@@ -1319,7 +1319,7 @@ namespace GoogleAppsToOffice365.Model
                         string contactname = p_destpath.Substring(p_destpath.LastIndexOf("\\") + 1);
 
                         objSysFolderUid = new Folder();
-                        objSysFolderUid.m_FolderType = FolderType.CONTACTS;
+                        objSysFolderUid.m_FolderType = FolderType.CONTACT;
                         objSysFolderUid.m_folderPath = "Contact";
                         objSysFolderUid.m_strFolderName = "Contact";
 
@@ -1977,7 +1977,7 @@ namespace GoogleAppsToOffice365.Model
                     if (p_Summary != "Contacts")
                     {
                         objSysFolderUid = new Folder();
-                        objSysFolderUid.m_FolderType = FolderType.CALENDAR;
+                        objSysFolderUid.m_FolderType = FolderType.APPOINTMENT;
                         objSysFolderUid.m_folderPath = "Calendar";
                         objSysFolderUid.m_strFolderName = "Calendar";
 
@@ -2109,7 +2109,7 @@ namespace GoogleAppsToOffice365.Model
                         }
 
                         objSysFolderUid = new Folder();
-                        objSysFolderUid.m_FolderType = FolderType.CALENDAR;
+                        objSysFolderUid.m_FolderType = FolderType.APPOINTMENT;
                         objSysFolderUid.m_folderPath = "Calendar";
                         objSysFolderUid.m_strFolderName = "Calendar";
 
