@@ -37,7 +37,7 @@ namespace TORTEZA.SysMessagingItems
         #region Fields
 
         public FolderID m_objFolderID;
-        public string m_strMailID;
+        private string m_strMailID;
 
         #endregion
 

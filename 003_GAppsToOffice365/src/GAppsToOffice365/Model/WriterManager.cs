@@ -12,6 +12,7 @@ using GoogleAppsToOffice365.Model;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using log4net;
 namespace GAppsToOffice365.Model
 {

@@ -18,6 +18,7 @@ namespace GoogleAppsToOffice365.Model
     using SysFramework.Tools;
     using System.Collections.Generic;
     using TORTEZA.Writer;
+    using CreateParams = TORTEZA.Writer.CreateParams;
     using System.ComponentModel;
     using System.Reflection;
     using System.Linq;
