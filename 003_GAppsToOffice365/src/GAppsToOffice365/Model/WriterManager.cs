@@ -13,6 +13,7 @@ using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
 using CreateParams = TORTEZA.Writer.CreateParams;
 using TORTEZA.Writer.SysWriterCommon;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using log4net;
 namespace GAppsToOffice365.Model
 {
@@ -199,7 +200,7 @@ namespace GAppsToOffice365.Model
             {
                 // Only mail failures are recorded. Calendar and contact failures raise no update
                 // here.
-                if (p_objItemInfo.Type == ItemType.MailMessage)
+                if (p_objItemInfo.Type == ItemType.MAIL)
                 {
                     manager.UpdateFailMailDetails(p_objItemInfo);
                 }
@@ -218,21 +219,21 @@ namespace GAppsToOffice365.Model
             {
                 // Each type bumps the shared success count and its own per-type counter, then
                 // reports that running counter to the UI.
-                if (p_objItemInfo.Type == ItemType.MailMessage)
+                if (p_objItemInfo.Type == ItemType.MAIL)
                 {
                     manager.m_Success_Count++;
 
                     manager.m_objReaderMAnager.iMailsCount++;
                     manager.MailFound(manager.m_objReaderMAnager.iMailsCount, null);
                 }
-                else if (p_objItemInfo.Type == ItemType.CalendarFolder)
+                else if (p_objItemInfo.Type == ItemType.APPOINTMENT)
                 {
                     manager.m_Success_Count++;
 
                     manager.m_objReaderMAnager.m_CalCount++;
                     manager.CalendarFound(manager.m_objReaderMAnager.m_CalCount, null);
                 }
-                else if (p_objItemInfo.Type == ItemType.ContactFolder)
+                else if (p_objItemInfo.Type == ItemType.CONTACT)
                 {
                     manager.m_Success_Count++;
 
