@@ -13,7 +13,6 @@ using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
 using CreateParams = TORTEZA.Writer.CreateParams;
 using TORTEZA.Writer.SysWriterCommon;
-using CreateParams = TORTEZA.Writer.CreateParams;
 using log4net;
 namespace GAppsToOffice365.Model
 {
