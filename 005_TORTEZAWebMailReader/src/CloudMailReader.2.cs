@@ -527,6 +527,8 @@ namespace TORTEZA.WebMailReader
 				resParam.ssl = ssl;
 				resParam.bAppendDataTofile = false;
 				strReply = receiveResponse(resParam);
+				// A timed closing line ("List completed (0.001 + 0.000 secs).") becomes the plain one.
+				strReply = System.Text.RegularExpressions.Regex.Replace(strReply, @" \([0-9.+ ]+secs\)\.", ".");
 				m_objLogFile.LogInformation(CLASS_NAME + " Folders   Response is  :: " + strReply);
                 
 				if (strReply.Contains("$ OK Success"))
@@ -646,7 +648,10 @@ namespace TORTEZA.WebMailReader
 				// in m_folderList.
 				if (((ScanParams)m_downLoadParams).m_objScanType.Equals(ScanType.S_E_T_U_P))
 				{
+					// The folder's count is the mails delivered while it downloads.
+					nTotalMailCnt = (uint)m_DemoMailCount;
 					DownloadSelectedFolderMails(p_objFolderIds, p_objGetParams);
+					nTotalMailCnt = (uint)m_DemoMailCount - nTotalMailCnt;
 				}
 				else
 				{
