@@ -1,7 +1,6 @@
 #region using directives
 
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -152,7 +151,6 @@ namespace TORTEZA.WebMailReader
         private ExceptionLogger m_objLogFile = new ExceptionLogger(CLASS_NAME);
         private readonly object lockThis = new object();
         private Guid m_ReaderGuid = Guid.NewGuid();
-        private CreateCloudParams m_objCreateParams;
         private string m_hostName;
         private int PortNumber;
         private string m_sUserName;
@@ -219,7 +217,6 @@ namespace TORTEZA.WebMailReader
         {
             try
             {
-                m_objCreateParams = p_objCreateCloudParams;
                 m_hostName = p_objCreateCloudParams.HostName;
                 PortNumber = p_objCreateCloudParams.PortNumber;
                 m_sUserName = p_objCreateCloudParams.UserName;
@@ -378,10 +375,7 @@ namespace TORTEZA.WebMailReader
                 l_objSsl = new SslStream(m_tcpClient.GetStream());
                 l_objSsl.ReadTimeout = RECEIVE_tIMEOUT;
                 if (!AuthenticateAndLogin(ref l_objSsl))
-                {
-                    LastErrorCode = ErrorCode_Messages.AuthenticationFailed;
-                    return;
-                }
+                    throw new InvalidOperationException("sign-in failed");
                 if (eGetMailbox != null)
                     eGetMailbox(m_objMailbox);
 
@@ -444,7 +438,8 @@ namespace TORTEZA.WebMailReader
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ScanMailbox", ex);
-                if (LastErrorCode == ErrorCode_Messages.Other)
+                // Failing before the folders are listed is a failed sign-in unless the network is gone.
+                if (LastErrorCode == ErrorCode_Messages.Other || LastErrorCode == ErrorCode_Messages.AuthenticationFailed)
                     LastErrorCode = InternetConnectionCheck() ? ErrorCode_Messages.AuthenticationFailed : ErrorCode_Messages.NetworkNotAvaliable;
             }
             finally
