@@ -47,7 +47,7 @@ namespace GAppsToOffice365.Presenter
 
         UserCredential m_userCredentials = null;
 
-        string m_ProjName = null;
+        internal string m_ProjName = null;
 
         DirectoryService m_DirService = null;
 

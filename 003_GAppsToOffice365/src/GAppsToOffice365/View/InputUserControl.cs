@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
+using GAppsToOffice365.Presenter;
 
 namespace GAppsToOffice365.View
 {
@@ -24,6 +27,13 @@ namespace GAppsToOffice365.View
         /// </summary>
         internal Processing m_objProcessing = null;
 
+        internal InputUserControlPresenter m_objPresenter = null;
+
+        /// <summary>
+        /// Users of the loaded CSV: select, G Suite id, Office 365 id, password.
+        /// </summary>
+        internal DataTable m_CSVDataTable = null;
+
         #endregion
 
         #region Constructor
@@ -32,6 +42,7 @@ namespace GAppsToOffice365.View
         {
             InitializeComponent();
             m_objProcessing = new Processing();
+            m_objPresenter = new InputUserControlPresenter(this);
         }
 
         #endregion
@@ -59,6 +70,294 @@ namespace GAppsToOffice365.View
         internal bool InternetConnectionCheck()
         {
             return Constants.InternetConnectionCheck();
+        }
+
+        /// <summary>
+        /// The presenter's timer disposes a worker it cancels and drops it: a new one is made then.
+        /// </summary>
+        private BackgroundWorker GetWorker(BackgroundWorker p_objWorker, DoWorkEventHandler p_objDoWork, RunWorkerCompletedEventHandler p_objCompleted)
+        {
+            if (p_objWorker == null)
+            {
+                p_objWorker = new BackgroundWorker();
+                p_objWorker.WorkerSupportsCancellation = true;
+                p_objWorker.DoWork += p_objDoWork;
+                p_objWorker.RunWorkerCompleted += p_objCompleted;
+            }
+            return p_objWorker;
+        }
+
+        #endregion
+
+        #region Events
+
+        private void rdb_SingleUser_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                m_SingleUser.Clear();
+                m_CSVDataTable = null;
+                dgv_InputCredentials.DataSource = null;
+                dgv_InputCredentials.Rows.Clear();
+                checkboxHeader.Checked = false;
+                txt_GSuitePassword.Enabled = rdb_SingleUser.Checked;
+                btn_OpenCsv.Visible = !rdb_SingleUser.Checked;
+                btn_OpenCsv.Enabled = false;
+                col_Office365Id.Visible = !rdb_SingleUser.Checked;
+                col_Password.HeaderText = rdb_SingleUser.Checked ? "Password" : "Office 365 Password";
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->rdb_SingleUser_CheckedChanged() : " + ex.Message);
+            }
+        }
+
+        private void chk_Impersonation_CheckedChanged(object sender, EventArgs e)
+        {
+            txt_OfcAdminId.Enabled = chk_Impersonation.Checked;
+            txt_OfcAdminPassword.Enabled = chk_Impersonation.Checked;
+        }
+
+        /// <summary>
+        /// One user: checks the fields and signs the user in on the source worker. Domain: checks
+        /// the admin address and signs the admin in on the domain worker.
+        /// </summary>
+        private void btn_SignIn_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                string l_strUserId = txt_GSuiteId.Text.Trim();
+                if (rdb_SingleUser.Checked)
+                {
+                    if (string.IsNullOrEmpty(l_strUserId))
+                    {
+                        SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Gapps_Id_Pwd, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                        return;
+                    }
+                    if (string.IsNullOrEmpty(txt_GSuitePassword.Text))
+                    {
+                        SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Gapps_Password, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                        return;
+                    }
+                    m_objSourceBgWorker = GetWorker(m_objSourceBgWorker, m_objSourceBgWorker_DoWork, m_objSourceBgWorker_RunWorkerCompleted);
+                    BeginInvoke(new Action<object>(m_objSourceBgWorker.RunWorkerAsync), new object[] { new string[] { l_strUserId, txt_GSuitePassword.Text } });
+                }
+                else
+                {
+                    if (string.IsNullOrEmpty(l_strUserId))
+                    {
+                        SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Gapps_Admin_Id, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                        return;
+                    }
+                    if (!m_objPresenter.IsValidEmail(l_strUserId))
+                    {
+                        SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.ValidAdminId, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                        return;
+                    }
+                    btn_OpenCsv.Enabled = false;
+                    m_objDomainBgWorker = GetWorker(m_objDomainBgWorker, m_objDomainBgWorker_DoWork, m_objDomainBgWorker_RunWorkerCompleted);
+                    BeginInvoke(new Action<object>(m_objDomainBgWorker.RunWorkerAsync), l_strUserId);
+                }
+                // The worker starts once the processing window is up, so that an alert the sign-in
+                // shows comes above it and can be answered.
+                m_objProcessing.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->btn_SignIn_Click() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Google sign-in, then the password check over IMAP.
+        /// </summary>
+        private void m_objSourceBgWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                string[] l_strCredentials = (string[])e.Argument;
+                e.Result = m_objPresenter.Authenticate(l_strCredentials[0], l_strCredentials[1]) && m_objPresenter.AuthenticateUsingIMAP(l_strCredentials[0], l_strCredentials[1]);
+                e.Cancel = ((BackgroundWorker)sender).CancellationPending;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->m_objSourceBgWorker_DoWork() : " + ex.Message);
+                e.Result = false;
+            }
+        }
+
+        private void m_objSourceBgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            try
+            {
+                // Cancelled by the presenter's timer, which has closed the processing window.
+                if (e.Cancelled)
+                {
+                    return;
+                }
+                Close();
+                if ((bool)e.Result)
+                {
+                    m_SingleUser.Clear();
+                    m_SingleUser.Add(new string[] { txt_GSuiteId.Text.Trim(), txt_GSuitePassword.Text });
+                    dgv_InputCredentials.Rows.Clear();
+                    m_objPresenter.FillDataGridView(m_SingleUser);
+                }
+                else
+                {
+                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, txt_GSuiteId.Text.Trim() + MessageClass.Login_Failed, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->m_objSourceBgWorker_RunWorkerCompleted() : " + ex.Message);
+            }
+        }
+
+        private void m_objDomainBgWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                e.Result = m_objPresenter.AuthenticateAdminUserForBackup((string)e.Argument);
+                e.Cancel = ((BackgroundWorker)sender).CancellationPending;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->m_objDomainBgWorker_DoWork() : " + ex.Message);
+                e.Result = false;
+            }
+        }
+
+        private void m_objDomainBgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            try
+            {
+                if (e.Cancelled)
+                {
+                    return;
+                }
+                Close();
+                if ((bool)e.Result)
+                {
+                    btn_OpenCsv.Enabled = true;
+                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Select_Csv, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                }
+                else
+                {
+                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, txt_GSuiteId.Text.Trim() + MessageClass.Login_Failed, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->m_objDomainBgWorker_RunWorkerCompleted() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The signed-in admin's CSV of users (G Suite id, Office 365 id, Office 365 password a line)
+        /// fills the grid.
+        /// </summary>
+        private void btn_OpenCsv_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                using (OpenFileDialog l_objDialog = new OpenFileDialog())
+                {
+                    l_objDialog.Title = MessageClass.OpenCSV;
+                    l_objDialog.Filter = "CSV files (*.csv)|*.csv";
+                    if (l_objDialog.ShowDialog() != DialogResult.OK)
+                    {
+                        return;
+                    }
+                    m_CSVDataTable = new DataTable();
+                    m_CSVDataTable.Columns.Add("Select", typeof(bool));
+                    m_CSVDataTable.Columns.Add("GSuiteId");
+                    m_CSVDataTable.Columns.Add("Office365Id");
+                    m_CSVDataTable.Columns.Add("Password");
+                    m_objPresenter.createDataTableForCSV(ref m_CSVDataTable, l_objDialog.FileName);
+                    InputDetails.CSVFilePath = l_objDialog.FileName;
+                    dgv_InputCredentials.DataSource = m_CSVDataTable;
+                    checkboxHeader.Checked = m_CSVDataTable.Rows.Count > 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->btn_OpenCsv_Click() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Checks or unchecks every row.
+        /// </summary>
+        private void checkboxHeader_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                dgv_InputCredentials.EndEdit();
+                foreach (DataGridViewRow l_objRow in dgv_InputCredentials.Rows)
+                {
+                    l_objRow.Cells[col_Select.Index].Value = checkboxHeader.Checked;
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->checkboxHeader_Click() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// A click on a row's check box counts at once.
+        /// </summary>
+        private void dgv_InputCredentials_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+        {
+            if (dgv_InputCredentials.IsCurrentCellDirty)
+            {
+                dgv_InputCredentials.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
+        /// Hands the checked users and the Office 365 target on to the filter screen.
+        /// </summary>
+        private void btn_Next_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                dgv_InputCredentials.EndEdit();
+                DataTable l_objInputTable = m_CSVDataTable == null ? new DataTable() : m_CSVDataTable.Clone();
+                if (m_CSVDataTable == null)
+                {
+                    l_objInputTable.Columns.Add("Select", typeof(bool));
+                    l_objInputTable.Columns.Add("GSuiteId");
+                    l_objInputTable.Columns.Add("Password");
+                }
+                List<string> l_lstUsers = new List<string>();
+                foreach (DataGridViewRow l_objRow in dgv_InputCredentials.Rows)
+                {
+                    if (Convert.ToBoolean(l_objRow.Cells[col_Select.Index].Value))
+                    {
+                        DataRowView l_objBoundRow = l_objRow.DataBoundItem as DataRowView;
+                        l_objInputTable.Rows.Add(l_objBoundRow != null ? l_objBoundRow.Row.ItemArray : new object[] { true, l_objRow.Cells[col_GSuiteId.Index].Value, l_objRow.Cells[col_Password.Index].Value });
+                        l_lstUsers.Add(l_objRow.Cells[col_GSuiteId.Index].Value.ToString());
+                    }
+                }
+                if (l_lstUsers.Count == 0)
+                {
+                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Select_One_User, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                    return;
+                }
+                InputDetails.isSingleUser = rdb_SingleUser.Checked;
+                InputDetails.m_InputDataTable = l_objInputTable;
+                InputDetails.m_UserList = l_lstUsers;
+                InputDetails.m_ISOffice365UserImpersonation = chk_Impersonation.Checked;
+                InputDetails.m_OfcAdminUserId = chk_Impersonation.Checked ? txt_OfcAdminId.Text.Trim() : null;
+                InputDetails.m_OfcAdminPassword = chk_Impersonation.Checked ? txt_OfcAdminPassword.Text : null;
+                m_objPresenter.LoadFilterOptionScreen(new FilterOptions(), (MainForm)FindForm());
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("InputUserControl->btn_Next_Click() : " + ex.Message);
+            }
         }
 
         #endregion
