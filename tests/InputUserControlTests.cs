@@ -15,16 +15,6 @@ namespace GAppsToOffice365.Tests
     public class InputUserControlTests
     {
         /// <summary>
-        /// As the program starts; the message strings are read from the tests' folder, since
-        /// Application.StartupPath is the test host's.
-        /// </summary>
-        static void Initialize()
-        {
-            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
-            ClassObjects.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSMessages.xml"));
-        }
-
-        /// <summary>
         /// Clicks Sign In; the processing window is closed after 60 s at the latest, so a sign-in
         /// that never ends fails the test instead of hanging it.
         /// </summary>
@@ -41,7 +31,7 @@ namespace GAppsToOffice365.Tests
         [Fact]
         public void OneUserSignsInAndIsListedAndAWrongPasswordIsRefused()
         {
-            Initialize();
+            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
             SynchronizationContext l_objContext = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
@@ -76,7 +66,7 @@ namespace GAppsToOffice365.Tests
         [Fact]
         public void DomainAdminLoadsACsvOfTheDomainsUsers()
         {
-            Initialize();
+            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
             string l_strCsv = Path.GetTempFileName();
             try
             {

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Windows.Forms;
+using System.Reflection;
 using GAppsToOffice365.Classes.Common;
 
 namespace GAppsToOffice365.CommonUtils
@@ -44,13 +44,13 @@ namespace GAppsToOffice365.CommonUtils
                 m_blnIsInitialized = true;
 
                 log4net.Appender.FileAppender l_objAppender = new log4net.Appender.FileAppender();
-                l_objAppender.File = Path.Combine(Application.StartupPath, LOG_FILE_NAME);
+                l_objAppender.File = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), LOG_FILE_NAME);
                 l_objAppender.AppendToFile = true;
                 l_objAppender.Layout = new log4net.Layout.PatternLayout("%date [%thread] %-5level %logger - %message%newline");
                 l_objAppender.ActivateOptions();
                 log4net.Config.BasicConfigurator.Configure(l_objAppender);
 
-                ClassObjects.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager(Path.Combine(Application.StartupPath, STRINGS_FILE_NAME));
+                ClassObjects.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), STRINGS_FILE_NAME));
             }
             catch (Exception ex)
             {
