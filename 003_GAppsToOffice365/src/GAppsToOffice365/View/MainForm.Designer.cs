@@ -46,6 +46,7 @@ namespace GAppsToOffice365.View
             this.toolStripHomeBtn.Name = "toolStripHomeBtn";
             this.toolStripHomeBtn.Size = new System.Drawing.Size(44, 22);
             this.toolStripHomeBtn.Text = "Home";
+            this.toolStripHomeBtn.Click += new System.EventHandler(this.toolStripHomeBtn_Click);
             // 
             // Step_Panel
             // 

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
+using GoogleAppsToOffice365.View;
 
 namespace GAppsToOffice365.View
 {
@@ -35,6 +36,29 @@ namespace GAppsToOffice365.View
             catch (Exception ex)
             {
                 m_objLogFile.Error("MainForm->MainForm() : " + ex.Message);
+            }
+        }
+
+        #endregion
+
+        #region Events
+
+        /// <summary>
+        /// Home: a new input screen, through the presenter of the screen shown.
+        /// </summary>
+        private void toolStripHomeBtn_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Control l_objScreen = Main_Panel.Controls.Count > 0 ? Main_Panel.Controls[0] : null;
+                if (l_objScreen is FilterOptions)
+                    ((FilterOptions)l_objScreen).m_objFilterOptionsPresenter.LoadInputUserControl(new InputUserControl(), this);
+                else if (l_objScreen is ExportReport)
+                    ((ExportReport)l_objScreen).m_objExportReportPresenter.LoadInputUserControl(new InputUserControl(), this);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("MainForm->toolStripHomeBtn_Click() : " + ex.Message);
             }
         }
 

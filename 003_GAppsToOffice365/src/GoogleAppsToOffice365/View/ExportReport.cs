@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using GAppsToOffice365.View;
+using GAppsToOffice365.Presenter;
 
 namespace GoogleAppsToOffice365.View
 {
@@ -21,6 +22,11 @@ namespace GoogleAppsToOffice365.View
         /// </summary>
         internal int m_PauseCount = 0;
 
+        /// <summary>
+        /// Fills the grid from InputDetails.ExportDataTable and saves the report.
+        /// </summary>
+        internal ExportReportPresenter m_objExportReportPresenter = null;
+
         #endregion
 
         #region Delegates and Events
@@ -37,9 +43,14 @@ namespace GoogleAppsToOffice365.View
 
         #region Constructor
 
+        /// <summary>
+        /// Opens with one Pending row per account of InputDetails.ExportDataTable.
+        /// </summary>
         public ExportReport()
         {
             InitializeComponent();
+            m_objExportReportPresenter = new ExportReportPresenter(this);
+            m_objExportReportPresenter.FillDGV();
         }
 
         #endregion
