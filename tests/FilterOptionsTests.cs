@@ -18,8 +18,6 @@ namespace GAppsToOffice365.Tests
         public FilterOptionsTests()
         {
             GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
-            // the messages file beside the tests (the test host's startup folder has none)
-            ClassObjects.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSMessages.xml"));
             string l_strDir = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(l_strDir, "stubs", "office365", "sample")))
                 l_strDir = Path.GetDirectoryName(l_strDir.TrimEnd(Path.DirectorySeparatorChar));

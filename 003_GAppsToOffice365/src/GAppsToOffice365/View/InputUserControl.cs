@@ -352,7 +352,21 @@ namespace GAppsToOffice365.View
                 InputDetails.m_ISOffice365UserImpersonation = chk_Impersonation.Checked;
                 InputDetails.m_OfcAdminUserId = chk_Impersonation.Checked ? txt_OfcAdminId.Text.Trim() : null;
                 InputDetails.m_OfcAdminPassword = chk_Impersonation.Checked ? txt_OfcAdminPassword.Text : null;
-                m_objPresenter.LoadFilterOptionScreen(new FilterOptions(), (MainForm)FindForm());
+                // The filter screen lists each user with an Office 365 id and password: from the
+                // CSV, or typed there for one user.
+                FilterOptions l_objFilterOptions = new FilterOptions();
+                l_objFilterOptions.m_InputDataTable = l_objInputTable;
+                if (m_CSVDataTable == null)
+                {
+                    l_objFilterOptions.m_InputDataTable = new DataTable();
+                    l_objFilterOptions.m_InputDataTable.Columns.Add("Select", typeof(bool));
+                    l_objFilterOptions.m_InputDataTable.Columns.Add("GSuiteId");
+                    l_objFilterOptions.m_InputDataTable.Columns.Add("Office365Id");
+                    l_objFilterOptions.m_InputDataTable.Columns.Add("Password");
+                    foreach (string l_strUser in l_lstUsers)
+                        l_objFilterOptions.m_InputDataTable.Rows.Add(true, l_strUser, "", "");
+                }
+                m_objPresenter.LoadFilterOptionScreen(l_objFilterOptions, (MainForm)FindForm());
             }
             catch (Exception ex)
             {
