@@ -64,7 +64,7 @@ namespace GAppsToOffice365.Tests
 
             Assert.Equal(2, l_objReader.GetLastErrorCode(out string l_strMessage));
             Assert.Equal(2, l_iCompletion);
-            Assert.Superset(new HashSet<string> { @"\\alice@example.com\INBOX", @"\\alice@example.com\[Gmail]\Sent Mail", @"\\alice@example.com\Work" }, new HashSet<string>(l_lstFolders));
+            Assert.Superset(new HashSet<string> { @"\\alice@example.com\INBOX", @"\\alice@example.com\SENT", @"\\alice@example.com\Work" }, new HashSet<string>(l_lstFolders));
             // subject and read state of each sample mail (NAME.seen.eml is read)
             var l_lstExpected = Directory.GetFiles(s_strSample, "*.eml", SearchOption.AllDirectories)
                 .Select(p_strFile => File.ReadLines(p_strFile).First(p_strLine => p_strLine.StartsWith("Subject: ")).Substring(9) + (p_strFile.EndsWith(".seen.eml") ? "" : " (unread)"));

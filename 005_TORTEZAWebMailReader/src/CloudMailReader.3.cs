@@ -383,11 +383,11 @@ namespace TORTEZA.WebMailReader
                 foreach (string l_strName in l_lstFolders)
                 {
                     string l_strDisplay = FromModifiedUTF7String(l_strName) ?? l_strName;
+                    // Gmail's sent, draft and trash folders are the labels the host names by their tags.
+                    l_strDisplay = l_strDisplay.Replace("[Gmail]/Sent Mail", "SENT").Replace("[Gmail]/Drafts", "DRAFT").Replace("[Gmail]/Trash", "TRASH");
                     string l_strLeaf = l_strDisplay.Substring(l_strDisplay.LastIndexOf('/') + 1);
-                    // The include list names Gmail's sent and draft labels by their tags.
                     if (m_downLoadParams.IsIncludeFolders && m_downLoadParams.IncludeFoldrList != null
-                        && !m_downLoadParams.IncludeFoldrList.Contains(l_strDisplay) && !m_downLoadParams.IncludeFoldrList.Contains(l_strLeaf)
-                        && !m_downLoadParams.IncludeFoldrList.Contains(l_strLeaf.Replace("Sent Mail", "SENT").Replace("Drafts", "DRAFT")))
+                        && !m_downLoadParams.IncludeFoldrList.Contains(l_strDisplay) && !m_downLoadParams.IncludeFoldrList.Contains(l_strLeaf))
                         continue;
 
                     string l_strFolderID = p_strUserName + "/" + l_strName;

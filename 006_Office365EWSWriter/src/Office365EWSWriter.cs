@@ -510,22 +510,20 @@ namespace Office365EWSWriter
                 ItemInfo pObjItemInfo = new ItemInfo();
                 pObjItemInfo.ReaderID = this.m_writerGUID.ToString();
                 TORTEZA.SysMessagingItems.GenericMessageItem objGenericItem = objThreadParams.f_objCreateParams.objGenericMsgItem;
+                // A failure is reported with the item's subject, also when its folder is missing.
+                pObjItemInfo.Subject = objGenericItem.Subject;
                 if (FolderID != null)
                 {
                     // Each slot holds its own ExchangeService, so the two alternating threads send
                     // requests on separate connections.
                     blresult = this.m_objOffice365Engine.addItem(FolderID, objGenericItem, ref pObjItemInfo, objThreadParams.f_objExchangeService);
-                    if (m_objOffice365Engine.m_isItemDeSerialised)
-                    {
-                        // Incremented without Interlocked from worker threads, so the completion
-                        // count depends on workers not finishing at the same moment.
-                        m_noOfExpoertedSerItem++;
-                    }
                 }
                 if (blresult == true)
                 {
                     RaiseOnExportSuccess(pObjItemInfo);
-                    if (m_objOffice365Engine.m_isItemDeSerialised && m_noOfExpoertedSerItem == m_noOfSerItem)
+                    // Each replayed item, written or not, counts once; the one counted last
+                    // raises completion.
+                    if (m_objOffice365Engine.m_isItemDeSerialised && Interlocked.Increment(ref m_noOfExpoertedSerItem) == m_noOfSerItem)
                     {
                         RaiseExportCompleted();
                     }
@@ -556,7 +554,7 @@ namespace Office365EWSWriter
 
                     // The engine is marked paused after any failed item.
                     m_objOffice365Engine.m_IsPaused = true;
-                    if (m_objOffice365Engine.m_isItemDeSerialised && m_noOfExpoertedSerItem == m_noOfSerItem)
+                    if (m_objOffice365Engine.m_isItemDeSerialised && Interlocked.Increment(ref m_noOfExpoertedSerItem) == m_noOfSerItem)
                     {
                         RaiseExportCompleted();
                     }

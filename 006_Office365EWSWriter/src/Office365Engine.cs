@@ -2655,7 +2655,7 @@ namespace Office365EWSWriter
 			try
 			{
 				// If the open above failed, objStream is null here and this call throws into the
-				// catch below. The finally block then runs Close on the same null.
+				// catch below, so the item is not stored and false is returned.
 				objBinaryFormat.Serialize(objStream, p_ObjSerializeParam);
 				// The counter goes up only after Serialize returns. It is the only source of the
 				// number of records that DeSerializeObjects reads.
@@ -2669,7 +2669,8 @@ namespace Office365EWSWriter
 			}
 			finally
 			{
-				objStream.Close();
+				if (objStream != null)
+					objStream.Close();
 
 			}
 			return enmResult;

@@ -712,8 +712,8 @@ namespace GAppsToOffice365.Model
                 m_objiContactCount = 0;
                 m_iErrorCode = p_ErrorCode;
 
-                // Only code 2 means the mailbox finished. Any other code is reported to listeners
-                // as a network failure.
+                // Only code 2 means the mailbox finished. With any other code the user's row
+                // shows the failure, and listeners hear of it as a network failure.
                 if (m_iErrorCode == 2)
                 {
                     // The per-user writer is disposed only for MSG output. The lock keeps this
@@ -733,6 +733,8 @@ namespace GAppsToOffice365.Model
                 }
                 else
                 {
+                    m_manager.m_UserName = p_UserName;
+                    m_manager.UpdateStatus("Failed");
                     if (this.OnNetworkFail != null)
                         OnNetworkFail(p_UserName, "Network Failure");
                 }
@@ -1237,7 +1239,7 @@ namespace GAppsToOffice365.Model
 
                     DataSourceCommon.OUTPUT_MAILSTORE_TYPE EMLFormat;
 
-                    EMLFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG;
+                    EMLFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.Office365;
 
                     // In multi-user runs, a writer is opened per mailbox. In single-user runs,
                     // this method never opens one.

@@ -61,7 +61,7 @@ namespace GoogleAppsToOffice365.Model
         internal ClsGMailDownLoadOptions m_objClassDownLoadOptions = null;
         internal ClsGetFileParam m_objFileParam = null;
         internal ClsGMailDownLoadOptions m_objDownLoadOptionHolder = null;
-        internal OUTPUT_MAILSTORE_TYPE EMLFormat = 0;
+        internal OUTPUT_MAILSTORE_TYPE EMLFormat = OUTPUT_MAILSTORE_TYPE.Office365;
 
         internal GAppsToOffice365.Classes.Common.FilterOptionsCommon m_filterOptionsCommon;
 
@@ -1391,9 +1391,10 @@ namespace GoogleAppsToOffice365.Model
                     {
                         // Builds the folder path relative to the mailbox, with forward slashes.
                         // Example: m_folderPath "\\box\\Inbox\\Sub\\" with mailbox "box" gives
-                        // "Inbox/Sub". A mapping key matches that path or the bare folder name,
+                        // "Inbox/Sub"; without the hierarchy the path holds no mailbox and is
+                        // taken whole. A mapping key matches that path or the bare folder name,
                         // ignoring case.
-                        string includeName = f_FolderObj.m_folderPath.Substring(f_FolderObj.m_folderPath.IndexOf(f_FolderObj.m_strMailboxName) + f_FolderObj.m_strMailboxName.Length + 1);
+                        string includeName = !f_FolderObj.m_folderPath.Contains(f_FolderObj.m_strMailboxName) ? f_FolderObj.m_folderPath.TrimStart('\\') : f_FolderObj.m_folderPath.Substring(f_FolderObj.m_folderPath.IndexOf(f_FolderObj.m_strMailboxName) + f_FolderObj.m_strMailboxName.Length + 1);
                         includeName = includeName.Replace("\\", "/");
                         includeName = includeName.TrimEnd('/');
                         if (kvp.Key.Equals(f_FolderObj.m_strFolderName, StringComparison.OrdinalIgnoreCase) || kvp.Key.Equals(includeName, StringComparison.OrdinalIgnoreCase))

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GAppsToOffice365.Classes.Common;
+using GAppsToOffice365.View;
+using GoogleAppsToOffice365.View;
+using Xunit;
+
+namespace GAppsToOffice365.Tests
+{
+    /// <summary>
+    /// J6 and J9: Start on the filter screen migrates the G Suite stand-in's users into a copy of
+    /// the sample Office 365 tenant, through the program's own managers, reader and writer.
+    /// </summary>
+    public class MigrationTests : IDisposable
+    {
+        readonly string m_strStore = Path.Combine(Path.GetTempPath(), "o365-" + Guid.NewGuid().ToString("N"));
+        static readonly string s_strSample = FindUp(Path.Combine("stubs", "gmail", "sample", "alice@example.com"));
+
+        public MigrationTests()
+        {
+            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
+            ClassObjects.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSMessages.xml"));
+            Directory.CreateDirectory(m_strStore);
+            File.Copy(Path.Combine(FindUp(Path.Combine("stubs", "office365", "sample")), "accounts.txt"), Path.Combine(m_strStore, "accounts.txt"));
+            Environment.SetEnvironmentVariable("OFFICE365_STUB_STORE", m_strStore);
+            // the reports of earlier runs (their names differ only by the second they were made)
+            if (Directory.Exists(Path.Combine(Application.StartupPath, "Export_Report")))
+                Directory.Delete(Path.Combine(Application.StartupPath, "Export_Report"), true);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("OFFICE365_STUB_STORE", null);
+            Directory.Delete(m_strStore, true);
+        }
+
+        static string FindUp(string p_strPath)
+        {
+            string l_strDir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(l_strDir, p_strPath)))
+                l_strDir = Path.GetDirectoryName(l_strDir.TrimEnd(Path.DirectorySeparatorChar));
+            return Path.Combine(l_strDir, p_strPath);
+        }
+
+        /// <summary>
+        /// What the filter screen hands on at Start, then Start itself; waits (at most 60 s) for
+        /// the completion message or for every row to show a failure.
+        /// Returns the grid's rows, the messages shown and whether Save Report is enabled.
+        /// </summary>
+        static Tuple<object[][], List<string>, bool> Migrate(FilterOptionsCommon p_objOptions, bool p_blImpersonation, params string[] p_arrUsers)
+        {
+            bool l_blSingle = p_arrUsers.Length == 1;
+            InputDetails.isSingleUser = l_blSingle;
+            InputDetails.m_InputDataTable = new DataTable();
+            InputDetails.m_InputDataTable.Columns.Add("Select", typeof(bool));
+            InputDetails.m_InputDataTable.Columns.Add("GSuiteId");
+            InputDetails.m_InputDataTable.Columns.Add("Password");
+            InputDetails.ExportDataTable = new DataTable();
+            InputDetails.ExportDataTable.Columns.Add("GSuiteUserID");
+            InputDetails.ExportDataTable.Columns.Add("Office365UserID");
+            InputDetails.ExportDataTable.Columns.Add("Password");
+            foreach (string l_strUser in p_arrUsers)
+            {
+                string l_strName = l_strUser.Split('@')[0];
+                InputDetails.m_InputDataTable.Rows.Add(true, l_strUser, l_blSingle ? l_strName + "-gs-pass" : null);
+                InputDetails.ExportDataTable.Rows.Add(l_strUser, l_strName + "@example.onmicrosoft.com", p_blImpersonation ? null : l_strName + "-o365-pass");
+            }
+            InputDetails.m_UserList = p_arrUsers.ToList();
+            InputDetails.m_ISOffice365UserImpersonation = p_blImpersonation;
+            InputDetails.m_OfcAdminUserId = p_blImpersonation ? "admin@example.onmicrosoft.com" : null;
+            InputDetails.m_OfcAdminPassword = p_blImpersonation ? "admin-o365-pass" : null;
+
+            using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
+            using (MainForm l_objMainForm = new MainForm("KEY", "VALUE"))
+            using (FilterOptions l_objFilterOptions = new FilterOptions { m_objFilterOptionsCommon = p_objOptions })
+            {
+                l_objMainForm.Show();
+                ExportReport l_objExportReport = new ExportReport { m_objMainForm = l_objMainForm };
+                l_objFilterOptions.m_objFilterOptionsPresenter.LoadExportReportScreen(l_objExportReport, l_objMainForm);
+                l_objFilterOptions.m_objFilterOptionsPresenter.StartExporting(InputDetails.ExportDataTable, l_objExportReport);
+                Stopwatch l_objWatch = Stopwatch.StartNew();
+                while (!l_objAnswerer.Messages.Contains(MessageClass.DownLoadingSuccessfull) && l_objWatch.Elapsed < TimeSpan.FromSeconds(60)
+                    && !l_objExportReport.dataGrdVwExportReport.Rows.Cast<DataGridViewRow>().All(r => "Failed".Equals(r.Cells[7].Value)))
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                return Tuple.Create(l_objExportReport.dataGrdVwExportReport.Rows.Cast<DataGridViewRow>()
+                    .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray()).ToArray(), l_objAnswerer.Messages, l_objExportReport.btn_SaveReport.Enabled);
+            }
+        }
+
+        /// <summary>
+        /// The mails of a mailbox in the tenant store: folder path (display names) and subject,
+        /// with " (unread)" for an unread one.
+        /// </summary>
+        List<string> StoredMails(string p_strMailbox)
+        {
+            string l_strRoot = Path.Combine(m_strStore, p_strMailbox);
+            return Directory.GetFiles(l_strRoot, "emailmessage-*.properties", SearchOption.AllDirectories).Select(f =>
+            {
+                string l_strText = File.ReadAllText(f);
+                string l_strSubject = File.ReadLines(Path.ChangeExtension(f, ".eml")).First(l => l.StartsWith("Subject: ")).Substring(9);
+                string l_strFolder = Path.GetDirectoryName(f).Substring(l_strRoot.Length).Replace(Path.DirectorySeparatorChar, '/');
+                return l_strFolder + ": " + l_strSubject + (l_strText.Contains("IsRead: True") ? "" : " (unread)");
+            }).OrderBy(s => s).ToList();
+        }
+
+        /// <summary>
+        /// The sample mails of alice dated within the range, each under the folder p_strFolders
+        /// gives for its G Suite folder ("INBOX>/Inbox|Work>/Projects"; a folder not named there
+        /// is not migrated), with its read state.
+        /// </summary>
+        static List<string> SampleMails(string p_strFolders, DateTime p_dtFrom, DateTime p_dtTo)
+        {
+            Dictionary<string, string> l_objFolders = p_strFolders.Split('|').ToDictionary(f => f.Split('>')[0], f => f.Split('>')[1]);
+            return Directory.GetFiles(s_strSample, "*.eml", SearchOption.AllDirectories).Select(f => new
+            {
+                Folder = Path.GetDirectoryName(f).Substring(s_strSample.Length + 1).Replace(Path.DirectorySeparatorChar, '/'),
+                Lines = File.ReadAllLines(f),
+                Unread = !f.EndsWith(".seen.eml")
+            }).Where(m => l_objFolders.ContainsKey(m.Folder)).Select(m => new
+            {
+                Text = l_objFolders[m.Folder] + ": " + m.Lines.First(l => l.StartsWith("Subject: ")).Substring(9) + (m.Unread ? " (unread)" : ""),
+                Date = DateTimeOffset.Parse(m.Lines.First(l => l.StartsWith("Date: ")).Substring(6), CultureInfo.InvariantCulture).UtcDateTime
+            }).Where(m => m.Date >= p_dtFrom && m.Date <= p_dtTo).Select(m => m.Text).OrderBy(s => s).ToList();
+        }
+
+        const string HIERARCHY = "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/SENT|Work>/alice@example.com/Work";
+
+        /// <summary>
+        /// The report file of alice's run whose name ends so (ExportCount.csv, SkipReport.csv).
+        /// </summary>
+        static string[] Report(string p_strEnd)
+        {
+            return File.ReadAllLines(Directory.GetFiles(Path.Combine(Application.StartupPath, "Export_Report"), "alice@example.com_*" + p_strEnd).Single());
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void EverySampleMailLandsOnceInItsFolderWithItsReadState(bool p_blImpersonation)
+        {
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate(new FilterOptionsCommon { MailSelected = true }, p_blImpersonation, "alice@example.com");
+
+            Assert.Equal(new[] { MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            Assert.True(l_objResult.Item3);
+            List<string> l_lstExpected = SampleMails(HIERARCHY, DateTime.MinValue, DateTime.MaxValue);
+            Assert.Equal(l_lstExpected, StoredMails("alice@example.onmicrosoft.com"));
+            object[] l_arrRow = Assert.Single(l_objResult.Item1);
+            Assert.Equal(new object[] { l_lstExpected.Count, 100, "Completed", "Completed" }, new[] { l_arrRow[2], l_arrRow[6], l_arrRow[7], l_arrRow[8] });
+            Assert.Matches(@"^\d\d:\d\d:\d\d$", (string)l_arrRow[5]);
+            Assert.Contains(Report("ExportCount.csv"), l => l.StartsWith(@"alice@example.com,\\alice@example.com\INBOX,"));
+        }
+
+        /// <summary>
+        /// The options J6 applies: folder mapping, the include list, the hierarchy switched off
+        /// (Gmail's folders renamed as Office 365 names them) and the mail date filter.
+        /// </summary>
+        [Theory]
+        [InlineData(null, "Work>Projects|Sent Mail>Sent", true, null, "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/Sent|Work>/alice@example.com/Projects")]
+        [InlineData("INBOX|Sent Mail", null, true, null, "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/SENT")]
+        [InlineData(null, "Work>Projects", false, null, "INBOX>/Inbox|[Gmail]/Sent Mail>/Sent Items|Work>/Projects")]
+        [InlineData(null, null, true, "2024-01-01", HIERARCHY)]
+        public void OptionsShapeWhatLands(string p_strInclude, string p_strMapping, bool p_blHierarchy, string p_strYearFrom, string p_strExpected)
+        {
+            FilterOptionsCommon l_objOptions = new FilterOptionsCommon { MailSelected = true, isMaintainFolderHierarchy = p_blHierarchy };
+            l_objOptions.isIncludeFolderList = p_strInclude != null;
+            l_objOptions.IncludeFolderList = p_strInclude == null ? null : p_strInclude.Split('|').ToList();
+            l_objOptions.FolderMapping = p_strMapping != null;
+            l_objOptions.FolderMappingDict = p_strMapping == null ? null : p_strMapping.Split('|').ToDictionary(f => f.Split('>')[0], f => f.Split('>')[1]);
+            DateTime l_dtFrom = p_strYearFrom == null ? DateTime.MinValue : DateTime.Parse(p_strYearFrom, CultureInfo.InvariantCulture);
+            DateTime l_dtTo = p_strYearFrom == null ? DateTime.MaxValue : l_dtFrom.AddYears(1).AddTicks(-1);
+            l_objOptions.EmailDateFilter = p_strYearFrom != null;
+            l_objOptions.EmailFrom = l_dtFrom;
+            l_objOptions.EmailTo = l_dtTo;
+
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate(l_objOptions, true, "alice@example.com");
+
+            Assert.Equal(new[] { MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            List<string> l_lstExpected = SampleMails(p_strExpected, l_dtFrom, l_dtTo);
+            Assert.Equal(l_lstExpected, StoredMails("alice@example.onmicrosoft.com"));
+            Assert.Equal(l_lstExpected.Count, Assert.Single(l_objResult.Item1)[2]);
+        }
+
+        /// <summary>
+        /// A folder the tenant can't make (a file stands in its way): its mails are refused,
+        /// listed in the skip report, and the run still completes with the other mails.
+        /// </summary>
+        [Fact]
+        public void MailsTheWriterRefusesGoToTheSkipReport()
+        {
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(m_strStore, "alice@example.onmicrosoft.com", "alice@example.com")).FullName, "Work"), "");
+
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate(new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
+
+            Assert.Equal(new[] { MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            Assert.Equal(SampleMails(HIERARCHY.Replace("|Work>/alice@example.com/Work", ""), DateTime.MinValue, DateTime.MaxValue), StoredMails("alice@example.onmicrosoft.com"));
+            Assert.Equal(new[] { "alice@example.com,Contract draft,Writing failed,", "alice@example.com,Contract signed,Writing failed," }, Report("SkipReport.csv").Skip(1).OrderBy(l => l));
+            Assert.Equal(4, Assert.Single(l_objResult.Item1)[2]);
+        }
+
+        /// <summary>
+        /// J9: a domain run can't read its users (the service account ships empty); each row
+        /// ends showing the failure.
+        /// </summary>
+        [Fact]
+        public void DomainRunEndsWithEachRowShowingTheFailure()
+        {
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate(new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com", "bob@example.com");
+
+            Assert.Equal(2, l_objResult.Item1.Length);
+            foreach (object[] l_arrRow in l_objResult.Item1)
+                Assert.Equal(new object[] { 0, "Failed" }, new[] { l_arrRow[2], l_arrRow[7] });
+        }
+    }
+}
