@@ -156,7 +156,8 @@ namespace GAppsToOffice365.Tests
             object[] l_arrRow = Assert.Single(l_objResult.Item1);
             Assert.Equal(new object[] { l_lstExpected.Count, 100, "Completed", "Completed" }, new[] { l_arrRow[2], l_arrRow[6], l_arrRow[7], l_arrRow[8] });
             Assert.Matches(@"^\d\d:\d\d:\d\d$", (string)l_arrRow[5]);
-            Assert.Contains(Report("ExportCount.csv"), l => l.StartsWith(@"alice@example.com,\\alice@example.com\INBOX,"));
+            // each folder's line: user, folder, total (success and fail counts follow)
+            Assert.Equal(new[] { "INBOX,2", "SENT,2", "Work,2" }, Report("ExportCount.csv").Skip(1).Select(l => l.Split(',')).Select(l => l[1].Substring(@"\\alice@example.com\".Length) + "," + l[2]).OrderBy(l => l));
         }
 
         /// <summary>

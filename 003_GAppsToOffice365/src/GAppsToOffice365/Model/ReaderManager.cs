@@ -551,8 +551,9 @@ namespace GAppsToOffice365.Model
             string StrTempDir = "m_objProcess_eFolderItemsCompletion";
             try
             {
-                // Holds the item count of the last completed folder, not a running total.
-                m_manager.m_Total_Count = (int)p_ClsFolderCompletion.m_uiFolderItemsCnt;
+                // Adds up the items of the folders completed since the manager last started the
+                // total again (at each folder change), so an empty folder on the way adds nothing.
+                m_manager.m_Total_Count += (int)p_ClsFolderCompletion.m_uiFolderItemsCnt;
             }
             catch (Exception e)
             {
