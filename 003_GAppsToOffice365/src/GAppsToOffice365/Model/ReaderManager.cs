@@ -551,8 +551,9 @@ namespace GAppsToOffice365.Model
             string StrTempDir = "m_objProcess_eFolderItemsCompletion";
             try
             {
-                // Holds the item count of the last completed folder, not a running total.
-                m_manager.m_Total_Count = (int)p_ClsFolderCompletion.m_uiFolderItemsCnt;
+                // Adds up the items of the folders completed since the manager last started the
+                // total again (at each folder change), so an empty folder on the way adds nothing.
+                m_manager.m_Total_Count += (int)p_ClsFolderCompletion.m_uiFolderItemsCnt;
             }
             catch (Exception e)
             {
@@ -712,8 +713,8 @@ namespace GAppsToOffice365.Model
                 m_objiContactCount = 0;
                 m_iErrorCode = p_ErrorCode;
 
-                // Only code 2 means the mailbox finished. Any other code is reported to listeners
-                // as a network failure.
+                // Only code 2 means the mailbox finished. With any other code the user's row
+                // shows the failure, and listeners hear of it as a network failure.
                 if (m_iErrorCode == 2)
                 {
                     // The per-user writer is disposed only for MSG output. The lock keeps this
@@ -733,6 +734,8 @@ namespace GAppsToOffice365.Model
                 }
                 else
                 {
+                    m_manager.m_UserName = p_UserName;
+                    m_manager.UpdateStatus("Failed");
                     if (this.OnNetworkFail != null)
                         OnNetworkFail(p_UserName, "Network Failure");
                 }
@@ -1237,7 +1240,7 @@ namespace GAppsToOffice365.Model
 
                     DataSourceCommon.OUTPUT_MAILSTORE_TYPE EMLFormat;
 
-                    EMLFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG;
+                    EMLFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.Office365;
 
                     // In multi-user runs, a writer is opened per mailbox. In single-user runs,
                     // this method never opens one.
