@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
 using GAppsToOffice365.View;
@@ -48,13 +49,20 @@ namespace GAppsToOffice365.Tests
             return Path.Combine(l_strDir, p_strPath);
         }
 
-        /// <summary>
-        /// What the filter screen hands on at Start, then Start itself; waits (at most 60 s) for
-        /// the completion message or for every row to show a failure.
-        /// Returns the grid's rows, the messages shown and whether Save Report is enabled.
-        /// </summary>
         static Tuple<object[][], List<string>, bool> Migrate(FilterOptionsCommon p_objOptions, bool p_blImpersonation, params string[] p_arrUsers)
         {
+            return Migrate(null, p_objOptions, p_blImpersonation, p_arrUsers);
+        }
+
+        /// <summary>
+        /// What the filter screen hands on at Start, then Start itself; waits (at most 60 s) for
+        /// the completion message or for every row to show a failure. p_objStep, when given, acts
+        /// on the report screen at each step of the wait (false) and once at its end (true).
+        /// Returns the grid's rows, the messages shown and whether Save Report is enabled.
+        /// </summary>
+        static Tuple<object[][], List<string>, bool> Migrate(Action<ExportReport, bool> p_objStep, FilterOptionsCommon p_objOptions, bool p_blImpersonation, params string[] p_arrUsers)
+        {
+            p_objStep = p_objStep ?? delegate { };
             bool l_blSingle = p_arrUsers.Length == 1;
             InputDetails.isSingleUser = l_blSingle;
             InputDetails.m_InputDataTable = new DataTable();
@@ -83,6 +91,7 @@ namespace GAppsToOffice365.Tests
                 l_objMainForm.Show();
                 ExportReport l_objExportReport = new ExportReport { m_objMainForm = l_objMainForm };
                 l_objFilterOptions.m_objFilterOptionsPresenter.LoadExportReportScreen(l_objExportReport, l_objMainForm);
+                p_objStep(l_objExportReport, false);
                 l_objFilterOptions.m_objFilterOptionsPresenter.StartExporting(InputDetails.ExportDataTable, l_objExportReport);
                 Stopwatch l_objWatch = Stopwatch.StartNew();
                 while (!l_objAnswerer.Messages.Contains(MessageClass.DownLoadingSuccessfull) && l_objWatch.Elapsed < TimeSpan.FromSeconds(60)
@@ -90,7 +99,9 @@ namespace GAppsToOffice365.Tests
                 {
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(50);
+                    p_objStep(l_objExportReport, false);
                 }
+                p_objStep(l_objExportReport, true);
                 return Tuple.Create(l_objExportReport.dataGrdVwExportReport.Rows.Cast<DataGridViewRow>()
                     .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray()).ToArray(), l_objAnswerer.Messages, l_objExportReport.btn_SaveReport.Enabled);
             }
@@ -219,6 +230,66 @@ namespace GAppsToOffice365.Tests
             Assert.Equal(2, l_objResult.Item1.Length);
             foreach (object[] l_arrRow in l_objResult.Item1)
                 Assert.Equal(new object[] { 0, "Failed" }, new[] { l_arrRow[2], l_arrRow[7] });
+        }
+
+        /// <summary>
+        /// J7: Stop on the report screen while alice's mails are being written (the first one
+        /// written holds the writer until Stop is done, so the reader can't finish first), then
+        /// Resume in her Action cell once the reader has stopped: the run ends Completed and
+        /// every mail lands once.
+        /// </summary>
+        [Fact]
+        public void StopThenResumeFromTheReportScreenWritesEveryMailOnce()
+        {
+            System.Threading.ManualResetEventSlim l_objWritten = new System.Threading.ManualResetEventSlim(), l_objStopped = new System.Threading.ManualResetEventSlim();
+            int l_iStep = 0;
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate((r, end) =>
+            {
+                if (l_iStep == 0)
+                {
+                    r.dataGrdVwExportReport.CellValueChanged += (s, e) => { if (e.ColumnIndex == 2) { l_objWritten.Set(); l_objStopped.Wait(TimeSpan.FromSeconds(60)); } };
+                    l_iStep = 1;
+                }
+                else if (l_iStep == 1 && l_objWritten.IsSet)
+                {
+                    r.BtnCancel.PerformClick();
+                    l_objStopped.Set();
+                    l_iStep = 2;
+                }
+                else if (l_iStep == 2 && InputDetails.m_objManager.m_objReaderMAnager.m_iErrorCode == 5)
+                {
+                    Assert.Equal("Resume", r.dataGrdVwExportReport.Rows[0].Cells[8].Value);
+                    typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(r.dataGrdVwExportReport, new object[] { new DataGridViewCellEventArgs(8, 0) });
+                    l_iStep = 3;
+                }
+            }, new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
+
+            Assert.Equal(3, l_iStep);
+            Assert.Equal(new[] { MessageClass.ASK_EXPORT_STOP, MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            List<string> l_lstExpected = SampleMails(HIERARCHY, DateTime.MinValue, DateTime.MaxValue);
+            Assert.Equal(l_lstExpected, StoredMails("alice@example.onmicrosoft.com"));
+            Assert.Equal(new object[] { l_lstExpected.Count, "Completed", "Completed" }, new[] { l_objResult.Item1[0][2], l_objResult.Item1[0][7], l_objResult.Item1[0][8] });
+        }
+
+        /// <summary>
+        /// J8: Save Report after a run with a refused folder writes the grid's row into the file
+        /// picked (in the program's '\' form, as the screen hands it on) and copies the run's
+        /// count and skip CSVs beside it.
+        /// </summary>
+        [Fact]
+        public void SaveReportWritesTheGridAndCopiesTheRunsCsvsBesideIt()
+        {
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(m_strStore, "alice@example.onmicrosoft.com", "alice@example.com")).FullName, "Work"), "");
+            string l_strFolder = Directory.CreateDirectory(Path.Combine(m_strStore, "saved")).FullName;
+
+            Migrate((r, end) => { if (end) r.m_objExportReportPresenter.exportToCSV(Path.Combine(l_strFolder, "report.csv").Replace('/', '\\')); },
+                new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
+
+            string[] l_arrReport = File.ReadAllLines(Path.Combine(l_strFolder, "report.csv"));
+            Assert.Equal(2, l_arrReport.Length);
+            Assert.Matches(@"^alice@example\.com,alice@example\.onmicrosoft\.com,4,0,0,\d\d:\d\d:\d\d,Completed,$", l_arrReport[1]);
+            Assert.Equal(Report("ExportCount.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*ExportCount.csv").Single()));
+            Assert.Equal(Report("SkipReport.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*SkipReport.csv").Single()));
         }
     }
 }

@@ -433,7 +433,8 @@ namespace TORTEZA.WebMailReader
                     if (LastErrorCode != ErrorCode_Messages.DownloadCompleted)
                         return;
                 }
-                LastErrorCode = ErrorCode_Messages.DownloadCompleted;
+                // A stop while the folders were listed leaves none to download: the mailbox is not done.
+                LastErrorCode = m_bStopProcess ? ErrorCode_Messages.StopProcessing : ErrorCode_Messages.DownloadCompleted;
             }
             catch (Exception ex)
             {
@@ -703,7 +704,8 @@ namespace TORTEZA.WebMailReader
                 l_bLoggedIn = chkForSuccessfulResponse(receiveResponse(l_objParams));
                 if (!l_bLoggedIn)
                 {
-                    LastErrorCode = ErrorCode_Messages.AuthenticationFailed;
+                    // A stop cuts the sign-in short: that is no failed sign-in.
+                    LastErrorCode = m_bStopProcess ? ErrorCode_Messages.StopProcessing : ErrorCode_Messages.AuthenticationFailed;
                     m_objLogFile.LogError(CLASS_NAME, "AuthenticateAndLogin", "Login Failed");
                 }
             }
@@ -723,14 +725,19 @@ namespace TORTEZA.WebMailReader
         }
 
         /// <summary>
-        /// Records why a folder's download lost its connection: no network (to resume once it is
-        /// back) or a broken connection (to resume at once); with p_bReconnect it signs in again.
+        /// Records why a folder's download lost its connection: a stop, no network (to resume once it
+        /// is back) or a broken connection (to resume at once); with p_bReconnect it signs in again.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool checkForConnection(ref TcpClient p_tcpClient, ref SslStream p_SslStream, bool p_bReconnect)
         {
             try
             {
+                if (m_bStopProcess)
+                {
+                    LastErrorCode = ErrorCode_Messages.StopProcessing;
+                    return false;
+                }
                 if (!InternetConnectionCheck())
                     checkInternet();
                 if (!InternetConnectionCheck())

@@ -66,6 +66,7 @@ namespace GoogleAppsToOffice365.View
             this.dataGrdVwExportReport.RowHeadersVisible = false;
             this.dataGrdVwExportReport.Size = new System.Drawing.Size(900, 475);
             this.dataGrdVwExportReport.TabIndex = 0;
+            this.dataGrdVwExportReport.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGrdVwExportReport_CellContentClick);
             // 
             // col_GSuiteId
             // 
@@ -147,6 +148,7 @@ namespace GoogleAppsToOffice365.View
             this.btn_SaveReport.TabIndex = 0;
             this.btn_SaveReport.Text = "Save Report";
             this.btn_SaveReport.Visible = false;
+            this.btn_SaveReport.Click += new System.EventHandler(this.btn_SaveReport_Click);
             // 
             // BtnOk
             // 
@@ -157,6 +159,7 @@ namespace GoogleAppsToOffice365.View
             this.BtnOk.TabIndex = 1;
             this.BtnOk.Text = "OK";
             this.BtnOk.Visible = false;
+            this.BtnOk.Click += new System.EventHandler(this.BtnOk_Click);
             // 
             // BtnCancel
             // 
@@ -166,6 +169,7 @@ namespace GoogleAppsToOffice365.View
             this.BtnCancel.Size = new System.Drawing.Size(100, 25);
             this.BtnCancel.TabIndex = 2;
             this.BtnCancel.Text = "Stop";
+            this.BtnCancel.Click += new System.EventHandler(this.BtnCancel_Click);
             // 
             // ExportReport
             // 

@@ -1,6 +1,10 @@
+using System;
+using System.Threading;
 using System.Windows.Forms;
+using GAppsToOffice365.Classes.Common;
 using GAppsToOffice365.View;
 using GAppsToOffice365.Presenter;
+using SysFramework.Tools;
 
 namespace GoogleAppsToOffice365.View
 {
@@ -11,6 +15,8 @@ namespace GoogleAppsToOffice365.View
     public partial class ExportReport : UserControl
     {
         #region Variables
+
+        static log4net.ILog m_objLogFile = log4net.LogManager.GetLogger("ExportReport");
 
         /// <summary>
         /// Main window the screen is shown in.
@@ -26,6 +32,8 @@ namespace GoogleAppsToOffice365.View
         /// Fills the grid from InputDetails.ExportDataTable and saves the report.
         /// </summary>
         internal ExportReportPresenter m_objExportReportPresenter = null;
+
+        private string m_ProjName = null;
 
         #endregion
 
@@ -51,6 +59,100 @@ namespace GoogleAppsToOffice365.View
             InitializeComponent();
             m_objExportReportPresenter = new ExportReportPresenter(this);
             m_objExportReportPresenter.FillDGV();
+            m_ProjName = System.Configuration.ConfigurationSettings.AppSettings["ProjectName"].ToString();
+        }
+
+        #endregion
+
+        #region Events
+
+        /// <summary>
+        /// Stop, once confirmed: every manager stops its reader (Manager.StopReader); each account
+        /// in progress is paused and offers Resume in its Action cell.
+        /// </summary>
+        private void BtnCancel_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                // The run may have ended (Stop hidden) while the question was open.
+                if (eve_StopProcess == null || SysUtil.ShowAlert(null, m_ProjName, MessageClass.ASK_EXPORT_STOP, null, null, Choice.RetryOK, IconType.W) != DialogResult.OK
+                    || !BtnCancel.Visible)
+                    return;
+                eve_StopProcess();
+                foreach (DataGridViewRow l_objRow in dataGrdVwExportReport.Rows)
+                {
+                    if ("Pause".Equals(l_objRow.Cells[col_Action.Index].Value))
+                    {
+                        l_objRow.Cells[col_Action.Index].Value = "Resume";
+                        m_PauseCount++;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("ExportReport->BtnCancel_Click() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Resume in an account's Action cell: its manager goes on with the account
+        /// (Manager.ResumeReader) on a pool thread, since the manager waits there until the
+        /// account completes. The cell offers Pause again, as the reader sets it when it goes on.
+        /// </summary>
+        private void dataGrdVwExportReport_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            try
+            {
+                if (e.RowIndex < 0 || e.ColumnIndex != col_Action.Index || eve_ResumeProcess == null
+                    || !"Resume".Equals(dataGrdVwExportReport.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
+                    return;
+                string l_strAccount = dataGrdVwExportReport.Rows[e.RowIndex].Cells[col_GSuiteId.Index].Value.ToString();
+                dataGrdVwExportReport.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = "Pause";
+                ThreadPool.QueueUserWorkItem(delegate { eve_ResumeProcess(l_strAccount); });
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("ExportReport->dataGrdVwExportReport_CellContentClick() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Save Report: the grid, with the failure CSVs beside it, into the file the user picks.
+        /// </summary>
+        private void btn_SaveReport_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                using (SaveFileDialog l_objDialog = new SaveFileDialog())
+                {
+                    l_objDialog.Filter = "CSV files (*.csv)|*.csv";
+                    l_objDialog.DefaultExt = "csv";
+                    if (l_objDialog.ShowDialog() != DialogResult.OK)
+                        return;
+                    // The program's paths use '\' (MONO_IOMAP maps them on Mono); the presenter
+                    // finds the report's folder by it.
+                    m_objExportReportPresenter.exportToCSV(l_objDialog.FileName.Replace('/', '\\'));
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("ExportReport->btn_SaveReport_Click() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// OK at the end: a new input screen, as Home does.
+        /// </summary>
+        private void BtnOk_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                m_objExportReportPresenter.LoadInputUserControl(new InputUserControl(), m_objMainForm);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("ExportReport->BtnOk_Click() : " + ex.Message);
+            }
         }
 
         #endregion
