@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using log4net;
 using MimeKit;
 using TORTEZA.SysMessagingItems;
@@ -58,9 +58,9 @@ namespace TORTEZA.MessagingHelper
                     m_objMail.SenderName = objSender.Name;
                     break;
                 }
-                m_objMail.To = JoinAddresses(objMessage.To);
-                m_objMail.CC = JoinAddresses(objMessage.Cc);
-                m_objMail.BCC = JoinAddresses(objMessage.Bcc);
+                m_objMail.To = string.Join(";", objMessage.To.Mailboxes.Select(a => a.Address));
+                m_objMail.CC = string.Join(";", objMessage.Cc.Mailboxes.Select(a => a.Address));
+                m_objMail.BCC = string.Join(";", objMessage.Bcc.Mailboxes.Select(a => a.Address));
                 if (objMessage.Date != DateTimeOffset.MinValue)
                     m_objMail.SentOn = objMessage.Date.LocalDateTime;
                 m_objMail.ReceivedDateTime = GetReceivedDate(objMessage);
@@ -94,17 +94,6 @@ namespace TORTEZA.MessagingHelper
             {
                 m_objLogFile.Error(CLASS_NAME + "->" + "MailHeaderPropertiesMapping() : " + ex.Message);
             }
-        }
-
-        /// <summary>
-        /// The addresses of a list joined with ';', or null for an empty list.
-        /// </summary>
-        private static string JoinAddresses(InternetAddressList p_objList)
-        {
-            List<string> lstAddresses = new List<string>();
-            foreach (MailboxAddress objAddress in p_objList.Mailboxes)
-                lstAddresses.Add(objAddress.Address);
-            return lstAddresses.Count > 0 ? string.Join(";", lstAddresses) : null;
         }
 
         /// <summary>
