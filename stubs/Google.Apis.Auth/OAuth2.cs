@@ -29,13 +29,20 @@ namespace Google.Apis.Auth.OAuth2
     /// </summary>
     public class UserCredential : IConfigurableHttpClientInitializer
     {
+        #region Declarations
+
+        private readonly string m_strUserId;
+        private TokenResponse m_objToken;
+
+        #endregion
+
         #region Constructor
 
         internal UserCredential(AuthorizationCodeFlow p_objFlow, string p_strUserId, TokenResponse p_objToken)
         {
             Flow = p_objFlow;
-            UserId = p_strUserId;
-            Token = p_objToken;
+            m_strUserId = p_strUserId;
+            m_objToken = p_objToken;
         }
 
         #endregion
@@ -43,8 +50,6 @@ namespace Google.Apis.Auth.OAuth2
         #region Properties
 
         public AuthorizationCodeFlow Flow { get; private set; }
-        public string UserId { get; private set; }
-        public TokenResponse Token { get; private set; }
 
         #endregion
 
@@ -56,16 +61,16 @@ namespace Google.Apis.Auth.OAuth2
         /// </summary>
         public async Task<bool> RefreshTokenAsync(CancellationToken p_objCancel)
         {
-            if (GmailStandInUsers.Find(UserId) == null || Token == null || string.IsNullOrEmpty(Token.RefreshToken))
+            if (GmailStandInUsers.Find(m_strUserId) == null || m_objToken == null || string.IsNullOrEmpty(m_objToken.RefreshToken))
                 return false;
-            Token = TokenResponse.Issue(Token.Scope, Token.RefreshToken);
-            await Flow.DataStore.StoreAsync(UserId, Token);
+            m_objToken = TokenResponse.Issue(m_objToken.RefreshToken);
+            await Flow.DataStore.StoreAsync(m_strUserId, m_objToken);
             return true;
         }
 
         public void Initialize(ConfigurableHttpClient p_objHttpClient)
         {
-            p_objHttpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token.AccessToken);
+            p_objHttpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", m_objToken.AccessToken);
         }
 
         #endregion
@@ -81,17 +86,16 @@ namespace Google.Apis.Auth.OAuth2
         /// stored, the consent is granted and a new token is stored there.
         /// </summary>
         public static async Task<UserCredential> AuthorizeAsync(ClientSecrets p_objClientSecrets, IEnumerable<string> p_lstScopes,
-            string p_strUser, CancellationToken p_objCancel, IDataStore p_objDataStore = null)
+            string p_strUser, CancellationToken p_objCancel, IDataStore p_objDataStore)
         {
-            IDataStore l_objStore = p_objDataStore ?? new FileDataStore(typeof(GoogleWebAuthorizationBroker).FullName);
-            TokenResponse l_objToken = await l_objStore.GetAsync<TokenResponse>(p_strUser);
+            TokenResponse l_objToken = await p_objDataStore.GetAsync<TokenResponse>(p_strUser);
             if (l_objToken == null)
             {
                 p_objCancel.ThrowIfCancellationRequested();
-                l_objToken = TokenResponse.Issue(string.Join(" ", p_lstScopes), Guid.NewGuid().ToString("N"));
-                await l_objStore.StoreAsync(p_strUser, l_objToken);
+                l_objToken = TokenResponse.Issue(Guid.NewGuid().ToString("N"));
+                await p_objDataStore.StoreAsync(p_strUser, l_objToken);
             }
-            return new UserCredential(new AuthorizationCodeFlow(l_objStore), p_strUser, l_objToken);
+            return new UserCredential(new AuthorizationCodeFlow(p_objDataStore), p_strUser, l_objToken);
         }
     }
 }
@@ -121,12 +125,10 @@ namespace Google.Apis.Auth.OAuth2.Responses
     {
         public string AccessToken { get; set; }
         public string RefreshToken { get; set; }
-        public string Scope { get; set; }
-        public DateTime IssuedUtc { get; set; }
 
-        internal static TokenResponse Issue(string p_strScope, string p_strRefreshToken)
+        internal static TokenResponse Issue(string p_strRefreshToken)
         {
-            return new TokenResponse { AccessToken = Guid.NewGuid().ToString("N"), RefreshToken = p_strRefreshToken, Scope = p_strScope, IssuedUtc = DateTime.UtcNow };
+            return new TokenResponse { AccessToken = Guid.NewGuid().ToString("N"), RefreshToken = p_strRefreshToken };
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Independentsoft.Exchange
         /// <summary>Signs in with the credential and opens the folder of the impersonated mailbox, else the account's own.</summary>
         public FindFolderResponse FindFolder(StandardFolder p_enmFolder, FolderQueryTraversal p_enmTraversal)
         {
-            if (m_objCredential == null || !TenantStore.CheckPassword(m_objCredential.UserName, m_objCredential.Password))
+            if (!TenantStore.CheckPassword(m_objCredential))
                 throw new WebException("The remote server returned an error: (401) Unauthorized.");
             string l_strMailbox = ExchangeImpersonation != null ? ExchangeImpersonation.m_strAddress : m_objCredential.UserName;
             if (TenantStore.MailboxPath(l_strMailbox) == null)
@@ -52,10 +52,7 @@ namespace Independentsoft.Exchange.Autodiscover
 {
     public enum UserSettingName { ExternalMailboxServer, InternalMailboxServer }
 
-    public class UserSetting
-    {
-        public string Value { get; set; }
-    }
+    public class UserSetting { }
 
     /// <summary>The settings answered for a user; a setting not asked for reads as null.</summary>
     public class UserSettingCollection
@@ -94,13 +91,13 @@ namespace Independentsoft.Exchange.Autodiscover
         /// <summary>The mailbox server settings asked for a user of the tenant, once the credential signs in.</summary>
         public GetUserSettingsResponse GetUserSettings(string p_strAddress, IList<UserSettingName> p_objNames)
         {
-            if (m_objCredential == null || !TenantStore.CheckPassword(m_objCredential.UserName, m_objCredential.Password))
+            if (!TenantStore.CheckPassword(m_objCredential))
                 throw new WebException("The remote server returned an error: (401) Unauthorized.");
             if (!TenantStore.IsAccount(p_strAddress))
                 throw new WebException("Autodiscover: the user " + p_strAddress + " is not found.");
             UserResponse l_objUser = new UserResponse();
             foreach (UserSettingName l_enmName in p_objNames)
-                l_objUser.UserSettings.m_objSettings[l_enmName] = new UserSetting { Value = "outlook.office365.com" };
+                l_objUser.UserSettings.m_objSettings[l_enmName] = new UserSetting();
             GetUserSettingsResponse l_objResponse = new GetUserSettingsResponse();
             l_objResponse.UserResponses.Add(l_objUser);
             return l_objResponse;

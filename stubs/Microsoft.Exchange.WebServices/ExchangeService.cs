@@ -3,6 +3,7 @@
 // (Office365Stub.TenantStore) instead of Office 365. No address is ever contacted.
 using System;
 using System.IO;
+using System.Net;
 using Office365Stub;
 
 namespace Microsoft.Exchange.WebServices.Autodiscover
@@ -42,16 +43,10 @@ namespace Microsoft.Exchange.WebServices.Data
         public ServerBusyException(string p_strMessage) : base(p_strMessage) { }
     }
 
-    public class WebCredentials
+    /// <summary>A user name and password (here: a NetworkCredential, as the tenant store checks it).</summary>
+    public class WebCredentials : NetworkCredential
     {
-        internal readonly string m_strUser;
-        internal readonly string m_strPassword;
-
-        public WebCredentials(string p_strUser, string p_strPassword)
-        {
-            m_strUser = p_strUser;
-            m_strPassword = p_strPassword;
-        }
+        public WebCredentials(string p_strUser, string p_strPassword) : base(p_strUser, p_strPassword) { }
     }
 
     public class ImpersonatedUserId
@@ -86,7 +81,7 @@ namespace Microsoft.Exchange.WebServices.Data
         /// </summary>
         public void AutodiscoverUrl(string p_strAddress, Func<string, bool> p_fnRedirectionUrlValidation)
         {
-            if (Credentials == null || !TenantStore.CheckPassword(Credentials.m_strUser, Credentials.m_strPassword))
+            if (!TenantStore.CheckPassword(Credentials))
                 throw new AutodiscoverLocalException("The Autodiscover service couldn't be located: sign-in failed.");
             if (!TenantStore.IsAccount(p_strAddress))
                 throw new AutodiscoverLocalException("The Autodiscover service couldn't be located for " + p_strAddress + ".");
@@ -112,9 +107,9 @@ namespace Microsoft.Exchange.WebServices.Data
         {
             if (Url == null)
                 throw new ServiceLocalException("The Url property on the ExchangeService object must be set.");
-            if (Credentials == null || !TenantStore.CheckPassword(Credentials.m_strUser, Credentials.m_strPassword))
+            if (!TenantStore.CheckPassword(Credentials))
                 throw new ServiceResponseException("The request failed. The remote server returned an error: (401) Unauthorized.");
-            string l_strTarget = ImpersonatedUserId != null ? ImpersonatedUserId.m_strId : Credentials.m_strUser;
+            string l_strTarget = ImpersonatedUserId != null ? ImpersonatedUserId.m_strId : Credentials.UserName;
             string l_strPath = TenantStore.MailboxPath(l_strTarget);
             if (l_strPath == null)
                 throw new ServiceResponseException("The SMTP address has no mailbox associated with it: " + l_strTarget);

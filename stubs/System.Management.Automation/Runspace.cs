@@ -1,7 +1,7 @@
 // Stand-in for Windows PowerShell's hosting API (System.Management.Automation) with the MSOnline
 // module: a runspace that knows Connect-MsolService (signs in against the local Office 365
-// tenant store, Office365Stub.TenantStore) and Get-MsolUser (one object per mailbox, with
-// UserPrincipalName). Any other command is reported as unknown in Pipeline.Error.
+// tenant store, Office365Stub.TenantStore) and Get-MsolUser (one object per mailbox). Any
+// other command is reported as unknown in Pipeline.Error.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,32 +12,13 @@ using Office365Stub;
 
 namespace System.Management.Automation
 {
-    public class PSCredential
+    /// <summary>A user name and password (here: a NetworkCredential, as the tenant store checks it).</summary>
+    public class PSCredential : NetworkCredential
     {
-        internal readonly string m_strUserName;
-        internal readonly SecureString m_objPassword;
-
-        public PSCredential(string p_strUserName, SecureString p_objPassword)
-        {
-            m_strUserName = p_strUserName;
-            m_objPassword = p_objPassword;
-        }
+        public PSCredential(string p_strUserName, SecureString p_objPassword) : base(p_strUserName, p_objPassword) { }
     }
 
-    public class PSPropertyInfo
-    {
-        internal PSPropertyInfo(object p_objValue)
-        {
-            Value = p_objValue;
-        }
-
-        public object Value { get; private set; }
-    }
-
-    public class PSObject
-    {
-        public Dictionary<string, PSPropertyInfo> Properties { get; } = new Dictionary<string, PSPropertyInfo>(StringComparer.OrdinalIgnoreCase);
-    }
+    public class PSObject { }
 }
 
 namespace System.Management.Automation.Runspaces
@@ -127,7 +108,7 @@ namespace System.Management.Automation.Runspaces
     {
         private readonly InitialSessionState m_objState;
         private bool m_blOpen;
-        private string m_strConnectedUser;
+        private bool m_blConnected;
 
         internal Runspace(InitialSessionState p_objState)
         {
@@ -151,26 +132,17 @@ namespace System.Management.Automation.Runspaces
             bool l_blMsOnline = m_objState.m_objModules.Contains("MSOnline", StringComparer.OrdinalIgnoreCase);
             if (l_blMsOnline && string.Equals(p_objCommand.m_strName, "Connect-MsolService", StringComparison.OrdinalIgnoreCase))
             {
-                PSCredential l_objCredential = p_objCommand.Parameters.Where(p => string.Equals(p.m_strName, "Credential", StringComparison.OrdinalIgnoreCase)).Select(p => p.m_objValue).FirstOrDefault() as PSCredential;
-                m_strConnectedUser = null;
-                if (l_objCredential != null && TenantStore.CheckPassword(l_objCredential.m_strUserName, new NetworkCredential(string.Empty, l_objCredential.m_objPassword).Password))
-                    m_strConnectedUser = l_objCredential.m_strUserName;
-                else
+                m_blConnected = TenantStore.CheckPassword(p_objCommand.Parameters.Where(p => string.Equals(p.m_strName, "Credential", StringComparison.OrdinalIgnoreCase)).Select(p => p.m_objValue).FirstOrDefault() as PSCredential);
+                if (!m_blConnected)
                     p_objErrors.Add("Connect-MsolService : Authentication Error: Bad username or password.");
             }
             else if (l_blMsOnline && string.Equals(p_objCommand.m_strName, "Get-MsolUser", StringComparison.OrdinalIgnoreCase))
             {
-                if (m_strConnectedUser == null)
+                if (!m_blConnected)
                     p_objErrors.Add("Get-MsolUser : You must call the Connect-MsolService cmdlet before calling any other cmdlets.");
                 else
-                {
                     foreach (string l_strAddress in TenantStore.Accounts().Keys)
-                    {
-                        PSObject l_objUser = new PSObject();
-                        l_objUser.Properties["UserPrincipalName"] = new PSPropertyInfo(l_strAddress);
-                        l_objOutput.Add(l_objUser);
-                    }
-                }
+                        l_objOutput.Add(new PSObject());
             }
             else
                 p_objErrors.Add("The term '" + p_objCommand.m_strName + "' is not recognized as the name of a cmdlet, function, script file, or operable program.");

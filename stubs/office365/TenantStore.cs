@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 
 namespace Office365Stub
 {
@@ -44,10 +45,11 @@ namespace Office365Stub
             return !string.IsNullOrEmpty(p_strAddress) && Accounts().ContainsKey(p_strAddress.ToLowerInvariant());
         }
 
-        internal static bool CheckPassword(string p_strAddress, string p_strPassword)
+        /// <summary>The credential names an account of the tenant and holds its password; false for null.</summary>
+        internal static bool CheckPassword(NetworkCredential p_objCredential)
         {
             string l_strPassword;
-            return !string.IsNullOrEmpty(p_strAddress) && Accounts().TryGetValue(p_strAddress.ToLowerInvariant(), out l_strPassword) && l_strPassword == p_strPassword;
+            return p_objCredential != null && !string.IsNullOrEmpty(p_objCredential.UserName) && Accounts().TryGetValue(p_objCredential.UserName.ToLowerInvariant(), out l_strPassword) && l_strPassword == p_objCredential.Password;
         }
 
         /// <summary>The mailbox folder of an account (made when missing); null for an unknown address.</summary>
