@@ -772,7 +772,7 @@ namespace TORTEZA.WebMailReader
 					CalcualteThrottling();
 				}
 				#endregion
-				CreateTcpClient(1);
+				CreateTCPForEmails(ref m_tcpClient);
 				if (isUse_Max_Value)
 					m_tcpClient.ReceiveTimeout = 60000;
 				else

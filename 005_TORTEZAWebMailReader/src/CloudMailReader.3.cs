@@ -302,7 +302,6 @@ namespace TORTEZA.WebMailReader
         {
             m_bStopProcess = false;
             LastErrorCode = ErrorCode_Messages.Other;
-            m_NumberOf_Zero_Bytes_occur = 0;
         }
 
         /// <summary>
@@ -371,7 +370,7 @@ namespace TORTEZA.WebMailReader
                 m_objMailbox.m_objMailboxID.m_strMailboxID = p_strUserName;
                 m_objMailbox.m_strMailboxName = p_strUserName;
 
-                CreateTcpClient(1);
+                CreateTCPForEmails(ref m_tcpClient);
                 l_objSsl = new SslStream(m_tcpClient.GetStream());
                 l_objSsl.ReadTimeout = RECEIVE_tIMEOUT;
                 if (!AuthenticateAndLogin(ref l_objSsl))
@@ -531,7 +530,6 @@ namespace TORTEZA.WebMailReader
                 l_objThreadData.downLoadParams = m_downLoadParams;
                 l_objThreadData.mailIDDictionary = l_dictUids;
                 l_objThreadData.ResumeDownload = p_bHasLastUid;
-                Interlocked.Increment(ref m_intThreadCounter);
                 startIteration(l_objThreadData);
             }
             catch (Exception ex)
@@ -651,35 +649,6 @@ namespace TORTEZA.WebMailReader
         }
 
         /// <summary>
-        /// Opens the reader's own connection to the server, after closing any old one, in at most the
-        /// given number of attempts.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CreateTcpClient(int p_nAttemptCnt)
-        {
-            for (int l_nAttempt = 0; l_nAttempt < p_nAttemptCnt; l_nAttempt++)
-            {
-                try
-                {
-                    if (!InternetConnectionCheck())
-                    {
-                        if (ah != null)
-                            ah("", LastErrorCode.ToString());
-                        LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
-                        return;
-                    }
-                    CloseTCPForEmail(ref m_tcpClient);
-                    m_tcpClient = new TcpClient(m_hostName, PortNumber);
-                    return;
-                }
-                catch (Exception ex)
-                {
-                    m_objLogFile.LogError(CLASS_NAME, "CreateTcpClient", ex);
-                }
-            }
-        }
-
-        /// <summary>
         /// The TLS handshake, the greeting and LOGIN on the reader's own connection; true when signed in.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -726,41 +695,32 @@ namespace TORTEZA.WebMailReader
 
         /// <summary>
         /// Records why a folder's download lost its connection: a stop, no network (to resume once it
-        /// is back) or a broken connection (to resume at once); with p_bReconnect it signs in again.
+        /// is back) or a broken connection (to resume at once). Its one caller asks for no reconnect.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool checkForConnection(ref TcpClient p_tcpClient, ref SslStream p_SslStream, bool p_bReconnect)
+        private void checkForConnection(ref TcpClient p_tcpClient, ref SslStream p_SslStream, bool p_bReconnect)
         {
             try
             {
                 if (m_bStopProcess)
-                {
                     LastErrorCode = ErrorCode_Messages.StopProcessing;
-                    return false;
-                }
-                if (!InternetConnectionCheck())
-                    checkInternet();
-                if (!InternetConnectionCheck())
+                else
                 {
-                    if (ah != null)
-                        ah(m_sUserName, LastErrorCode.ToString());
-                    LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
-                    return false;
+                    checkInternet();
+                    if (InternetConnectionCheck())
+                        LastErrorCode = ErrorCode_Messages.NetworkFaulty;
+                    else
+                    {
+                        if (ah != null)
+                            ah(m_sUserName, LastErrorCode.ToString());
+                        LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
+                    }
                 }
-                LastErrorCode = ErrorCode_Messages.NetworkFaulty;
-                if (!p_bReconnect)
-                    return false;
-                CreateTcpClient(RETRY_DOWNLOADING_COUNT);
-                p_tcpClient = m_tcpClient;
-                p_SslStream = new SslStream(p_tcpClient.GetStream());
-                p_SslStream.ReadTimeout = RECEIVE_tIMEOUT;
-                return AuthenticateAndLogin(ref p_SslStream);
             }
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "checkForConnection", ex);
             }
-            return false;
         }
 
         /// <summary>
