@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,7 @@ namespace GAppsToOffice365.Tests
     public class CloudMailReaderTests
     {
         private static readonly string s_strBin = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-        private static readonly string s_strSample = Path.Combine(s_strBin, "..", "..", "..", "..", "stubs", "gmail", "sample", "alice@example.com");
+        private static readonly List<string> s_lstSampleMails = SampleTests.SampleMails(@"INBOX>\\alice@example.com\INBOX|[Gmail]/Sent Mail>\\alice@example.com\SENT|Work>\\alice@example.com\Work", DateTime.MinValue, DateTime.MaxValue);
 
         private static ICloudReader CreateReader(string p_strPassword)
         {
@@ -65,13 +66,9 @@ namespace GAppsToOffice365.Tests
             Assert.Equal(2, l_objReader.GetLastErrorCode(out string l_strMessage));
             Assert.Equal(2, l_iCompletion);
             Assert.Superset(new HashSet<string> { @"\\alice@example.com\INBOX", @"\\alice@example.com\SENT", @"\\alice@example.com\Work" }, new HashSet<string>(l_lstFolders));
-            // subject and read state of each sample mail (NAME.seen.eml is read)
-            var l_lstExpected = Directory.GetFiles(s_strSample, "*.eml", SearchOption.AllDirectories)
-                .Select(p_strFile => File.ReadLines(p_strFile).First(p_strLine => p_strLine.StartsWith("Subject: ")).Substring(9) + (p_strFile.EndsWith(".seen.eml") ? "" : " (unread)"));
-            Assert.Equal(l_lstExpected.OrderBy(s => s), l_lstMails.Select(m => m.Subject + (m.UnRead ? " (unread)" : "")).OrderBy(s => s));
+            Assert.Equal(s_lstSampleMails, l_lstMails.Select(m => m.m_strFolderPath + ": " + m.Subject + (m.UnRead ? " (unread)" : "")).OrderBy(s => s));
             foreach (Mail l_objMail in l_lstMails)
             {
-                Assert.Contains(l_objMail.m_strFolderPath, l_lstFolders);
                 Assert.StartsWith("From: ", File.ReadAllText(l_objMail.m_strEMLFilePath));
                 Assert.DoesNotContain("$ OK", File.ReadAllText(l_objMail.m_strEMLFilePath));
             }
@@ -95,7 +92,7 @@ namespace GAppsToOffice365.Tests
             } while (l_objReader.GetLastErrorCode(out l_strMessage) == 5);
 
             Assert.Equal(2, l_objReader.GetLastErrorCode(out l_strMessage));
-            Assert.Equal(Directory.GetFiles(s_strSample, "*.eml", SearchOption.AllDirectories).Length, l_lstSubjects.Distinct().Count());
+            Assert.Equal(s_lstSampleMails.Count, l_lstSubjects.Distinct().Count());
             Assert.Equal(l_lstSubjects.Distinct().Count(), l_lstSubjects.Count);
         }
 

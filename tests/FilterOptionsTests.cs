@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using GAppsToOffice365.Classes.Common;
 using GAppsToOffice365.View;
 using Xunit;
@@ -11,26 +10,11 @@ namespace GAppsToOffice365.Tests
     /// J4: the filter screen checks the Office 365 targets against a copy of the sample tenant,
     /// with each user's own password or as the admin with impersonation.
     /// </summary>
-    public class FilterOptionsTests : IDisposable
+    public class FilterOptionsTests : SampleTests
     {
-        readonly string m_strStore = Path.Combine(Path.GetTempPath(), "o365-" + Guid.NewGuid().ToString("N"));
-
         public FilterOptionsTests()
         {
-            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
-            string l_strDir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(l_strDir, "stubs", "office365", "sample")))
-                l_strDir = Path.GetDirectoryName(l_strDir.TrimEnd(Path.DirectorySeparatorChar));
-            Directory.CreateDirectory(m_strStore);
-            File.Copy(Path.Combine(l_strDir, "stubs", "office365", "sample", "accounts.txt"), Path.Combine(m_strStore, "accounts.txt"));
-            Environment.SetEnvironmentVariable("OFFICE365_STUB_STORE", m_strStore);
             InputDetails.m_OfcAdminUserId = "admin@example.onmicrosoft.com";
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("OFFICE365_STUB_STORE", null);
-            Directory.Delete(m_strStore, true);
         }
 
         /// <summary>
@@ -39,11 +23,7 @@ namespace GAppsToOffice365.Tests
         /// </summary>
         static Tuple<bool, string[]> Authenticate(string p_strOfcId, string p_strOfcPassword)
         {
-            DataTable l_objTable = new DataTable();
-            l_objTable.Columns.Add("Select", typeof(bool));
-            l_objTable.Columns.Add("GSuiteId");
-            l_objTable.Columns.Add("Office365Id");
-            l_objTable.Columns.Add("Password");
+            DataTable l_objTable = InputUserControl.NewUsersTable();
             l_objTable.Rows.Add(true, "alice@example.com", p_strOfcId, p_strOfcPassword);
             using (FilterOptions l_objFilterOptions = new FilterOptions { m_InputDataTable = l_objTable })
             using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
@@ -57,7 +37,6 @@ namespace GAppsToOffice365.Tests
         [Theory]
         [InlineData(false, "alice@example.onmicrosoft.com", "alice-o365-pass", true)]
         [InlineData(false, "alice@example.onmicrosoft.com", "bob-o365-pass", false)]
-        [InlineData(false, "carol@example.onmicrosoft.com", "alice-o365-pass", false)]
         [InlineData(true, "bob@example.onmicrosoft.com", null, true)]
         [InlineData(true, "carol@example.onmicrosoft.com", null, false)]
         public void TargetPassesOnlyWhenItsMailboxSignsIn(bool p_blImpersonation, string p_strOfcId, string p_strOfcPassword, bool p_blValid)

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
@@ -14,6 +15,30 @@ namespace GAppsToOffice365.Tests
     /// </summary>
     public class InputUserControlTests
     {
+        /// <summary>
+        /// Runs p_objTest on the main window's input screen, under the UI's synchronization context
+        /// (a sign-in worker completes on the UI thread, as in the program), answering every message.
+        /// </summary>
+        static void OnInputScreen(Action<InputUserControl, MessageBoxAnswerer> p_objTest)
+        {
+            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
+            SynchronizationContext l_objContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
+                using (MainForm l_objMainForm = new MainForm("KEY", "VALUE"))
+                {
+                    l_objMainForm.Show();
+                    p_objTest((InputUserControl)l_objMainForm.Main_Panel.Controls[0], l_objAnswerer);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(l_objContext);
+            }
+        }
+
         /// <summary>
         /// Clicks Sign In; the processing window is closed after 60 s at the latest, so a sign-in
         /// that never ends fails the test instead of hanging it.
@@ -29,88 +54,65 @@ namespace GAppsToOffice365.Tests
         }
 
         [Fact]
-        public void OneUserSignsInAndIsListedAndAWrongPasswordIsRefused()
+        public void OneUserSignsInAndGoesOnToTheFilterScreenAndAWrongPasswordIsRefused()
         {
-            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
-            SynchronizationContext l_objContext = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            try
+            OnInputScreen((l_objView, l_objAnswerer) =>
             {
-                using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
-                using (Form l_objForm = new Form())
-                {
-                    InputUserControl l_objView = new InputUserControl();
-                    l_objForm.Controls.Add(l_objView);
-                    l_objForm.Show();
+                SignIn(l_objView, "bob@example.com", "");
+                Assert.Equal(MessageClass.Gapps_Password, l_objAnswerer.Messages.Last());
 
-                    SignIn(l_objView, "bob@example.com", "");
-                    Assert.Equal(MessageClass.Gapps_Password, l_objAnswerer.Messages[l_objAnswerer.Messages.Count - 1]);
+                SignIn(l_objView, "bob@example.com", "not-bob-gs-pass");
+                Assert.Equal("bob@example.com" + MessageClass.Login_Failed, l_objAnswerer.Messages.Last());
+                Assert.Equal(0, l_objView.dgv_InputCredentials.Rows.Count);
 
-                    SignIn(l_objView, "bob@example.com", "not-bob-gs-pass");
-                    Assert.Equal("bob@example.com" + MessageClass.Login_Failed, l_objAnswerer.Messages[l_objAnswerer.Messages.Count - 1]);
-                    Assert.Equal(0, l_objView.dgv_InputCredentials.Rows.Count);
+                SignIn(l_objView, "alice@example.com", "alice-gs-pass");
+                DataGridViewRow l_objRow = Assert.Single(l_objView.dgv_InputCredentials.Rows.Cast<DataGridViewRow>());
+                Assert.Equal(new object[] { true, "alice@example.com", "alice-gs-pass" }, new[] { l_objRow.Cells[0].Value, l_objRow.Cells[1].Value, l_objRow.Cells[2].Value });
 
-                    SignIn(l_objView, "alice@example.com", "alice-gs-pass");
-                    Assert.Equal(1, l_objView.dgv_InputCredentials.Rows.Count);
-                    DataGridViewRow l_objRow = l_objView.dgv_InputCredentials.Rows[0];
-                    Assert.Equal(new object[] { true, "alice@example.com", "alice-gs-pass" }, new object[] { l_objRow.Cells[0].Value, l_objRow.Cells[1].Value, l_objRow.Cells[2].Value });
-                    Assert.Equal("alice@example.com", Assert.Single(l_objView.m_SingleUser)[0]);
-                }
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(l_objContext);
-            }
+                // Next: the migration gets her G Suite password; the filter screen asks for her target
+                Control l_objPanel = l_objView.Parent;
+                l_objView.btn_Next.PerformClick();
+                Assert.Equal(new object[] { true, "alice@example.com", "alice-gs-pass" }, InputDetails.m_InputDataTable.Rows[0].ItemArray);
+                l_objRow = ((FilterOptions)Assert.Single(l_objPanel.Controls)).dgv_OfcCredentials.Rows[0];
+                Assert.Equal(new object[] { true, "alice@example.com", null, null }, l_objRow.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+            });
         }
 
         [Fact]
-        public void DomainAdminLoadsACsvOfTheDomainsUsers()
+        public void DomainAdminSignsInAndLoadsACsvOfTheDomainsUsers()
         {
-            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
             string l_strCsv = Path.GetTempFileName();
             try
             {
-                using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
-                using (InputUserControl l_objView = new InputUserControl())
+                OnInputScreen((l_objView, l_objAnswerer) =>
                 {
-                    Assert.True(l_objView.m_objPresenter.AuthenticateAdminUserForBackup("alice@example.com"));
+                    l_objView.rdb_Domain.Checked = true;
+                    SignIn(l_objView, "alice@example.com", "");
+                    Assert.Equal(MessageClass.Select_Csv, l_objAnswerer.Messages.Last());
 
                     File.WriteAllLines(l_strCsv, new string[] {
                         "UserName,Office365UserID,Password",
                         "alice@example.com,alice@example.onmicrosoft.com,alice-o365-pass",
                         "carol@example.com,carol@example.onmicrosoft.com,carol-o365-pass",
                         "bob@example.com,bob@example.onmicrosoft.com,bob-o365-pass" });
-                    DataTable l_objTable = NewCSVTable();
+                    DataTable l_objTable = InputUserControl.NewUsersTable();
                     l_objView.m_objPresenter.createDataTableForCSV(ref l_objTable, l_strCsv);
                     Assert.Equal(2, l_objTable.Rows.Count);
                     Assert.Equal(new object[] { true, "alice@example.com", "alice@example.onmicrosoft.com", "alice-o365-pass" }, l_objTable.Rows[0].ItemArray);
                     Assert.Equal(new object[] { true, "bob@example.com", "bob@example.onmicrosoft.com", "bob-o365-pass" }, l_objTable.Rows[1].ItemArray);
-                    Assert.Equal(MessageClass.InvaliUserIds, l_objAnswerer.Messages[l_objAnswerer.Messages.Count - 1]);
+                    Assert.Equal(MessageClass.InvaliUserIds, l_objAnswerer.Messages.Last());
 
                     File.WriteAllText(l_strCsv, "");
-                    l_objTable = NewCSVTable();
+                    l_objTable = InputUserControl.NewUsersTable();
                     l_objView.m_objPresenter.createDataTableForCSV(ref l_objTable, l_strCsv);
                     Assert.Equal(0, l_objTable.Rows.Count);
-                    Assert.Equal(MessageClass.Empty_CSV, l_objAnswerer.Messages[l_objAnswerer.Messages.Count - 1]);
-                }
+                    Assert.Equal(MessageClass.Empty_CSV, l_objAnswerer.Messages.Last());
+                });
             }
             finally
             {
                 File.Delete(l_strCsv);
             }
-        }
-
-        /// <summary>
-        /// The table the input screen loads a CSV into.
-        /// </summary>
-        static DataTable NewCSVTable()
-        {
-            DataTable l_objTable = new DataTable();
-            l_objTable.Columns.Add("Select", typeof(bool));
-            l_objTable.Columns.Add("GSuiteId");
-            l_objTable.Columns.Add("Office365Id");
-            l_objTable.Columns.Add("Password");
-            return l_objTable;
         }
     }
 }

@@ -15,38 +15,16 @@ using Xunit;
 namespace GAppsToOffice365.Tests
 {
     /// <summary>
-    /// J6 and J9: Start on the filter screen migrates the G Suite stand-in's users into a copy of
+    /// J6 to J9: Start on the filter screen migrates the G Suite stand-in's users into a copy of
     /// the sample Office 365 tenant, through the program's own managers, reader and writer.
     /// </summary>
-    public class MigrationTests : IDisposable
+    public class MigrationTests : SampleTests
     {
-        readonly string m_strStore = Path.Combine(Path.GetTempPath(), "o365-" + Guid.NewGuid().ToString("N"));
-        static readonly string s_strSample = FindUp(Path.Combine("stubs", "gmail", "sample", "alice@example.com"));
-
         public MigrationTests()
         {
-            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
-            ClassObjects.ResourceStrManager = new SYSLocalLibrary.ClassResourceManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSMessages.xml"));
-            Directory.CreateDirectory(m_strStore);
-            File.Copy(Path.Combine(FindUp(Path.Combine("stubs", "office365", "sample")), "accounts.txt"), Path.Combine(m_strStore, "accounts.txt"));
-            Environment.SetEnvironmentVariable("OFFICE365_STUB_STORE", m_strStore);
             // the reports of earlier runs (their names differ only by the second they were made)
             if (Directory.Exists(Path.Combine(Application.StartupPath, "Export_Report")))
                 Directory.Delete(Path.Combine(Application.StartupPath, "Export_Report"), true);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("OFFICE365_STUB_STORE", null);
-            Directory.Delete(m_strStore, true);
-        }
-
-        static string FindUp(string p_strPath)
-        {
-            string l_strDir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(l_strDir, p_strPath)))
-                l_strDir = Path.GetDirectoryName(l_strDir.TrimEnd(Path.DirectorySeparatorChar));
-            return Path.Combine(l_strDir, p_strPath);
         }
 
         static Tuple<object[][], List<string>, bool> Migrate(FilterOptionsCommon p_objOptions, bool p_blImpersonation, params string[] p_arrUsers)
@@ -123,26 +101,6 @@ namespace GAppsToOffice365.Tests
             }).OrderBy(s => s).ToList();
         }
 
-        /// <summary>
-        /// The sample mails of alice dated within the range, each under the folder p_strFolders
-        /// gives for its G Suite folder ("INBOX>/Inbox|Work>/Projects"; a folder not named there
-        /// is not migrated), with its read state.
-        /// </summary>
-        static List<string> SampleMails(string p_strFolders, DateTime p_dtFrom, DateTime p_dtTo)
-        {
-            Dictionary<string, string> l_objFolders = p_strFolders.Split('|').ToDictionary(f => f.Split('>')[0], f => f.Split('>')[1]);
-            return Directory.GetFiles(s_strSample, "*.eml", SearchOption.AllDirectories).Select(f => new
-            {
-                Folder = Path.GetDirectoryName(f).Substring(s_strSample.Length + 1).Replace(Path.DirectorySeparatorChar, '/'),
-                Lines = File.ReadAllLines(f),
-                Unread = !f.EndsWith(".seen.eml")
-            }).Where(m => l_objFolders.ContainsKey(m.Folder)).Select(m => new
-            {
-                Text = l_objFolders[m.Folder] + ": " + m.Lines.First(l => l.StartsWith("Subject: ")).Substring(9) + (m.Unread ? " (unread)" : ""),
-                Date = DateTimeOffset.Parse(m.Lines.First(l => l.StartsWith("Date: ")).Substring(6), CultureInfo.InvariantCulture).UtcDateTime
-            }).Where(m => m.Date >= p_dtFrom && m.Date <= p_dtTo).Select(m => m.Text).OrderBy(s => s).ToList();
-        }
-
         const string HIERARCHY = "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/SENT|Work>/alice@example.com/Work";
 
         /// <summary>
@@ -203,19 +161,27 @@ namespace GAppsToOffice365.Tests
 
         /// <summary>
         /// A folder the tenant can't make (a file stands in its way): its mails are refused,
-        /// listed in the skip report, and the run still completes with the other mails.
+        /// listed in the skip report, and the run still completes with the other mails. J8: Save
+        /// Report then writes the grid's row into the file picked (in the program's '\' form, as
+        /// the screen hands it on) and copies the run's count and skip CSVs beside it.
         /// </summary>
         [Fact]
-        public void MailsTheWriterRefusesGoToTheSkipReport()
+        public void MailsTheWriterRefusesGoToTheSkipReportThatSaveReportCopies()
         {
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(m_strStore, "alice@example.onmicrosoft.com", "alice@example.com")).FullName, "Work"), "");
+            string l_strFolder = Directory.CreateDirectory(Path.Combine(m_strStore, "saved")).FullName;
 
-            Tuple<object[][], List<string>, bool> l_objResult = Migrate(new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate((r, end) => { if (end) r.m_objExportReportPresenter.exportToCSV(Path.Combine(l_strFolder, "report.csv").Replace('/', '\\')); },
+                new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
 
             Assert.Equal(new[] { MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
             Assert.Equal(SampleMails(HIERARCHY.Replace("|Work>/alice@example.com/Work", ""), DateTime.MinValue, DateTime.MaxValue), StoredMails("alice@example.onmicrosoft.com"));
             Assert.Equal(new[] { "alice@example.com,Contract draft,Writing failed,", "alice@example.com,Contract signed,Writing failed," }, Report("SkipReport.csv").Skip(1).OrderBy(l => l));
-            Assert.Equal(4, Assert.Single(l_objResult.Item1)[2]);
+            string[] l_arrReport = File.ReadAllLines(Path.Combine(l_strFolder, "report.csv"));
+            Assert.Equal(2, l_arrReport.Length);
+            Assert.Matches(@"^alice@example\.com,alice@example\.onmicrosoft\.com,4,0,0,\d\d:\d\d:\d\d,Completed,$", l_arrReport[1]);
+            Assert.Equal(Report("ExportCount.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*ExportCount.csv").Single()));
+            Assert.Equal(Report("SkipReport.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*SkipReport.csv").Single()));
         }
 
         /// <summary>
@@ -269,27 +235,6 @@ namespace GAppsToOffice365.Tests
             List<string> l_lstExpected = SampleMails(HIERARCHY, DateTime.MinValue, DateTime.MaxValue);
             Assert.Equal(l_lstExpected, StoredMails("alice@example.onmicrosoft.com"));
             Assert.Equal(new object[] { l_lstExpected.Count, "Completed", "Completed" }, new[] { l_objResult.Item1[0][2], l_objResult.Item1[0][7], l_objResult.Item1[0][8] });
-        }
-
-        /// <summary>
-        /// J8: Save Report after a run with a refused folder writes the grid's row into the file
-        /// picked (in the program's '\' form, as the screen hands it on) and copies the run's
-        /// count and skip CSVs beside it.
-        /// </summary>
-        [Fact]
-        public void SaveReportWritesTheGridAndCopiesTheRunsCsvsBesideIt()
-        {
-            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(m_strStore, "alice@example.onmicrosoft.com", "alice@example.com")).FullName, "Work"), "");
-            string l_strFolder = Directory.CreateDirectory(Path.Combine(m_strStore, "saved")).FullName;
-
-            Migrate((r, end) => { if (end) r.m_objExportReportPresenter.exportToCSV(Path.Combine(l_strFolder, "report.csv").Replace('/', '\\')); },
-                new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
-
-            string[] l_arrReport = File.ReadAllLines(Path.Combine(l_strFolder, "report.csv"));
-            Assert.Equal(2, l_arrReport.Length);
-            Assert.Matches(@"^alice@example\.com,alice@example\.onmicrosoft\.com,4,0,0,\d\d:\d\d:\d\d,Completed,$", l_arrReport[1]);
-            Assert.Equal(Report("ExportCount.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*ExportCount.csv").Single()));
-            Assert.Equal(Report("SkipReport.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*SkipReport.csv").Single()));
         }
     }
 }

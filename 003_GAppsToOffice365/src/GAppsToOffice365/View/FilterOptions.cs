@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
 using GAppsToOffice365.Presenter;
@@ -29,11 +30,10 @@ namespace GAppsToOffice365.View
         internal FilterOptionsPresenter m_objFilterOptionsPresenter = null;
 
         /// <summary>
-        /// Holds the Office 365 sign-ins (PowerShell, impersonation); it needs no input screen.
+        /// Holds the Office 365 sign-ins (PowerShell, impersonation) and the project name; it needs
+        /// no input screen.
         /// </summary>
         private InputUserControlPresenter m_objInputUserControlPresenter = null;
-
-        private string m_ProjName = null;
 
         #endregion
 
@@ -44,7 +44,6 @@ namespace GAppsToOffice365.View
             InitializeComponent();
             m_objFilterOptionsPresenter = new FilterOptionsPresenter(this);
             m_objInputUserControlPresenter = new InputUserControlPresenter(null);
-            m_ProjName = System.Configuration.ConfigurationSettings.AppSettings["ProjectName"].ToString();
         }
 
         #endregion
@@ -62,12 +61,12 @@ namespace GAppsToOffice365.View
                 m_objFilterOptionsPresenter.InsertRowsToDGV();
                 if (InputDetails.m_ISOffice365UserImpersonation && m_objInputUserControlPresenter.ExcutePowershellCommands(InputDetails.m_OfcAdminUserId, InputDetails.m_OfcAdminPassword) == null)
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, InputDetails.m_OfcAdminUserId + MessageClass.Login_Failed, null, null, Choice.OK, IconType.W);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, InputDetails.m_OfcAdminUserId + MessageClass.Login_Failed, null, null, Choice.OK, IconType.W);
                     return;
                 }
                 if (CheckOfficeTargets())
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, MessageClass.Ofc365_Login_Success, null, null, Choice.OK, IconType.Info);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, MessageClass.Ofc365_Login_Success, null, null, Choice.OK, IconType.Info);
                 }
             }
             catch (Exception ex)
@@ -94,7 +93,7 @@ namespace GAppsToOffice365.View
                     string l_strOfcPassword = Convert.ToString(l_objRow.Cells[3].Value);
                     if (string.IsNullOrEmpty(l_strOfcId) || (!InputDetails.m_ISOffice365UserImpersonation && string.IsNullOrEmpty(l_strOfcPassword)))
                     {
-                        SysUtil.ShowAlert(null, m_ProjName, InputDetails.m_ISOffice365UserImpersonation ? MessageClass.Ofc_365_Credentials : MessageClass.OfcCredWithoutImpersonation, null, null, Choice.OK, IconType.W);
+                        SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, InputDetails.m_ISOffice365UserImpersonation ? MessageClass.Ofc_365_Credentials : MessageClass.OfcCredWithoutImpersonation, null, null, Choice.OK, IconType.W);
                         return false;
                     }
                     bool l_blValid = InputDetails.m_ISOffice365UserImpersonation
@@ -109,7 +108,7 @@ namespace GAppsToOffice365.View
                 }
                 if (!l_blAllValid)
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, MessageClass.Ofc365_Valid_User_Pwd, null, null, Choice.OK, IconType.W);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, MessageClass.Ofc365_Valid_User_Pwd, null, null, Choice.OK, IconType.W);
                 }
             }
             catch (Exception ex)
@@ -131,28 +130,23 @@ namespace GAppsToOffice365.View
             {
                 if (!chk_Mail.Checked && !chk_Contacts.Checked && !chk_Calendar.Checked)
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, MessageClass.Atleast1Category, null, null, Choice.OK, IconType.W);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, MessageClass.Atleast1Category, null, null, Choice.OK, IconType.W);
                     return false;
                 }
                 if (chk_EmailDateFilter.Checked && dtp_EmailFrom.Value.Date > dtp_EmailTo.Value.Date)
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, MessageClass.Apply_Mail_Filter, null, null, Choice.OK, IconType.W);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, MessageClass.Apply_Mail_Filter, null, null, Choice.OK, IconType.W);
                     return false;
                 }
                 if (chk_CalDateFilter.Checked && dtp_CalFrom.Value.Date > dtp_CalTo.Value.Date)
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, MessageClass.Apply_Cal_Filter, null, null, Choice.OK, IconType.W);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, MessageClass.Apply_Cal_Filter, null, null, Choice.OK, IconType.W);
                     return false;
                 }
                 List<string> l_lstIncludeFolders = null;
                 if (chk_AdvSettings.Checked && chk_IncludeFolders.Checked)
                 {
-                    l_lstIncludeFolders = new List<string>();
-                    foreach (string l_strFolder in txt_IncludeFolders.Text.Split(','))
-                    {
-                        if (l_strFolder.Trim() != "")
-                            l_lstIncludeFolders.Add(l_strFolder.Trim());
-                    }
+                    l_lstIncludeFolders = txt_IncludeFolders.Text.Split(',').Select(p_strFolder => p_strFolder.Trim()).Where(p_strFolder => p_strFolder != "").ToList();
                     if (l_lstIncludeFolders.Count == 0)
                     {
                         SysUtil.ShowAlert(null, MessageClass.Advanced_Setting, MessageClass.Folder_Name, null, null, Choice.OK, IconType.W);
@@ -248,14 +242,13 @@ namespace GAppsToOffice365.View
                 }
                 if (l_lstUsers.Count == 0)
                 {
-                    SysUtil.ShowAlert(null, m_ProjName, MessageClass.Select_Account_to_export, null, null, Choice.OK, IconType.W);
+                    SysUtil.ShowAlert(null, m_objInputUserControlPresenter.m_ProjName, MessageClass.Select_Account_to_export, null, null, Choice.OK, IconType.W);
                     return;
                 }
                 InputDetails.m_UserList = l_lstUsers;
                 InputDetails.ExportDataTable = l_objExportTable;
                 MainForm l_objMainForm = (MainForm)this.ParentForm;
-                ExportReport l_objExportReport = new ExportReport();
-                l_objExportReport.m_objMainForm = l_objMainForm;
+                ExportReport l_objExportReport = new ExportReport { m_objMainForm = l_objMainForm };
                 m_objFilterOptionsPresenter.LoadExportReportScreen(l_objExportReport, l_objMainForm);
                 m_objFilterOptionsPresenter.StartExporting(InputDetails.ExportDataTable, l_objExportReport);
             }

@@ -29,8 +29,6 @@ namespace GAppsToOffice365.View
             this.col_Password = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.col_Office365Id = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.checkboxHeader = new System.Windows.Forms.CheckBox();
-            this.m_objSourceBgWorker = new System.ComponentModel.BackgroundWorker();
-            this.m_objDomainBgWorker = new System.ComponentModel.BackgroundWorker();
             this.pnl_Input = new System.Windows.Forms.Panel();
             this.rdb_SingleUser = new System.Windows.Forms.RadioButton();
             this.rdb_Domain = new System.Windows.Forms.RadioButton();
@@ -106,18 +104,6 @@ namespace GAppsToOffice365.View
             this.checkboxHeader.Size = new System.Drawing.Size(15, 14);
             this.checkboxHeader.TabIndex = 1;
             this.checkboxHeader.Click += new System.EventHandler(this.checkboxHeader_Click);
-            // 
-            // m_objSourceBgWorker
-            // 
-            this.m_objSourceBgWorker.WorkerSupportsCancellation = true;
-            this.m_objSourceBgWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.m_objSourceBgWorker_DoWork);
-            this.m_objSourceBgWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.m_objSourceBgWorker_RunWorkerCompleted);
-            // 
-            // m_objDomainBgWorker
-            // 
-            this.m_objDomainBgWorker.WorkerSupportsCancellation = true;
-            this.m_objDomainBgWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.m_objDomainBgWorker_DoWork);
-            this.m_objDomainBgWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.m_objDomainBgWorker_RunWorkerCompleted);
             // 
             // pnl_Input
             // 
@@ -291,11 +277,9 @@ namespace GAppsToOffice365.View
         private System.Windows.Forms.DataGridViewTextBoxColumn col_Password;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_Office365Id;
         internal System.Windows.Forms.CheckBox checkboxHeader;
-        internal System.ComponentModel.BackgroundWorker m_objSourceBgWorker;
-        internal System.ComponentModel.BackgroundWorker m_objDomainBgWorker;
         private System.Windows.Forms.Panel pnl_Input;
         private System.Windows.Forms.RadioButton rdb_SingleUser;
-        private System.Windows.Forms.RadioButton rdb_Domain;
+        internal System.Windows.Forms.RadioButton rdb_Domain;
         private System.Windows.Forms.Label lbl_GSuiteId;
         internal System.Windows.Forms.TextBox txt_GSuiteId;
         private System.Windows.Forms.Label lbl_GSuitePassword;
@@ -307,6 +291,6 @@ namespace GAppsToOffice365.View
         private System.Windows.Forms.TextBox txt_OfcAdminId;
         private System.Windows.Forms.Label lbl_OfcAdminPassword;
         private System.Windows.Forms.TextBox txt_OfcAdminPassword;
-        private System.Windows.Forms.Button btn_Next;
+        internal System.Windows.Forms.Button btn_Next;
     }
 }

@@ -25,9 +25,17 @@ namespace GAppsToOffice365.View
         /// <summary>
         /// Processing window shown while a background worker signs in.
         /// </summary>
-        internal Processing m_objProcessing = null;
+        internal Processing m_objProcessing = new Processing();
 
         internal InputUserControlPresenter m_objPresenter = null;
+
+        /// <summary>
+        /// Sign-in workers of one user and of the domain admin; the presenter's timer cancels the
+        /// busy one.
+        /// </summary>
+        internal BackgroundWorker m_objSourceBgWorker = null;
+
+        internal BackgroundWorker m_objDomainBgWorker = null;
 
         /// <summary>
         /// Users of the loaded CSV: select, G Suite id, Office 365 id, password.
@@ -41,8 +49,9 @@ namespace GAppsToOffice365.View
         public InputUserControl()
         {
             InitializeComponent();
-            m_objProcessing = new Processing();
             m_objPresenter = new InputUserControlPresenter(this);
+            m_objSourceBgWorker = GetWorker(null);
+            m_objDomainBgWorker = GetWorker(null);
         }
 
         #endregion
@@ -56,10 +65,7 @@ namespace GAppsToOffice365.View
         {
             try
             {
-                if (m_objProcessing != null && !m_objProcessing.IsDisposed)
-                {
-                    m_objProcessing.Close();
-                }
+                m_objProcessing.Close();
             }
             catch (Exception ex)
             {
@@ -75,16 +81,29 @@ namespace GAppsToOffice365.View
         /// <summary>
         /// The presenter's timer disposes a worker it cancels and drops it: a new one is made then.
         /// </summary>
-        private BackgroundWorker GetWorker(BackgroundWorker p_objWorker, DoWorkEventHandler p_objDoWork, RunWorkerCompletedEventHandler p_objCompleted)
+        private BackgroundWorker GetWorker(BackgroundWorker p_objWorker)
         {
             if (p_objWorker == null)
             {
                 p_objWorker = new BackgroundWorker();
                 p_objWorker.WorkerSupportsCancellation = true;
-                p_objWorker.DoWork += p_objDoWork;
-                p_objWorker.RunWorkerCompleted += p_objCompleted;
+                p_objWorker.DoWork += m_objBgWorker_DoWork;
+                p_objWorker.RunWorkerCompleted += m_objBgWorker_RunWorkerCompleted;
             }
             return p_objWorker;
+        }
+
+        /// <summary>
+        /// The table of users the input screen hands on: select, G Suite id, Office 365 id, password.
+        /// </summary>
+        internal static DataTable NewUsersTable()
+        {
+            DataTable l_objTable = new DataTable();
+            l_objTable.Columns.Add("Select", typeof(bool));
+            l_objTable.Columns.Add("GSuiteId");
+            l_objTable.Columns.Add("Office365Id");
+            l_objTable.Columns.Add("Password");
+            return l_objTable;
         }
 
         #endregion
@@ -139,7 +158,7 @@ namespace GAppsToOffice365.View
                         SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Gapps_Password, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
                         return;
                     }
-                    m_objSourceBgWorker = GetWorker(m_objSourceBgWorker, m_objSourceBgWorker_DoWork, m_objSourceBgWorker_RunWorkerCompleted);
+                    m_objSourceBgWorker = GetWorker(m_objSourceBgWorker);
                     BeginInvoke(new Action<object>(m_objSourceBgWorker.RunWorkerAsync), new object[] { new string[] { l_strUserId, txt_GSuitePassword.Text } });
                 }
                 else
@@ -155,7 +174,7 @@ namespace GAppsToOffice365.View
                         return;
                     }
                     btn_OpenCsv.Enabled = false;
-                    m_objDomainBgWorker = GetWorker(m_objDomainBgWorker, m_objDomainBgWorker_DoWork, m_objDomainBgWorker_RunWorkerCompleted);
+                    m_objDomainBgWorker = GetWorker(m_objDomainBgWorker);
                     BeginInvoke(new Action<object>(m_objDomainBgWorker.RunWorkerAsync), l_strUserId);
                 }
                 // The worker starts once the processing window is up, so that an alert the sign-in
@@ -169,24 +188,29 @@ namespace GAppsToOffice365.View
         }
 
         /// <summary>
-        /// Google sign-in, then the password check over IMAP.
+        /// One user (address and password): Google sign-in, then the password check over IMAP.
+        /// Domain (the admin's address): the admin's sign-in.
         /// </summary>
-        private void m_objSourceBgWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void m_objBgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
-                string[] l_strCredentials = (string[])e.Argument;
-                e.Result = m_objPresenter.Authenticate(l_strCredentials[0], l_strCredentials[1]) && m_objPresenter.AuthenticateUsingIMAP(l_strCredentials[0], l_strCredentials[1]);
+                string[] l_strCredentials = e.Argument as string[];
+                e.Result = l_strCredentials == null ? m_objPresenter.AuthenticateAdminUserForBackup((string)e.Argument)
+                    : m_objPresenter.Authenticate(l_strCredentials[0], l_strCredentials[1]) && m_objPresenter.AuthenticateUsingIMAP(l_strCredentials[0], l_strCredentials[1]);
                 e.Cancel = ((BackgroundWorker)sender).CancellationPending;
             }
             catch (Exception ex)
             {
-                m_objLogFile.Error("InputUserControl->m_objSourceBgWorker_DoWork() : " + ex.Message);
+                m_objLogFile.Error("InputUserControl->m_objBgWorker_DoWork() : " + ex.Message);
                 e.Result = false;
             }
         }
 
-        private void m_objSourceBgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        /// <summary>
+        /// A signed-in user is listed; a signed-in admin may open the CSV of users.
+        /// </summary>
+        private void m_objBgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             try
             {
@@ -196,7 +220,11 @@ namespace GAppsToOffice365.View
                     return;
                 }
                 Close();
-                if ((bool)e.Result)
+                if (!(bool)e.Result)
+                {
+                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, txt_GSuiteId.Text.Trim() + MessageClass.Login_Failed, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                }
+                else if (rdb_SingleUser.Checked)
                 {
                     m_SingleUser.Clear();
                     m_SingleUser.Add(new string[] { txt_GSuiteId.Text.Trim(), txt_GSuitePassword.Text });
@@ -205,51 +233,13 @@ namespace GAppsToOffice365.View
                 }
                 else
                 {
-                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, txt_GSuiteId.Text.Trim() + MessageClass.Login_Failed, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
-                }
-            }
-            catch (Exception ex)
-            {
-                m_objLogFile.Error("InputUserControl->m_objSourceBgWorker_RunWorkerCompleted() : " + ex.Message);
-            }
-        }
-
-        private void m_objDomainBgWorker_DoWork(object sender, DoWorkEventArgs e)
-        {
-            try
-            {
-                e.Result = m_objPresenter.AuthenticateAdminUserForBackup((string)e.Argument);
-                e.Cancel = ((BackgroundWorker)sender).CancellationPending;
-            }
-            catch (Exception ex)
-            {
-                m_objLogFile.Error("InputUserControl->m_objDomainBgWorker_DoWork() : " + ex.Message);
-                e.Result = false;
-            }
-        }
-
-        private void m_objDomainBgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            try
-            {
-                if (e.Cancelled)
-                {
-                    return;
-                }
-                Close();
-                if ((bool)e.Result)
-                {
                     btn_OpenCsv.Enabled = true;
                     SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, MessageClass.Select_Csv, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
                 }
-                else
-                {
-                    SysFramework.Tools.SysUtil.ShowAlert("", m_objPresenter.m_ProjName, txt_GSuiteId.Text.Trim() + MessageClass.Login_Failed, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
-                }
             }
             catch (Exception ex)
             {
-                m_objLogFile.Error("InputUserControl->m_objDomainBgWorker_RunWorkerCompleted() : " + ex.Message);
+                m_objLogFile.Error("InputUserControl->m_objBgWorker_RunWorkerCompleted() : " + ex.Message);
             }
         }
 
@@ -269,11 +259,7 @@ namespace GAppsToOffice365.View
                     {
                         return;
                     }
-                    m_CSVDataTable = new DataTable();
-                    m_CSVDataTable.Columns.Add("Select", typeof(bool));
-                    m_CSVDataTable.Columns.Add("GSuiteId");
-                    m_CSVDataTable.Columns.Add("Office365Id");
-                    m_CSVDataTable.Columns.Add("Password");
+                    m_CSVDataTable = NewUsersTable();
                     m_objPresenter.createDataTableForCSV(ref m_CSVDataTable, l_objDialog.FileName);
                     InputDetails.CSVFilePath = l_objDialog.FileName;
                     dgv_InputCredentials.DataSource = m_CSVDataTable;
@@ -324,20 +310,15 @@ namespace GAppsToOffice365.View
             try
             {
                 dgv_InputCredentials.EndEdit();
-                DataTable l_objInputTable = m_CSVDataTable == null ? new DataTable() : m_CSVDataTable.Clone();
-                if (m_CSVDataTable == null)
-                {
-                    l_objInputTable.Columns.Add("Select", typeof(bool));
-                    l_objInputTable.Columns.Add("GSuiteId");
-                    l_objInputTable.Columns.Add("Password");
-                }
+                // A CSV row, or the one user with no Office 365 target yet and the G Suite password
+                DataTable l_objInputTable = NewUsersTable();
                 List<string> l_lstUsers = new List<string>();
                 foreach (DataGridViewRow l_objRow in dgv_InputCredentials.Rows)
                 {
                     if (Convert.ToBoolean(l_objRow.Cells[col_Select.Index].Value))
                     {
                         DataRowView l_objBoundRow = l_objRow.DataBoundItem as DataRowView;
-                        l_objInputTable.Rows.Add(l_objBoundRow != null ? l_objBoundRow.Row.ItemArray : new object[] { true, l_objRow.Cells[col_GSuiteId.Index].Value, l_objRow.Cells[col_Password.Index].Value });
+                        l_objInputTable.Rows.Add(l_objBoundRow != null ? l_objBoundRow.Row.ItemArray : new object[] { true, l_objRow.Cells[col_GSuiteId.Index].Value, "", l_objRow.Cells[col_Password.Index].Value });
                         l_lstUsers.Add(l_objRow.Cells[col_GSuiteId.Index].Value.ToString());
                     }
                 }
@@ -347,26 +328,15 @@ namespace GAppsToOffice365.View
                     return;
                 }
                 InputDetails.isSingleUser = rdb_SingleUser.Checked;
-                InputDetails.m_InputDataTable = l_objInputTable;
+                // Manager reads the one user's G Suite id and password from columns 1 and 2.
+                InputDetails.m_InputDataTable = l_objInputTable.DefaultView.ToTable(false, "Select", "GSuiteId", "Password");
                 InputDetails.m_UserList = l_lstUsers;
                 InputDetails.m_ISOffice365UserImpersonation = chk_Impersonation.Checked;
                 InputDetails.m_OfcAdminUserId = chk_Impersonation.Checked ? txt_OfcAdminId.Text.Trim() : null;
                 InputDetails.m_OfcAdminPassword = chk_Impersonation.Checked ? txt_OfcAdminPassword.Text : null;
                 // The filter screen lists each user with an Office 365 id and password: from the
                 // CSV, or typed there for one user.
-                FilterOptions l_objFilterOptions = new FilterOptions();
-                l_objFilterOptions.m_InputDataTable = l_objInputTable;
-                if (m_CSVDataTable == null)
-                {
-                    l_objFilterOptions.m_InputDataTable = new DataTable();
-                    l_objFilterOptions.m_InputDataTable.Columns.Add("Select", typeof(bool));
-                    l_objFilterOptions.m_InputDataTable.Columns.Add("GSuiteId");
-                    l_objFilterOptions.m_InputDataTable.Columns.Add("Office365Id");
-                    l_objFilterOptions.m_InputDataTable.Columns.Add("Password");
-                    foreach (string l_strUser in l_lstUsers)
-                        l_objFilterOptions.m_InputDataTable.Rows.Add(true, l_strUser, "", "");
-                }
-                m_objPresenter.LoadFilterOptionScreen(l_objFilterOptions, (MainForm)FindForm());
+                m_objPresenter.LoadFilterOptionScreen(new FilterOptions { m_InputDataTable = l_objInputTable }, (MainForm)FindForm());
             }
             catch (Exception ex)
             {

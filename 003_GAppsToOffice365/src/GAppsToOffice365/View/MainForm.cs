@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
-using GoogleAppsToOffice365.View;
+using GAppsToOffice365.Presenter;
 
 namespace GAppsToOffice365.View
 {
@@ -19,8 +19,8 @@ namespace GAppsToOffice365.View
         #region Constructor
 
         /// <summary>
-        /// Opens on step 1 with the input screen. No licence can be activated here, so the program
-        /// runs as the demo version.
+        /// Opens on step 1 with the input screen, as Home shows it. No licence can be activated
+        /// here, so the program runs as the demo version.
         /// </summary>
         public MainForm(string p_strKey, string p_strValue)
         {
@@ -28,10 +28,7 @@ namespace GAppsToOffice365.View
             try
             {
                 InputDetails.m_bISDemoVersion = true;
-
-                InputUserControl l_objInputUserControl = new InputUserControl();
-                l_objInputUserControl.Dock = DockStyle.Fill;
-                Main_Panel.Controls.Add(l_objInputUserControl);
+                new FilterOptionsPresenter(null).LoadInputUserControl(new InputUserControl(), this);
             }
             catch (Exception ex)
             {
@@ -44,17 +41,13 @@ namespace GAppsToOffice365.View
         #region Events
 
         /// <summary>
-        /// Home: a new input screen, through the presenter of the screen shown.
+        /// Home: a new input screen.
         /// </summary>
         private void toolStripHomeBtn_Click(object sender, EventArgs e)
         {
             try
             {
-                Control l_objScreen = Main_Panel.Controls.Count > 0 ? Main_Panel.Controls[0] : null;
-                if (l_objScreen is FilterOptions)
-                    ((FilterOptions)l_objScreen).m_objFilterOptionsPresenter.LoadInputUserControl(new InputUserControl(), this);
-                else if (l_objScreen is ExportReport)
-                    ((ExportReport)l_objScreen).m_objExportReportPresenter.LoadInputUserControl(new InputUserControl(), this);
+                new FilterOptionsPresenter(null).LoadInputUserControl(new InputUserControl(), this);
             }
             catch (Exception ex)
             {
