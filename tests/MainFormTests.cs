@@ -20,5 +20,22 @@ namespace GAppsToOffice365.Tests
                 Assert.True(InputDetails.m_bISDemoVersion);
             }
         }
+
+        /// <summary>
+        /// J8: closing the window asks first, and closes once the user confirms.
+        /// </summary>
+        [Fact]
+        public void ClosingTheWindowAsksFirst()
+        {
+            GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
+            using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
+            using (MainForm l_objMainForm = new MainForm("KEY", "VALUE"))
+            {
+                l_objMainForm.Show();
+                l_objMainForm.Close();
+                Assert.Equal(new[] { MessageClass.ASK_EXIT }, l_objAnswerer.Messages);
+                Assert.True(l_objMainForm.IsDisposed);
+            }
+        }
     }
 }

@@ -178,6 +178,7 @@ namespace GAppsToOffice365.Tests
             Assert.Equal(SampleMails(HIERARCHY.Replace("|Work>/alice@example.com/Work", ""), DateTime.MinValue, DateTime.MaxValue), StoredMails("alice@example.onmicrosoft.com"));
             Assert.Equal(new[] { "alice@example.com,Contract draft,Writing failed,", "alice@example.com,Contract signed,Writing failed," }, Report("SkipReport.csv").Skip(1).OrderBy(l => l));
             string[] l_arrReport = File.ReadAllLines(Path.Combine(l_strFolder, "report.csv"));
+            Assert.Equal(new[] { "G Suite Id, Office 365 Id, Mails , Calendars, Contacts, Time, Status" }, l_arrReport.Take(1));
             Assert.Equal(2, l_arrReport.Length);
             Assert.Matches(@"^alice@example\.com,alice@example\.onmicrosoft\.com,4,0,0,\d\d:\d\d:\d\d,Completed,$", l_arrReport[1]);
             Assert.Equal(Report("ExportCount.csv"), File.ReadAllLines(Directory.GetFiles(l_strFolder, "alice@example.com_*ExportCount.csv").Single()));
@@ -224,7 +225,7 @@ namespace GAppsToOffice365.Tests
                 }
                 else if (l_iStep == 2 && InputDetails.m_objManager.m_objReaderMAnager.m_iErrorCode == 5)
                 {
-                    Assert.Equal("Resume", r.dataGrdVwExportReport.Rows[0].Cells[8].Value);
+                    Assert.Equal(new object[] { "Stopped", "Resume" }, new[] { r.dataGrdVwExportReport.Rows[0].Cells[7].Value, r.dataGrdVwExportReport.Rows[0].Cells[8].Value });
                     typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(r.dataGrdVwExportReport, new object[] { new DataGridViewCellEventArgs(8, 0) });
                     l_iStep = 3;
                 }

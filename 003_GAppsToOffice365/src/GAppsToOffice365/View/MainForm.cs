@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
 using GAppsToOffice365.Presenter;
+using SysFramework.Tools;
 
 namespace GAppsToOffice365.View
 {
@@ -52,6 +53,21 @@ namespace GAppsToOffice365.View
             catch (Exception ex)
             {
                 m_objLogFile.Error("MainForm->toolStripHomeBtn_Click() : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Closing the window asks first; it stays open unless the user confirms.
+        /// </summary>
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            try
+            {
+                e.Cancel = SysUtil.ShowAlert(null, System.Configuration.ConfigurationSettings.AppSettings["ProjectName"], MessageClass.ASK_EXIT, null, null, Choice.RetryOK, IconType.W) != DialogResult.OK;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error("MainForm->MainForm_FormClosing() : " + ex.Message);
             }
         }
 

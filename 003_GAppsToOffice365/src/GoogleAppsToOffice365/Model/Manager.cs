@@ -1831,6 +1831,8 @@ namespace GoogleAppsToOffice365.Model
                         }
                     }
                 }
+                // The status shows the stop until the resumed reader finds the mailbox again.
+                UpdateStatus("Stopped");
             }
             catch (Exception Ex)
             {
