@@ -200,15 +200,18 @@ namespace GAppsToOffice365.Tests
         }
 
         /// <summary>
-        /// J7: Stop on the report screen while alice's mails are being written (the first one
-        /// written holds the writer until Stop is done, so the reader can't finish first), then
-        /// Resume in her Action cell once the reader has stopped: the run ends Completed and
-        /// every mail lands once.
+        /// J7 and J11: Stop on the report screen, or Pause in alice's Action cell, while her mails
+        /// are being written (the first one written holds the writer until the reader is told to
+        /// stop, so it can't finish first), then Resume in her Action cell once the reader has
+        /// stopped: the run ends Completed and every mail lands once.
         /// </summary>
-        [Fact]
-        public void StopThenResumeFromTheReportScreenWritesEveryMailOnce()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void StopOrPauseThenResumeFromTheReportScreenWritesEveryMailOnce(bool p_blPause)
         {
             System.Threading.ManualResetEventSlim l_objWritten = new System.Threading.ManualResetEventSlim(), l_objStopped = new System.Threading.ManualResetEventSlim();
+            MethodInfo l_objClick = typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance);
             int l_iStep = 0;
             Tuple<object[][], List<string>, bool> l_objResult = Migrate((r, end) =>
             {
@@ -219,20 +222,27 @@ namespace GAppsToOffice365.Tests
                 }
                 else if (l_iStep == 1 && l_objWritten.IsSet)
                 {
-                    r.BtnCancel.PerformClick();
-                    l_objStopped.Set();
+                    if (p_blPause)
+                        l_objClick.Invoke(r.dataGrdVwExportReport, new object[] { new DataGridViewCellEventArgs(8, 0) });
+                    else
+                        r.BtnCancel.PerformClick();
                     l_iStep = 2;
                 }
-                else if (l_iStep == 2 && InputDetails.m_objManager.m_objReaderMAnager.m_iErrorCode == 5)
+                else if (l_iStep == 2 && InputDetails.m_objManager.m_bPause)
                 {
-                    Assert.Equal(new object[] { "Stopped", "Resume" }, new[] { r.dataGrdVwExportReport.Rows[0].Cells[7].Value, r.dataGrdVwExportReport.Rows[0].Cells[8].Value });
-                    typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(r.dataGrdVwExportReport, new object[] { new DataGridViewCellEventArgs(8, 0) });
+                    l_objStopped.Set();
                     l_iStep = 3;
+                }
+                else if (l_iStep == 3 && InputDetails.m_objManager.m_objReaderMAnager.m_iErrorCode == 5)
+                {
+                    Assert.Equal(new object[] { p_blPause ? "In Progress" : "Stopped", "Resume" }, new[] { r.dataGrdVwExportReport.Rows[0].Cells[7].Value, r.dataGrdVwExportReport.Rows[0].Cells[8].Value });
+                    l_objClick.Invoke(r.dataGrdVwExportReport, new object[] { new DataGridViewCellEventArgs(8, 0) });
+                    l_iStep = 4;
                 }
             }, new FilterOptionsCommon { MailSelected = true }, true, "alice@example.com");
 
-            Assert.Equal(3, l_iStep);
-            Assert.Equal(new[] { MessageClass.ASK_EXPORT_STOP, MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            Assert.Equal(4, l_iStep);
+            Assert.Equal(p_blPause ? new[] { MessageClass.DownLoadingSuccessfull } : new[] { MessageClass.ASK_EXPORT_STOP, MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
             List<string> l_lstExpected = SampleMails(HIERARCHY, DateTime.MinValue, DateTime.MaxValue);
             Assert.Equal(l_lstExpected, StoredMails("alice@example.onmicrosoft.com"));
             Assert.Equal(new object[] { l_lstExpected.Count, "Completed", "Completed" }, new[] { l_objResult.Item1[0][2], l_objResult.Item1[0][7], l_objResult.Item1[0][8] });

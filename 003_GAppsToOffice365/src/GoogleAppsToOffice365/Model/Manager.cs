@@ -567,7 +567,9 @@ namespace GoogleAppsToOffice365.Model
                 this.OnLoginFailed -= new OnInvalidLogin(f_objIGmailDownloadDs_OnLoginFailed);
                 this.m_objExportReport.eve_StopProcess -= new ExportReport.StopProcess(StopReader);
                 this.m_objExportReport.eve_ResumeProcess -= new ExportReport.ResumeProcess(ResumeReader);
+                this.m_objExportReport.eve_PauseProcess -= new ExportReport.PauseProcess(StopReader);
                 this.m_objExportReport.eve_ResumeProcess += new ExportReport.ResumeProcess(ResumeReader);
+                this.m_objExportReport.eve_PauseProcess += new ExportReport.PauseProcess(StopReader);
                 this.m_objExportReport.eve_StopProcess += new ExportReport.StopProcess(StopReader);
                 this.OnEntryFound += new OnEntryFoundEventHandler(m_objIGmailDownloadDs_OnEntryFound);
                 this.OnDownloadSuccess += new OnUserDownloadingCompltion(m_objIGmailDownloadDs_OnDownloadSuccess);

@@ -43,9 +43,13 @@ namespace GoogleAppsToOffice365.View
 
         public delegate void ResumeProcess(string p_CurrentAccount);
 
+        public delegate void PauseProcess(string p_CurrentAccount, bool p_IsStopClicked);
+
         public event StopProcess eve_StopProcess;
 
         public event ResumeProcess eve_ResumeProcess;
+
+        public event PauseProcess eve_PauseProcess;
 
         #endregion
 
@@ -95,20 +99,31 @@ namespace GoogleAppsToOffice365.View
         }
 
         /// <summary>
-        /// Resume in an account's Action cell: its manager goes on with the account
-        /// (Manager.ResumeReader) on a pool thread, since the manager waits there until the
-        /// account completes. The cell offers Pause again, as the reader sets it when it goes on.
+        /// Pause in an account's Action cell: its manager pauses the account
+        /// (Manager.StopReader(account, false)) and the cell offers Resume. Resume there: its
+        /// manager goes on with the account (Manager.ResumeReader) and the cell offers Pause again,
+        /// as the reader sets it when it goes on. Both are raised on a pool thread, since the
+        /// manager waits there for the reader.
         /// </summary>
         private void dataGrdVwExportReport_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             try
             {
-                if (e.RowIndex < 0 || e.ColumnIndex != col_Action.Index || eve_ResumeProcess == null
-                    || !"Resume".Equals(dataGrdVwExportReport.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
+                if (e.RowIndex < 0 || e.ColumnIndex != col_Action.Index)
                     return;
+                DataGridViewCell l_objCell = dataGrdVwExportReport.Rows[e.RowIndex].Cells[e.ColumnIndex];
                 string l_strAccount = dataGrdVwExportReport.Rows[e.RowIndex].Cells[col_GSuiteId.Index].Value.ToString();
-                dataGrdVwExportReport.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = "Pause";
-                ThreadPool.QueueUserWorkItem(delegate { eve_ResumeProcess(l_strAccount); });
+                if ("Pause".Equals(l_objCell.Value) && eve_PauseProcess != null)
+                {
+                    l_objCell.Value = "Resume";
+                    m_PauseCount++;
+                    ThreadPool.QueueUserWorkItem(delegate { eve_PauseProcess(l_strAccount, false); });
+                }
+                else if ("Resume".Equals(l_objCell.Value) && eve_ResumeProcess != null)
+                {
+                    l_objCell.Value = "Pause";
+                    ThreadPool.QueueUserWorkItem(delegate { eve_ResumeProcess(l_strAccount); });
+                }
             }
             catch (Exception ex)
             {
