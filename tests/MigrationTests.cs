@@ -247,5 +247,76 @@ namespace GAppsToOffice365.Tests
             Assert.Equal(l_lstExpected, StoredMails("alice@example.onmicrosoft.com"));
             Assert.Equal(new object[] { l_lstExpected.Count, "Completed", "Completed" }, new[] { l_objResult.Item1[0][2], l_objResult.Item1[0][7], l_objResult.Item1[0][8] });
         }
+
+        /// <summary>
+        /// The items of a kind ("appointment", "contact") in alice's Office 365 mailbox, by folder
+        /// and name (Subject, or FileAs for a contact): their stored properties.
+        /// </summary>
+        Dictionary<string, string> StoredItems(string p_strKind)
+        {
+            string l_strRoot = Path.Combine(m_strStore, "alice@example.onmicrosoft.com");
+            return Directory.GetFiles(l_strRoot, p_strKind + "-*.properties", SearchOption.AllDirectories).ToDictionary(f => Path.GetDirectoryName(f).Substring(l_strRoot.Length).Replace(Path.DirectorySeparatorChar, '/')
+                + ": " + File.ReadLines(f).First(l => l.StartsWith("Subject: ") || l.StartsWith("FileAs: ")).Split(new[] { ": " }, 2, StringSplitOptions.None)[1], File.ReadAllText);
+        }
+
+        /// <summary>
+        /// J10 runs with alice's Google sign-in, as the input screen makes it.
+        /// </summary>
+        static void SignInAlice()
+        {
+            using (new MessageBoxAnswerer())
+                Assert.True(new GAppsToOffice365.Presenter.InputUserControlPresenter(new InputUserControl()).Authenticate("alice@example.com", "alice-gs-pass"));
+        }
+
+        static string LocalTime(string p_strUtc)
+        {
+            return DateTime.Parse(p_strUtc, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal).ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>
+        /// J10: Contacts and Calendars ticked (Mails not): each of alice's Google events lands in
+        /// its calendar's folder and each contact in the contacts folder, with their fields; the
+        /// grid counts them and the ExportCount CSV has their folders; no mail is migrated.
+        /// </summary>
+        [Fact]
+        public void CalendarsAndContactsLandInTheirFoldersWithTheirFields()
+        {
+            SignInAlice();
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate(new FilterOptionsCommon { ContactSelected = true, CalendarSelected = true }, true, "alice@example.com");
+
+            Assert.Equal(new[] { MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            Assert.Equal(new object[] { 0, 4, 3, "Completed" }, new[] { l_objResult.Item1[0][2], l_objResult.Item1[0][3], l_objResult.Item1[0][4], l_objResult.Item1[0][7] });
+            Assert.Empty(StoredMails("alice@example.onmicrosoft.com"));
+            Dictionary<string, string> l_objEvents = StoredItems("appointment"), l_objContacts = StoredItems("contact");
+            Assert.Equal(new[] { "/Calendar/Holidays: Labour Day", "/Calendar/Team: Project kick-off", "/Calendar/Team: Quarterly review", "/Calendar/Team: Sprint planning" }, l_objEvents.Keys.OrderBy(k => k));
+            Assert.Equal("End: " + LocalTime("2024-03-04 11:00") + "\nExtendedProperty 0x0C1A String: alice@example.com\nIsAllDayEvent: False\nIsReminderSet: False\nLocation: Room 1, first floor\n"
+                + "OptionalAttendees: carol@example.org\nRequiredAttendees: bob@example.com\nStart: " + LocalTime("2024-03-04 10:00") + "\nSubject: Sprint planning\nBodyType: Text\n\nPlan the next sprint.\nBring the backlog.",
+                l_objEvents["/Calendar/Team: Sprint planning"]);
+            Assert.Equal("End: 2024-05-02 00:00:00\nIsAllDayEvent: True\nIsReminderSet: False\nStart: 2024-05-01 00:00:00\nSubject: Labour Day\n", l_objEvents["/Calendar/Holidays: Labour Day"]);
+            Assert.Equal(new[] { "/Contact/alice@example.com: Bob Builder", "/Contact/alice@example.com: Dave", "/Contact/alice@example.com: Dr. Carol Ann Jones Jr." }, l_objContacts.Keys.OrderBy(k => k));
+            Assert.Equal("Department: Engineering\nEmailAddresses.EmailAddress1: bob@example.com\nEmailAddresses.EmailAddress2: bob.builder@example.org\nFileAs: Bob Builder\nGivenName: Bob\n"
+                + "Importance: Normal\nJobTitle: Site engineer\nPhoneNumbers.BusinessPhone: +1 555 0100\nPhoneNumbers.MobilePhone: +1 555 0101\n"
+                + "PhysicalAddresses.Business: 1 Main Street, Springfield, IL, 62701, USA\nPhysicalAddresses.Home: \nPhysicalAddresses.Other: \nSurname: Builder\n", l_objContacts["/Contact/alice@example.com: Bob Builder"]);
+            Assert.Equal("EmailAddresses.EmailAddress1: carol@example.org\nExtendedProperty 0x3A05 String: Jr.\nExtendedProperty 0x3A45 String: Dr.\nFileAs: Dr. Carol Ann Jones Jr.\nGivenName: Carol\n"
+                + "Importance: Normal\nMiddleName: Ann\nPhoneNumbers.HomeFax: +44 20 7946 0001\nPhoneNumbers.HomePhone: +44 20 7946 0000\nPhysicalAddresses.Business: \n"
+                + "PhysicalAddresses.Home: 22 Baker Street, London, NW1 6XE, United Kingdom\nPhysicalAddresses.Other: \nSurname: Jones\n", l_objContacts["/Contact/alice@example.com: Dr. Carol Ann Jones Jr."]);
+            Assert.Equal(new[] { @"\\Calendar\Holidays", @"\\Calendar\Team", @"\\Contact\alice@example.com" }, Report("ExportCount.csv").Skip(1).Select(l => l.Split(',')[1]).OrderBy(l => l));
+        }
+
+        /// <summary>
+        /// J10's calendar date filter: only the events within its days land.
+        /// </summary>
+        [Fact]
+        public void TheCalendarDateFilterLeavesOutTheEventsOutsideIt()
+        {
+            SignInAlice();
+            Tuple<object[][], List<string>, bool> l_objResult = Migrate(new FilterOptionsCommon { CalendarSelected = true, CalendarDateFilter = true,
+                CalFrom = new DateTime(2024, 1, 1), CalTo = new DateTime(2024, 12, 31) }, true, "alice@example.com");
+
+            Assert.Equal(new[] { MessageClass.DownLoadingSuccessfull }, l_objResult.Item2);
+            Assert.Equal(new[] { "/Calendar/Holidays: Labour Day", "/Calendar/Team: Quarterly review", "/Calendar/Team: Sprint planning" }, StoredItems("appointment").Keys.OrderBy(k => k));
+            Assert.Equal(3, l_objResult.Item1[0][3]);
+        }
     }
 }
+

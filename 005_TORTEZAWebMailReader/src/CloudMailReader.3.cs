@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
@@ -13,6 +14,13 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Google.Apis.Auth.OAuth2;
+using Google.Apis.Calendar.v3;
+using Google.Apis.Calendar.v3.Data;
+using Google.Apis.Services;
+using Google.Contacts;
+using Google.GData.Client;
+using Google.GData.Extensions;
 using Logger;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
@@ -178,6 +186,7 @@ namespace TORTEZA.WebMailReader
         private Dictionary<string, FolderContainEntry> m_folderList = new Dictionary<string, FolderContainEntry>();
         private Dictionary<string, ImproperMailInfo> m_InvalidMailList = new Dictionary<string, ImproperMailInfo>();
         private List<ThrottleEntry> m_ThrottleValueList;
+        private UserCredential m_objUserCredential;
 
         #endregion
 
@@ -224,6 +233,7 @@ namespace TORTEZA.WebMailReader
                 m_DestinationPath = p_objCreateCloudParams.m_strDestinationPath;
                 m_strDeSerialiseFilePath = p_objCreateCloudParams.m_strDeSerialiseFilePath;
                 m_IsDemo = p_objCreateCloudParams.m_IsDemoVersion;
+                m_objUserCredential = p_objCreateCloudParams.m_objUserCredential;
             }
             catch (Exception ex)
             {
@@ -243,7 +253,8 @@ namespace TORTEZA.WebMailReader
         /// <summary>
         /// Reads each user's mailbox of the list. The host asks for PL_DATA_File, but processFolderItems
         /// reads the server only under S_E_T_U_P, so the scan runs as that: each folder's UIDs are
-        /// listed and its mails downloaded and raised, the folder then marked COMPLETED.
+        /// listed and its mails downloaded and raised, the folder then marked COMPLETED; the user's
+        /// calendars and contacts follow, as the scan's item kinds ask.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Scan(DownloadParams p_objDownloadParams)
@@ -351,8 +362,9 @@ namespace TORTEZA.WebMailReader
         }
 
         /// <summary>
-        /// Signs in as the user, raises the mailbox and its folders (IncludeFoldrList applied), then
-        /// downloads each folder not yet completed and raises the mailbox's completion.
+        /// Signs in as the user, raises the mailbox and, when mails are asked for, its folders
+        /// (IncludeFoldrList applied), then downloads each folder not yet completed, reads the
+        /// calendars and contacts when asked for and raises the mailbox's completion.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ScanMailbox(string p_strUserName)
@@ -378,7 +390,8 @@ namespace TORTEZA.WebMailReader
                 if (eGetMailbox != null)
                     eGetMailbox(m_objMailbox);
 
-                GetAllFolders(l_objSsl, ref l_lstFolders);
+                if (m_downLoadParams.m_ObjScanObjectList.bCkhMail)
+                    GetAllFolders(l_objSsl, ref l_lstFolders);
                 foreach (string l_strName in l_lstFolders)
                 {
                     string l_strDisplay = FromModifiedUTF7String(l_strName) ?? l_strName;
@@ -432,6 +445,10 @@ namespace TORTEZA.WebMailReader
                     if (LastErrorCode != ErrorCode_Messages.DownloadCompleted)
                         return;
                 }
+                if (m_downLoadParams.m_ObjScanObjectList.bCkhCalendar && !ScanCalendars(p_strUserName))
+                    return;
+                if (m_downLoadParams.m_ObjScanObjectList.bCkhContact && !ScanContacts(p_strUserName))
+                    return;
                 // A stop while the folders were listed leaves none to download: the mailbox is not done.
                 LastErrorCode = m_bStopProcess ? ErrorCode_Messages.StopProcessing : ErrorCode_Messages.DownloadCompleted;
             }
@@ -456,6 +473,204 @@ namespace TORTEZA.WebMailReader
                     eventMailboxCompletion(l_objCompletion);
                 }
             }
+        }
+
+        /// <summary>
+        /// Raises each event of the user's Google calendars (eveCalendarEntry, with the calendar's
+        /// name), within the calendar date filter when it is on. A calendar read to its end is
+        /// marked COMPLETED and the events raised are kept, so a resume raises none twice. False
+        /// when stopped (StopProcessing) or when the calendars can't be read (the sign-in refused,
+        /// or the network lost).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool ScanCalendars(string p_strUserName)
+        {
+            try
+            {
+                CalendarService l_objService = new CalendarService(new BaseClientService.Initializer
+                {
+                    HttpClientInitializer = m_objUserCredential,
+                    ApplicationName = m_downLoadParams.POCParamObject != null ? m_downLoadParams.POCParamObject.GoogleDeveloperAppName : null
+                });
+                FilterOption l_objFilter = m_downLoadParams.m_objGetParams != null ? m_downLoadParams.m_objGetParams.ObjectFilter : null;
+                foreach (CalendarListEntry l_objCalendar in l_objService.CalendarList.List().Execute().Items)
+                {
+                    FolderContainEntry l_objEntry = GetItemsEntry("calendar:" + p_strUserName + "/" + l_objCalendar.Id, l_objCalendar.Summary);
+                    if (l_objEntry.LastDownloadedUID == "COMPLETED")
+                        continue;
+                    EventsResource.ListRequest l_objRequest = l_objService.Events.List(l_objCalendar.Id);
+                    // Both days of the filter are included.
+                    if (l_objFilter != null && l_objFilter.bIsCalFilter)
+                    {
+                        l_objRequest.TimeMin = l_objFilter.ObjDateCalFrom.Date;
+                        l_objRequest.TimeMax = l_objFilter.ObjDateCalTo.Date.AddDays(1);
+                    }
+                    foreach (Event l_objEvent in l_objRequest.Execute().Items)
+                    {
+                        if (m_bStopProcess)
+                        {
+                            LastErrorCode = ErrorCode_Messages.StopProcessing;
+                            return false;
+                        }
+                        if (l_objEntry.MailList.ContainsKey(l_objEvent.Id))
+                            continue;
+                        if (eveCalendarEntry != null)
+                            eveCalendarEntry(ToAppointmentItem(l_objEvent), l_objCalendar.Summary, p_strUserName);
+                        l_objEntry.MailList.Add(l_objEvent.Id, new MailEntry { Mail_Uid = l_objEvent.Id });
+                    }
+                    l_objEntry.LastDownloadedUID = "COMPLETED";
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "ScanCalendars", ex);
+                LastErrorCode = InternetConnectionCheck() ? ErrorCode_Messages.AuthenticationFailed : ErrorCode_Messages.NetworkNotAvaliable;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Raises each of the user's Google contacts (eventContactFound), in the demo version no
+        /// more than its contact limit. Contacts raised are kept and the list is marked COMPLETED
+        /// when read to its end, so a resume raises none twice. False as for ScanCalendars.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool ScanContacts(string p_strUserName)
+        {
+            try
+            {
+                FolderContainEntry l_objEntry = GetItemsEntry("contacts:" + p_strUserName, "Contacts");
+                if (l_objEntry.LastDownloadedUID == "COMPLETED")
+                    return true;
+                ContactsRequest l_objRequest = new ContactsRequest(new RequestSettings(
+                    m_downLoadParams.POCParamObject != null ? m_downLoadParams.POCParamObject.GoogleDeveloperAppName : null,
+                    new OAuth2Parameters { AccessToken = m_objUserCredential.Token.AccessToken }));
+                foreach (Contact l_objContact in l_objRequest.GetContacts().Entries)
+                {
+                    if (m_bStopProcess)
+                    {
+                        LastErrorCode = ErrorCode_Messages.StopProcessing;
+                        return false;
+                    }
+                    if (m_IsDemo && l_objEntry.MailList.Count >= m_downLoadParams.demolimit.Contactdemolimit)
+                        break;
+                    if (l_objEntry.MailList.ContainsKey(l_objContact.Id))
+                        continue;
+                    if (eventContactFound != null)
+                        eventContactFound(ToContactItem(l_objContact));
+                    l_objEntry.MailList.Add(l_objContact.Id, new MailEntry { Mail_Uid = l_objContact.Id });
+                }
+                l_objEntry.LastDownloadedUID = "COMPLETED";
+                return true;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "ScanContacts", ex);
+                LastErrorCode = InternetConnectionCheck() ? ErrorCode_Messages.AuthenticationFailed : ErrorCode_Messages.NetworkNotAvaliable;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The kept state of a user's calendar or contacts, made on first use.
+        /// </summary>
+        private FolderContainEntry GetItemsEntry(string p_strKey, string p_strName)
+        {
+            if (!m_folderList.ContainsKey(p_strKey))
+                m_folderList.Add(p_strKey, new FolderContainEntry { DownloadFolderName = p_strName, MailList = new Dictionary<string, MailEntry>() });
+            return m_folderList[p_strKey];
+        }
+
+        /// <summary>
+        /// A Google calendar event as the item model holds it; attendees separated by ';'.
+        /// </summary>
+        private AppointmentItem ToAppointmentItem(Event p_objEvent)
+        {
+            AppointmentItem l_objItem = new AppointmentItem();
+            l_objItem.m_objIPMClassType = IPMClassType.CALENDAR;
+            l_objItem.Subject = p_objEvent.Summary;
+            l_objItem.Body = p_objEvent.Description;
+            l_objItem.Location = p_objEvent.Location;
+            l_objItem.AllDayEvent = p_objEvent.Start.Date != null;
+            l_objItem.Start = p_objEvent.Start.DateTime ?? DateTime.ParseExact(p_objEvent.Start.Date, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+            l_objItem.End = p_objEvent.End.DateTime ?? DateTime.ParseExact(p_objEvent.End.Date, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+            l_objItem.Organizer = p_objEvent.Organizer != null ? p_objEvent.Organizer.Email : null;
+            if (p_objEvent.Attendees != null)
+            {
+                l_objItem.RequiredAttendees = string.Join(";", p_objEvent.Attendees.Where(a => a.Optional != true).Select(a => a.Email));
+                l_objItem.OptionalAttendees = string.Join(";", p_objEvent.Attendees.Where(a => a.Optional == true).Select(a => a.Email));
+            }
+            return l_objItem;
+        }
+
+        /// <summary>
+        /// A Google contact as the item model holds it: names, the first three e-mail addresses,
+        /// phone numbers and addresses by their kind, job title and department.
+        /// </summary>
+        private ContactItem ToContactItem(Contact p_objContact)
+        {
+            ContactItem l_objItem = new ContactItem();
+            l_objItem.m_objIPMClassType = IPMClassType.CONTACT;
+            l_objItem.Subject = p_objContact.Name.FullName;
+            l_objItem.FileAs = p_objContact.Name.FullName;
+            l_objItem.FirstName = p_objContact.Name.GivenName;
+            l_objItem.MiddleName = p_objContact.Name.AdditionalName;
+            l_objItem.LastName = p_objContact.Name.FamilyName;
+            l_objItem.Title = p_objContact.Name.NamePrefix;
+            l_objItem.Suffix = p_objContact.Name.NameSuffix;
+            string[] l_arrEmails = p_objContact.Emails.Select(m => m.Address).Concat(new string[3]).ToArray();
+            l_objItem.Email1Address = l_arrEmails[0];
+            l_objItem.Email2Address = l_arrEmails[1];
+            l_objItem.Email3Address = l_arrEmails[2];
+            foreach (PhoneNumber l_objPhone in p_objContact.Phonenumbers)
+            {
+                if (l_objPhone.Rel == ContactsRelationships.IsMobile)
+                    l_objItem.MobileTelephoneNumber = l_objPhone.Value;
+                else if (l_objPhone.Rel == ContactsRelationships.IsWork)
+                    l_objItem.BusinessTelephoneNumber = l_objPhone.Value;
+                else if (l_objPhone.Rel == ContactsRelationships.IsHome)
+                    l_objItem.HomeTelephoneNumber = l_objPhone.Value;
+                else if (l_objPhone.Rel == ContactsRelationships.IsWorkFax)
+                    l_objItem.BusinessFaxNumber = l_objPhone.Value;
+                else if (l_objPhone.Rel == ContactsRelationships.IsHomeFax)
+                    l_objItem.HomeFaxNumber = l_objPhone.Value;
+                else
+                    l_objItem.OtherTelephoneNumber = l_objPhone.Value;
+            }
+            foreach (Organization l_objOrganization in p_objContact.Organizations.Take(1))
+            {
+                l_objItem.JobTitle = l_objOrganization.Title;
+                l_objItem.Department = l_objOrganization.Department;
+            }
+            foreach (StructuredPostalAddress l_objAddress in p_objContact.PostalAddresses)
+            {
+                if (l_objAddress.Rel == ContactsRelationships.IsWork)
+                {
+                    l_objItem.BusinessAddressStreet = l_objAddress.Street;
+                    l_objItem.BusinessAddressCity = l_objAddress.City;
+                    l_objItem.BusinessAddressState = l_objAddress.Region;
+                    l_objItem.BusinessAddressPostalCode = l_objAddress.Postcode;
+                    l_objItem.BusinessAddressCountry = l_objAddress.Country;
+                }
+                else if (l_objAddress.Rel == ContactsRelationships.IsHome)
+                {
+                    l_objItem.HomeAddressStreet = l_objAddress.Street;
+                    l_objItem.HomeAddressCity = l_objAddress.City;
+                    l_objItem.HomeAddressState = l_objAddress.Region;
+                    l_objItem.HomeAddressPostalCode = l_objAddress.Postcode;
+                    l_objItem.HomeAddressCountry = l_objAddress.Country;
+                }
+                else
+                {
+                    l_objItem.OtherAddressStreet = l_objAddress.Street;
+                    l_objItem.OtherAddressCity = l_objAddress.City;
+                    l_objItem.OtherAddressState = l_objAddress.Region;
+                    l_objItem.OtherAddressPostalCode = l_objAddress.Postcode;
+                    l_objItem.OtherAddressCountry = l_objAddress.Country;
+                }
+            }
+            return l_objItem;
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for Google's OAuth 2.0 sign-in (Google.Apis.Auth.OAuth2): no Google host is reached.
 // The browser consent is taken as given: AuthorizeAsync stores a token for the user in the data
 // store it is handed (so "Google.Apis.Auth.OAuth2.Responses.TokenResponse-<user>" exists there)
-// or reuses the one stored; refreshing succeeds only for a user of the Gmail stand-in's users file.
+// or reuses the one stored; refreshing succeeds only for a user of the Gmail stand-in's users file,
+// and the access token it issues is kept for the calendar and contacts stand-ins to check.
 using System;
 using System.Collections.Generic;
 using System.Net.Http.Headers;
@@ -51,6 +52,8 @@ namespace Google.Apis.Auth.OAuth2
 
         public AuthorizationCodeFlow Flow { get; private set; }
 
+        public TokenResponse Token { get { return m_objToken; } }
+
         #endregion
 
         #region Methods
@@ -64,6 +67,7 @@ namespace Google.Apis.Auth.OAuth2
             if (GmailStandInUsers.Find(m_strUserId) == null || m_objToken == null || string.IsNullOrEmpty(m_objToken.RefreshToken))
                 return false;
             m_objToken = TokenResponse.Issue(m_objToken.RefreshToken);
+            GmailStandInUsers.IssueToken(GmailStandInUsers.Find(m_strUserId), m_objToken.AccessToken);
             await Flow.DataStore.StoreAsync(m_strUserId, m_objToken);
             return true;
         }

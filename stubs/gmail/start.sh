@@ -9,8 +9,14 @@
 #                                  <folder> is the Gmail folder name, "/" nesting it:
 #                                  INBOX, "[Gmail]/Sent Mail", a label such as Work.
 #                                  NAME.seen.eml is delivered read (maildir flag S), NAME.eml unread.
+#   DATA_FOLDER/<address>/calendars/<name>.ics
+#                                  the user's Google calendars, one iCalendar file each (its VEVENTs)
+#   DATA_FOLDER/<address>/contacts.vcf
+#                                  the user's Google contacts (vCards)
 # GMAIL_STANDIN_DIR (default /var/lib/gmail-standin) holds the CA, the certificate, the dovecot
-# config and log, the users file (passwd-file, read by the Google sign-in stand-ins too) and mail/.
+# config and log, the users file (passwd-file, read by the Google sign-in stand-ins too), mail/,
+# google/<address>/ (the calendars and contacts, read by the Google API stand-ins) and tokens/ (the
+# access tokens the Google sign-in stand-in issued).
 # Mails already delivered are not delivered twice.
 set -euo pipefail
 
@@ -74,6 +80,20 @@ for l_userdir in "$DATA"/*/; do
     done < <(find "$l_userdir" -name '*.eml' -print0)
 done
 chown -R nobody:nogroup "$STATE/mail"
+
+# calendars and contacts: loaded anew each time
+rm -rf "$STATE/google"
+for l_userdir in "$DATA"/*/; do
+    l_user=$(basename "$l_userdir")
+    grep -q "^$l_user:" "$STATE/users" || continue
+    mkdir -p "$STATE/google/$l_user"
+    if [ -d "$l_userdir/calendars" ]; then
+        cp -r "$l_userdir/calendars" "$STATE/google/$l_user/"
+    fi
+    if [ -f "$l_userdir/contacts.vcf" ]; then
+        cp "$l_userdir/contacts.vcf" "$STATE/google/$l_user/"
+    fi
+done
 
 cat > "$CONF" <<EOF
 # dovecot config of the Gmail stand-in (written by stubs/gmail/start.sh)

@@ -8,8 +8,9 @@ namespace TORTEZA.MailExaminerCommon
     }
 
     /// <summary>
-    /// What a cloud reader is created with: the server, the account, where downloaded items go and
-    /// the file its state is saved to for a resume.
+    /// What a cloud reader is created with: the server, the account and its Google sign-in (for
+    /// the calendar and contacts APIs), where downloaded items go and the file its state is saved
+    /// to for a resume.
     /// </summary>
     public class CreateCloudParams : CreateParam
     {
@@ -23,5 +24,6 @@ namespace TORTEZA.MailExaminerCommon
         public string m_strDestinationPath;
         public string m_strDeSerialiseFilePath;
         public bool m_IsDemoVersion;
+        public Google.Apis.Auth.OAuth2.UserCredential m_objUserCredential;
     }
 }

@@ -1314,6 +1314,8 @@ namespace GAppsToOffice365.Model
             objCreateCloudParam.UserName = m_manager.m_objClsSourceCredentials.STR_USER_NAME;
             objCreateCloudParam.Password = m_manager.m_objClsSourceCredentials.STR_USER_PASSWORD;
             objCreateCloudParam.m_IsDemoVersion = m_isDemoVersion;
+            // Calendars and contacts are read with the user's Google sign-in.
+            objCreateCloudParam.m_objUserCredential = InputDetails.m_SingleUserCredentials;
 
             CheckItemType Common_objScanObjectList = new CheckItemType();
             // bChkAll is always true here, and documents are always off on this path.

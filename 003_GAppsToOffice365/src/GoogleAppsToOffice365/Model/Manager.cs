@@ -1327,6 +1327,7 @@ namespace GoogleAppsToOffice365.Model
 
                         objSysFolderUid.m_folderPath = "\\\\Contact\\" + contactname;
                         objSysFolderUid.m_strFolderName = contactname;
+                        objSysFolderUid.m_strMailboxName = m_UserName;
 
                         objMail = p_Conatct;
                         objCreatParam.DestinationFileNameWithoutExtension = p_destpath;
@@ -1988,6 +1989,7 @@ namespace GoogleAppsToOffice365.Model
 
                         objSysFolderUid.m_folderPath = "\\\\Calendar" + "\\" + p_Summary;
                         objSysFolderUid.m_strFolderName = p_Summary;
+                        objSysFolderUid.m_strMailboxName = p_UserName;
 
                         string p_destpath = m_DestinationFolderPath.TrimEnd('\\') + @"\" + "Calendar"+"\\"+ p_Summary;
                         
