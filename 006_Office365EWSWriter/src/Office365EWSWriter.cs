@@ -460,25 +460,16 @@ namespace Office365EWSWriter
                             this.m_objResetEvent.WaitOne();
                     }
 
-                    // The lock keeps two callers from filling the same slot, but a slot can still
-                    // be overwritten while its earlier item runs, because the slot object itself
-                    // is queued.
+                    // Each item is queued in parameters of its own, with the service of the slot
+                    // in turn, so a later item can't overwrite one whose thread has not read it.
                     lock (this)
                     {
-                        if (0 == this.m_intFlag)
-                        {
-                            this.m_objArrParams[0].f_Folder = p_objFolder;
-                            this.m_objArrParams[0].f_objCreateParams = objParams;
-                            ThreadPool.QueueUserWorkItem(new WaitCallback(this.ThreadPoolCallBack), m_objArrParams[0]);
-                            this.m_intFlag = 1;
-                        }
-                        else
-                        {
-                            this.m_objArrParams[1].f_Folder = p_objFolder;
-                            this.m_objArrParams[1].f_objCreateParams = objParams;
-                            ThreadPool.QueueUserWorkItem(new WaitCallback(this.ThreadPoolCallBack), m_objArrParams[1]);
-                            this.m_intFlag = 0;
-                        }
+                        ThreadParams objThreadParams = new ThreadParams();
+                        objThreadParams.f_objExchangeService = this.m_objArrParams[this.m_intFlag].f_objExchangeService;
+                        objThreadParams.f_Folder = p_objFolder;
+                        objThreadParams.f_objCreateParams = objParams;
+                        ThreadPool.QueueUserWorkItem(new WaitCallback(this.ThreadPoolCallBack), objThreadParams);
+                        this.m_intFlag = 1 - this.m_intFlag;
                     }
                 }
             }
