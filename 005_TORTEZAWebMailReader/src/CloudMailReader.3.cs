@@ -588,7 +588,6 @@ namespace TORTEZA.WebMailReader
         private AppointmentItem ToAppointmentItem(Event p_objEvent)
         {
             AppointmentItem l_objItem = new AppointmentItem();
-            l_objItem.m_objIPMClassType = IPMClassType.CALENDAR;
             l_objItem.Subject = p_objEvent.Summary;
             l_objItem.Body = p_objEvent.Description;
             l_objItem.Location = p_objEvent.Location;
@@ -611,7 +610,6 @@ namespace TORTEZA.WebMailReader
         private ContactItem ToContactItem(Contact p_objContact)
         {
             ContactItem l_objItem = new ContactItem();
-            l_objItem.m_objIPMClassType = IPMClassType.CONTACT;
             l_objItem.Subject = p_objContact.Name.FullName;
             l_objItem.FileAs = p_objContact.Name.FullName;
             l_objItem.FirstName = p_objContact.Name.GivenName;
