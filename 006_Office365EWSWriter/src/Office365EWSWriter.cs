@@ -303,7 +303,7 @@ namespace Office365EWSWriter
             try
             {
                 // Only replays when a worker has stored at least one failed item; with none,
-                // completion is raised at once.
+                // completion is raised once the items already handed to the threads are done.
                 if (m_isItemSerialised)
                 {
                     // Each call adds one more handler, so calling Resume twice exports every
@@ -315,7 +315,11 @@ namespace Office365EWSWriter
                     res = m_objOffice365Engine.DeSerializeObjects(SerializeobjPath);
                 }
                 else
+                {
+                    while (Thread.VolatileRead(ref m_intThreadCount) > 0)
+                        Thread.Sleep(50);
                     RaiseExportCompleted();
+                }
             }
             catch (Exception ex)
             {
