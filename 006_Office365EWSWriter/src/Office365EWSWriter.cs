@@ -302,8 +302,11 @@ namespace Office365EWSWriter
 
             try
             {
-                // Only replays when a worker has stored at least one failed item; with none,
-                // completion is raised once the items already handed to the threads are done.
+                // The items already handed to the threads are written or stored first. Only
+                // replays when a worker has stored at least one failed item; with none,
+                // completion is raised at once.
+                while (Thread.VolatileRead(ref m_intThreadCount) > 0)
+                    Thread.Sleep(50);
                 if (m_isItemSerialised)
                 {
                     // Each call adds one more handler, so calling Resume twice exports every
@@ -315,11 +318,7 @@ namespace Office365EWSWriter
                     res = m_objOffice365Engine.DeSerializeObjects(SerializeobjPath);
                 }
                 else
-                {
-                    while (Thread.VolatileRead(ref m_intThreadCount) > 0)
-                        Thread.Sleep(50);
                     RaiseExportCompleted();
-                }
             }
             catch (Exception ex)
             {

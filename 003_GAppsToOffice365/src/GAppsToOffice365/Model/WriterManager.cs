@@ -24,6 +24,9 @@ namespace GAppsToOffice365.Model
     {
         private Manager manager;
         private object lockobj = new object();
+        // Held while a success or a failure is counted and reported: the writer raises them from
+        // several pool threads at once, and the counts, the grid and the reports take one at a time.
+        private static object m_objItemResultLock = new object();
         public static log4net.ILog m_objLogFile = LogManager.GetLogger("WriterManager");
 
         //Office365
@@ -201,7 +204,8 @@ namespace GAppsToOffice365.Model
                 // here.
                 if (p_objItemInfo.Type == ItemType.MAIL)
                 {
-                    manager.UpdateFailMailDetails(p_objItemInfo);
+                    lock (m_objItemResultLock)
+                        manager.UpdateFailMailDetails(p_objItemInfo);
                 }
             }
             catch (Exception ex)
@@ -216,28 +220,31 @@ namespace GAppsToOffice365.Model
             string strMethodName = "ExportItemSuccess";
             try
             {
-                // Each type bumps the shared success count and its own per-type counter, then
-                // reports that running counter to the UI.
-                if (p_objItemInfo.Type == ItemType.MAIL)
+                lock (m_objItemResultLock)
                 {
-                    manager.m_Success_Count++;
+                    // Each type bumps the shared success count and its own per-type counter, then
+                    // reports that running counter to the UI.
+                    if (p_objItemInfo.Type == ItemType.MAIL)
+                    {
+                        manager.m_Success_Count++;
 
-                    manager.m_objReaderMAnager.iMailsCount++;
-                    manager.MailFound(manager.m_objReaderMAnager.iMailsCount, null);
-                }
-                else if (p_objItemInfo.Type == ItemType.APPOINTMENT)
-                {
-                    manager.m_Success_Count++;
+                        manager.m_objReaderMAnager.iMailsCount++;
+                        manager.MailFound(manager.m_objReaderMAnager.iMailsCount, null);
+                    }
+                    else if (p_objItemInfo.Type == ItemType.APPOINTMENT)
+                    {
+                        manager.m_Success_Count++;
 
-                    manager.m_objReaderMAnager.m_CalCount++;
-                    manager.CalendarFound(manager.m_objReaderMAnager.m_CalCount, null);
-                }
-                else if (p_objItemInfo.Type == ItemType.CONTACT)
-                {
-                    manager.m_Success_Count++;
+                        manager.m_objReaderMAnager.m_CalCount++;
+                        manager.CalendarFound(manager.m_objReaderMAnager.m_CalCount, null);
+                    }
+                    else if (p_objItemInfo.Type == ItemType.CONTACT)
+                    {
+                        manager.m_Success_Count++;
 
-                    manager.m_objReaderMAnager.m_ConCount++;
-                    manager.ContactFound(manager.m_objReaderMAnager.m_ConCount, null);
+                        manager.m_objReaderMAnager.m_ConCount++;
+                        manager.ContactFound(manager.m_objReaderMAnager.m_ConCount, null);
+                    }
                 }
             }
             catch (Exception ex)
