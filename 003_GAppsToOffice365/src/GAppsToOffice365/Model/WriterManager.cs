@@ -152,17 +152,9 @@ namespace GAppsToOffice365.Model
                 // This bumps the success count once more on top of the per-item counts, so the
                 // total in the CSV is one higher than the items reported.
                 manager.m_Success_Count++;
-                // The CSV is written before the text writers are closed below, so it reflects the
-                // counts as they stand at completion.
+                // The CSV is written, the report writers closed and the time shown before the
+                // status below shows the completion message, so the reports and the grid are final.
                 manager.CreateExportCountCSV(manager.m_UserName, manager.m_FolderPath, manager.m_Total_Count, manager.m_Success_Count, manager.m_Fail_Count);
-                manager.m_IsWrittingCompleted = true;
-                manager.UpdatePercentage(100);
-                manager.m_objStopWatch.Stop();
-                manager.UpdateStatus("Completed");
-                manager.UpdateTime();
-                // The event is set before the text writers are closed, so a waiting thread may
-                // resume while they are still open.
-                manager.m_CompletedEvent.Set();
                 if (manager.m_objTextWriter != null)
                 {
                     manager.m_objTextWriter.Close();
@@ -172,6 +164,12 @@ namespace GAppsToOffice365.Model
                 {
                     manager.m_objExportTextWriter.Close();
                 }
+                manager.m_IsWrittingCompleted = true;
+                manager.UpdatePercentage(100);
+                manager.m_objStopWatch.Stop();
+                manager.UpdateTime();
+                manager.UpdateStatus("Completed");
+                manager.m_CompletedEvent.Set();
             }
             catch (Exception ex)
             {
