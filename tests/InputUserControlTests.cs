@@ -2,9 +2,11 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GAppsToOffice365.Classes.Common;
+using GAppsToOffice365.Presenter;
 using GAppsToOffice365.View;
 using Xunit;
 
@@ -75,6 +77,32 @@ namespace GAppsToOffice365.Tests
                 Assert.Equal(new object[] { true, "alice@example.com", "alice-gs-pass" }, InputDetails.m_InputDataTable.Rows[0].ItemArray);
                 l_objRow = ((FilterOptions)Assert.Single(l_objPanel.Controls)).dgv_OfcCredentials.Rows[0];
                 Assert.Equal(new object[] { true, "alice@example.com", null, null }, l_objRow.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+            });
+        }
+
+        /// <summary>
+        /// A sign-in with no token stored yet waits for the browser's consent under a timer; a
+        /// second one, after the first failed (an address the domain lacks), stops the first timer.
+        /// </summary>
+        [Fact]
+        public void ASecondSignInThroughTheBrowserStopsTheFirstOnesTimer()
+        {
+            FieldInfo l_objTimerField = typeof(InputUserControlPresenter).GetField("m_objTimer", BindingFlags.NonPublic | BindingFlags.Instance);
+            OnInputScreen((l_objView, l_objAnswerer) =>
+            {
+                System.Timers.Timer[] l_arrTimers = new[] { "carol", "dave" }.Select(l_strName =>
+                {
+                    string l_strTokens = Path.Combine(Application.StartupPath, MessageClass.GoogleApiAuth, l_strName);
+                    if (Directory.Exists(l_strTokens))
+                        Directory.Delete(l_strTokens, true);
+                    SignIn(l_objView, l_strName + "@example.com", "pass");
+                    Assert.Equal(new[] { MessageClass.RedirectBrowser, l_strName + "@example.com" + MessageClass.Login_Failed }, l_objAnswerer.Messages.Skip(l_objAnswerer.Messages.Count - 2));
+                    return (System.Timers.Timer)l_objTimerField.GetValue(l_objView.m_objPresenter);
+                }).ToArray();
+                bool l_blFirstEnabled = l_arrTimers[0].Enabled;
+                Array.ForEach(l_arrTimers, t => t.Dispose());
+                Assert.NotSame(l_arrTimers[0], l_arrTimers[1]);
+                Assert.False(l_blFirstEnabled);
             });
         }
 

@@ -186,6 +186,20 @@ namespace GAppsToOffice365.Tests
         }
 
         /// <summary>
+        /// J8: a report that can't be written (its folder is gone) is told to the user.
+        /// </summary>
+        [Fact]
+        public void SaveReportTellsTheUserWhenTheReportCantBeWritten()
+        {
+            using (MessageBoxAnswerer l_objAnswerer = new MessageBoxAnswerer())
+            using (ExportReport l_objExportReport = new ExportReport())
+            {
+                l_objExportReport.m_objExportReportPresenter.exportToCSV(Path.Combine(m_strStore, "gone", "report.csv").Replace('/', '\\'));
+                Assert.Contains("report.csv", Assert.Single(l_objAnswerer.Messages));
+            }
+        }
+
+        /// <summary>
         /// J9: a domain run can't read its users (the service account ships empty); each row
         /// ends showing the failure.
         /// </summary>

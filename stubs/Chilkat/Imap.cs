@@ -1,5 +1,5 @@
-// Stand-in for Chilkat's IMAP client (Chilkat.Imap): connect, login and logout are handed on to
-// MailKit. No unlock code is valid here: UnlockComponent always answers false.
+// Stand-in for Chilkat's IMAP client (Chilkat.Imap): connect, login, logout and disconnect are
+// handed on to MailKit. No unlock code is valid here: UnlockComponent always answers false.
 using System;
 using MailKit.Net.Imap;
 using MailKit.Security;
@@ -82,13 +82,17 @@ namespace Chilkat
             }
         }
 
-        private void Disconnect()
+        /// <summary>
+        /// Closes the connection (if any): true.
+        /// </summary>
+        public bool Disconnect()
         {
             if (m_objClient != null)
             {
                 m_objClient.Dispose();
                 m_objClient = null;
             }
+            return true;
         }
 
         #endregion

@@ -119,8 +119,7 @@ namespace GAppsToOffice365.Presenter
                 foreach (DataGridViewRow dr in exportReport.dataGrdVwExportReport.Rows)
                 {
                     // Column 6 is skipped and column 7 is written as Status, to match the header.
-                    // A null cell throws, and sw then stays open because only the success path
-                    // closes it.
+                    // A null cell throws; the catch closes sw and tells the user.
                     sw.WriteLine(dr.Cells[0].Value.ToString() + "," + dr.Cells[1].Value.ToString() + "," + dr.Cells[2].Value.ToString() + "," + dr.Cells[3].Value.ToString() + "," + dr.Cells[4].Value.ToString() + "," + dr.Cells[5].Value.ToString() + "," + dr.Cells[7].Value.ToString()+",");
                 }
                 sw.Close();
@@ -128,6 +127,9 @@ namespace GAppsToOffice365.Presenter
             catch (Exception ex)
             {
                 m_objLogFile.Error("frm_ExportReport-> exportToCSV() : ", ex);
+                if (sw != null)
+                    sw.Close();
+                SysFramework.Tools.SysUtil.ShowAlert("", m_ProjName, ex.Message, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
             }
         }
 
@@ -168,7 +170,7 @@ namespace GAppsToOffice365.Presenter
             catch (Exception ex)
             {
                 m_objLogFile.Error("frm_ExportReport-> CopyFailReport() : ", ex);
-
+                SysFramework.Tools.SysUtil.ShowAlert("", m_ProjName, ex.Message, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
             }
         }
 

@@ -55,6 +55,12 @@ namespace GAppsToOffice365.Presenter
 
         private System.Timers.Timer m_objTimer;
 
+        // Set by DomainMapper when the domain can't be converted; IsValidEmail then rejects it.
+        private bool m_blnValidEmail = false;
+
+        // The browser consent of the sign-in in progress; cancelled when m_objTimer elapses.
+        private CancellationTokenSource m_objConsentCancel = null;
+
 
         #region Delegate
         public delegate void AddToDGV(string UserName, string Password);
@@ -117,6 +123,9 @@ namespace GAppsToOffice365.Presenter
                         {
                             if(SysFramework.Tools.SysUtil.ShowAlert("PrinoVex G Suite to Office 365 Migrator",MessageClass.RedirectBrowser,SysFramework.Tools.Choice.OK,SysFramework.Tools.IconType.Info)==DialogResult.OK)
                             {
+                                // The timer of an earlier sign-in is stopped before a new one starts.
+                                if (m_objTimer != null)
+                                    m_objTimer.Dispose();
                                 m_objTimer = new System.Timers.Timer();
                                 // SET INTERVAL TO 180 SECS
                                 m_objTimer.Interval = 180000;
@@ -127,14 +136,15 @@ namespace GAppsToOffice365.Presenter
                         }
 
 
+                        m_objConsentCancel = new CancellationTokenSource();
                         FileDataStore storageObj = new FileDataStore(m_TokenResponsePath, true);
 
                         // Blocks on the async call with .Result, so this method must not run on a
                         // thread whose synchronization context the continuation needs. If the user
-                        // never answers in the browser, this call waits while the timer closes the
-                        // processing view.
+                        // never answers in the browser, this call waits until the timer cancels it
+                        // and closes the processing view.
                         m_userCredentials = GoogleWebAuthorizationBroker.AuthorizeAsync(clientSecrets, scopes,
-                            m_UserCanonicalEmailAddress, CancellationToken.None, storageObj).Result; 
+                            m_UserCanonicalEmailAddress, m_objConsentCancel.Token, storageObj).Result; 
 
                         
 
@@ -182,6 +192,7 @@ namespace GAppsToOffice365.Presenter
                 if (m_objInputUserControl.m_objSourceBgWorker.IsBusy)
                 {
                     m_objInputUserControl.m_objSourceBgWorker.CancelAsync();
+                    m_objConsentCancel.Cancel();
                     // The worker is disposed and the field set to null, so callers must create a
                     // new worker before the next run.
                     m_objInputUserControl.m_objSourceBgWorker.Dispose();
@@ -197,6 +208,7 @@ namespace GAppsToOffice365.Presenter
                 else if( m_objInputUserControl.m_objDomainBgWorker.IsBusy)
                 {
                     m_objInputUserControl.m_objDomainBgWorker.CancelAsync();
+                    m_objConsentCancel.Cancel();
                     m_objInputUserControl.m_objDomainBgWorker.Dispose();
                     m_objInputUserControl.m_objDomainBgWorker = null;
                     if (m_objInputUserControl.m_objProcessing.InvokeRequired)
@@ -304,6 +316,8 @@ namespace GAppsToOffice365.Presenter
             }
             catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME + "() : " + ex.Message);
+                return null;
             }
             return exchangeService;
         }
@@ -324,8 +338,8 @@ namespace GAppsToOffice365.Presenter
             {
                 if ((p_ExchangeService != null) && (!string.IsNullOrEmpty(p_ImpersonatedUser)))
                 {
+                    p_ExchangeService.AutodiscoverUrl(p_ImpersonatedUser, RedirectionUrlValidationCallback);
                     p_ExchangeService.ImpersonatedUserId = new ImpersonatedUserId(ConnectingIdType.SmtpAddress, p_ImpersonatedUser);
-                            p_ExchangeService.AutodiscoverUrl(p_ImpersonatedUser, RedirectionUrlValidationCallback);
                     isSuccess = true;
                 }
             }
@@ -391,8 +405,9 @@ namespace GAppsToOffice365.Presenter
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME + "() : " + ex.Message);
             }
 
             return results;
@@ -423,13 +438,12 @@ namespace GAppsToOffice365.Presenter
 
         /// <summary>
         /// Converts the domain part (group 2) to its ASCII IDN form. If conversion throws
-        /// ArgumentException, the original domain is kept unchanged.
+        /// ArgumentException, the original domain is kept unchanged and m_blnValidEmail is set.
         /// </summary>
         private string DomainMapper(Match match)
         {
             string METHOD_NAME = "DomainMapper";
             // IdnMapping class with default property values.
-            bool m_blnValidEmail = false;
             IdnMapping idn = new IdnMapping();
 
             string domainName = match.Groups[2].Value;
@@ -464,7 +478,7 @@ namespace GAppsToOffice365.Presenter
         public bool IsValidEmail(string strIn)
         {
             string METHOD_NAME = "IsValidEmail";
-            bool m_blnValidEmail = false;
+            m_blnValidEmail = false;
 
             if (String.IsNullOrEmpty(strIn))
                 return false;
@@ -485,11 +499,11 @@ namespace GAppsToOffice365.Presenter
             // Return true if strIn is in valid email format.
             try
             {
-                // The domain must be dotted labels ending in a 2 to 4 letter top level, or a
-                // dotted four-part number. A top level of 5 or more letters does not match.
+                // The domain must be dotted labels ending in a top level of 2 or more letters, or
+                // a dotted four-part number.
                 return Regex.IsMatch(strIn,
                      @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*" + "@"
-                     + @"((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$",
+                     + @"((([\-\w]+\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$",
                      RegexOptions.IgnoreCase);
             }
             catch (Exception ex)
@@ -557,6 +571,11 @@ namespace GAppsToOffice365.Presenter
                 {
                     m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME + "() : " + ex.Message);
                     m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME + "() : " + ex.StackTrace);
+                }
+                finally
+                {
+                    if (m_imap != null)
+                        m_imap.Disconnect();
                 }
             }
 
@@ -659,6 +678,8 @@ namespace GAppsToOffice365.Presenter
                 {
                     if (SysFramework.Tools.SysUtil.ShowAlert("PrinoVex G Suite to Office 365 Migrator", MessageClass.RedirectBrowser, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info) == DialogResult.OK)
                     {
+                        if (m_objTimer != null)
+                            m_objTimer.Dispose();
                         m_objTimer = new System.Timers.Timer();
                         // SET INTERVAL TO 180 SECS
                         m_objTimer.Interval = 180000;
@@ -668,11 +689,12 @@ namespace GAppsToOffice365.Presenter
                     }
                 }
 
+                m_objConsentCancel = new CancellationTokenSource();
                 FileDataStore storageObj = new FileDataStore(m_TokenResponsePath, true);
 
               
                 var credential = GoogleWebAuthorizationBroker.AuthorizeAsync(clientSecrets, scopes,
-                       f_AdminID, CancellationToken.None, storageObj).Result;
+                       f_AdminID, m_objConsentCancel.Token, storageObj).Result;
                 IDataStore m_dataStoreObj = credential.Flow.DataStore;
 
                 if (null != credential)
@@ -751,17 +773,12 @@ namespace GAppsToOffice365.Presenter
             }
             catch (Exception ex)
             {
-                // For a locked file, the alert shows the exception message. After any read failure
-                // records stays null, the loop below throws, and the outer catch only logs.
-                if (ex.Message.Contains("The process cannot access the file"))
-                {
-                    if (SysFramework.Tools.SysUtil.ShowAlert("", m_ProjName, ex.Message, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info) == DialogResult.OK)
-                    {
-                        return;
-                    }
-                }
+                // For a file that can't be read (locked, missing or unreadable), the alert shows
+                // the exception message and no row is added.
                 m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME + "() : " + ex.Message);
                 m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME + "() : " + ex.StackTrace);
+                SysFramework.Tools.SysUtil.ShowAlert("", m_ProjName, ex.Message, null, null, SysFramework.Tools.Choice.OK, SysFramework.Tools.IconType.Info);
+                return;
             }
             string[] splitter = null;
             string[] recordSplit = null;
@@ -917,10 +934,9 @@ namespace GAppsToOffice365.Presenter
                     if (results != null)
                     {
 
-                        // The comparison is ordinal and case-sensitive, so an address that differs
-                        // from PrimaryEmail only in case, or an alias, is rejected. A lookup error
-                        // counts as not found.
-                        if (results.PrimaryEmail.Equals(p_EmailIds))
+                        // The comparison ignores case; an alias is rejected. A lookup error counts
+                        // as not found.
+                        if (results.PrimaryEmail.Equals(p_EmailIds, StringComparison.OrdinalIgnoreCase))
                         {
                             retValue = true;
                         }
@@ -956,13 +972,13 @@ namespace GAppsToOffice365.Presenter
                 m_objMainForm.Main_Panel.Dock = DockStyle.Fill;
 
                 // AuthenticateOfficeUser runs after the view is docked and shown. Any exception
-                // from it is swallowed.
+                // from it is logged.
                 m_objFilterOptions.AuthenticateOfficeUser();
 
             }
-            catch (Exception )
+            catch (Exception ex)
             {
-               
+                m_objLogFile.Error(CLASS_NAME + "->LoadFilterOptionScreen() : " + ex.Message);
             }
 
         }
