@@ -130,13 +130,15 @@ namespace GAppsToOffice365.Tests
         }
 
         /// <summary>
-        /// The options J6 applies: folder mapping, the include list, the hierarchy switched off
-        /// (Gmail's folders renamed as Office 365 names them) and the mail date filter.
+        /// The options J6 applies: folder mapping (to a nested folder too), the include list, the
+        /// hierarchy switched off (Gmail's folders renamed as Office 365 names them) and the mail
+        /// date filter.
         /// </summary>
         [Theory]
         [InlineData(null, "Work>Projects|Sent Mail>Sent", true, null, "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/Sent|Work>/alice@example.com/Projects")]
         [InlineData("INBOX|Sent Mail", null, true, null, "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/SENT")]
         [InlineData(null, "Work>Projects", false, null, "INBOX>/Inbox|[Gmail]/Sent Mail>/Sent Items|Work>/Projects")]
+        [InlineData(null, "Work>Projects/2024", true, null, "INBOX>/alice@example.com/INBOX|[Gmail]/Sent Mail>/alice@example.com/SENT|Work>/alice@example.com/Projects/2024")]
         [InlineData(null, null, true, "2024-01-01", HIERARCHY)]
         public void OptionsShapeWhatLands(string p_strInclude, string p_strMapping, bool p_blHierarchy, string p_strYearFrom, string p_strExpected)
         {

@@ -1087,10 +1087,11 @@ namespace GAppsToOffice365.Model
                     fileName = Path.GetFileName(destFile);
                     dir += destFile.Substring((destFile.IndexOf(p_UserName) + p_UserName.Length), destFile.Length - destFile.IndexOf(p_UserName) - p_UserName.Length);
 
-                    // fileName is only computed here. The move below always uses dir.
+                    // A temp file named otherwise than the original is moved under the original
+                    // name, in the same folder.
                     if (fileName != p_OriFileName)
                     {
-                        fileName = Path.GetDirectoryName(dir) + "\\" + p_OriFileName;
+                        dir = Path.GetDirectoryName(dir) + "\\" + p_OriFileName;
                     }
                     // Paths of 255 characters or more are shortened. changeFilepath keeps the
                     // first 250 characters and adds the extension, so "pdf" gives 250 + 4 = 254
@@ -1116,6 +1117,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
+                m_objLogFile.Error("ReaderManager->moveDocument() : " + e.Message);
             }
         }
         private void DocumentEntryFound(int iCount, double rate)
@@ -1625,10 +1627,10 @@ namespace GAppsToOffice365.Model
                 {
                     m_manager.WaitTillNetworkAvailable();
                 }
-                // The reader is stopped before the flags are set. Because of this, code 5 from the
-                // scan finds m_bStopExplicitly already true and does not pause again.
-                m_Reader2Obj.StopProcess();
+                // The stop is marked before the reader is stopped, so code 5 from the scan finds
+                // m_bStopExplicitly already true and does not pause again.
                 m_bStopExplicitly = true;
+                m_Reader2Obj.StopProcess();
                 m_manager.m_bPause = true;
             }
             catch (Exception e)

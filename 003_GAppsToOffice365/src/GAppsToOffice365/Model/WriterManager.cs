@@ -149,9 +149,6 @@ namespace GAppsToOffice365.Model
             string strMethodName = "m_WriterObj_eve_ExportCompleted";
             try
             {
-                // This bumps the success count once more on top of the per-item counts, so the
-                // total in the CSV is one higher than the items reported.
-                manager.m_Success_Count++;
                 // The CSV is written, the report writers closed and the time shown before the
                 // status below shows the completion message, so the reports and the grid are final.
                 manager.CreateExportCountCSV(manager.m_UserName, manager.m_FolderPath, manager.m_Total_Count, manager.m_Success_Count, manager.m_Fail_Count);
@@ -318,7 +315,7 @@ namespace GAppsToOffice365.Model
                 }
                 objLoadedDLL = Assembly.LoadFrom(p_strDLLFullPathToLoad);
                 // GetTypes throws ReflectionTypeLoadException when any type fails to load. That is
-                // swallowed without a log, so the result is just null.
+                // logged, and the result is null.
                 Type[] objTypes = objLoadedDLL.GetTypes();
                 foreach (Type objType in objTypes)
                 {
@@ -341,8 +338,9 @@ namespace GAppsToOffice365.Model
                     }
                 }
             }
-            catch (ReflectionTypeLoadException)
+            catch (ReflectionTypeLoadException ex)
             {
+                m_objLogFile.Error("WriterManager->LoadDllFromPathUsingReflection() : " + ex.Message);
             }
             catch (Exception ex)
             {
@@ -464,12 +462,13 @@ namespace GAppsToOffice365.Model
 
             try
             {
+                // The path is cleaned before the check, as it is stored cleaned.
+                if (iSysMsg.m_folderPath.Contains("/")) iSysMsg.m_folderPath = iSysMsg.m_folderPath.Replace("/", "\\");
+                iSysMsg.m_folderPath = iSysMsg.m_folderPath.Replace("\"", "");
+                iSysMsg.m_folderPath = RemoveInvalidCharsFromFileName(iSysMsg.m_folderPath);
                 //maintain folder mapping to avoid duplicate folders
                 if (!(manager.m_objAddedFolderList.Contains(iSysMsg.m_folderPath)))
                 {
-                    if (iSysMsg.m_folderPath.Contains("/")) iSysMsg.m_folderPath = iSysMsg.m_folderPath.Replace("/", "\\");
-                    iSysMsg.m_folderPath = iSysMsg.m_folderPath.Replace("\"", "");
-                    iSysMsg.m_folderPath = RemoveInvalidCharsFromFileName(iSysMsg.m_folderPath);
                     objisFolWrite = ((TORTEZA.Writer.IWriter)m_WriterObj).AddFolder(iSysMsg);
 
                     // Recorded even when AddFolder returns false, so a failed folder is never
@@ -557,6 +556,7 @@ namespace GAppsToOffice365.Model
                             ee.CREATE_PARAMS_FOR_SINGLE_ITEM.objGenericMsgItem = gmsg;
                         }
                         p_folderPath = ((Mail)(ee.GENERIC_MESSAGE_FOR_SINGLE_ITEM)).m_strFolderPath;
+                        if (p_folderPath.Contains("/")) p_folderPath = p_folderPath.Replace("/", "\\");
                         p_folderPath = p_folderPath.Replace("\"", "");
                         p_folderPath = RemoveInvalidCharsFromFileName(p_folderPath);
                         break;
@@ -694,15 +694,17 @@ namespace GAppsToOffice365.Model
                         output = string.Empty;
                         temppath = string.Empty;
                         temppath = f_DestPath + "\\" + filenumber + ".ics";
-                        icsWrite = new StreamWriter(temppath);
                         temp = string.Empty;
 
                         output = output + "BEGIN:VCALENDAR" + Environment.NewLine;
                         output = output + "VERSION:2.0" + Environment.NewLine;
                         output = output + "PRODID:-//ddaysoftware.com//NONSGML DDay.iCal 1.0//EN)" + Environment.NewLine;
                         temp += icsFile.ReadLine();
-                        // A null from ReadLine at end of file throws here. That is caught per
-                        // chunk, and it leaves the half-built writer open until the finally block.
+                        // The calendar's closing END:VCALENDAR line ends the split and makes no
+                        // file. A null from ReadLine at end of file throws below; that is caught per
+                        // chunk, before the chunk's file is made.
+                        if (temp.Equals("END:VCALENDAR"))
+                            break;
                         while (!temp.Equals("END:VEVENT") && !temp.Equals("END:VCALENDAR"))
                         {
                             output = output + temp + Environment.NewLine;
@@ -712,6 +714,7 @@ namespace GAppsToOffice365.Model
                         output = output + "END:VEVENT" + Environment.NewLine;
                         output = output + "END:VCALENDAR" + Environment.NewLine;
 
+                        icsWrite = new StreamWriter(temppath);
                         icsWrite.WriteLine(output);
                         icsWrite.Flush();
                         icsWrite.Close();

@@ -397,12 +397,12 @@ namespace GoogleAppsToOffice365.Model
                     MaxDegreeOfParallelism = p_MaximumThread
                 };
                 var range = Enumerable.Range(0, m_Users.Count);
-                // Runs StartMigration for each user with at most two at a time. Both workers share
-                // this one Manager, so fields such as m_CurrentUser, m_UserName and the counters
-                // hold whatever the most recent call set.
+                // Runs StartMigration for each user with at most two at a time, each on a Manager
+                // of its own (as the filter screen's Start does), since a Manager's fields, counters,
+                // reader and writer belong to one user.
                 Parallel.ForEach(range, options, (jobNr, state) =>
                 {
-                    StartMigration(m_filterOptionsCommon, m_Users[jobNr].ToString());
+                    new Manager(m_objExportReport).StartMigration(m_filterOptionsCommon, m_Users[jobNr].ToString());
                 });
             }
             catch (Exception Ex)
@@ -1123,8 +1123,9 @@ namespace GoogleAppsToOffice365.Model
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + "->" + "GetItems() : " + ex.Message);
             }
 
             return 0;
@@ -1136,9 +1137,10 @@ namespace GoogleAppsToOffice365.Model
             try
             {
                 m_UserName = p_strUserName;
-                // The trailing backslash is trimmed so that joining with the user name gives
-                // exactly one separator.
-                m_DestinationFolderPath = m_DestinationFolderPath.TrimEnd('\\');
+                // The user's folder is made in the temp folder itself (without a trailing
+                // backslash, so joining with the user name gives exactly one separator), not in
+                // an earlier user's folder.
+                m_DestinationFolderPath = System.Windows.Forms.Application.StartupPath + "\\" + MessageClass.TORTEZATemp;
                 m_strDestinationFolderPathWithUser = m_DestinationFolderPath + "\\" + m_UserName;
 
                 if (m_objClassDownLoadOptions.IsOauthCredential)
@@ -1654,10 +1656,13 @@ namespace GoogleAppsToOffice365.Model
                 // The name is user_D_M_YYYY_h_m_s_ExportCount.csv, with no zero padding. Two calls
                 // in the same second give the same name.
                 ReportPath = ReportPath + "\\" + UserName + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Hour.ToString() + "_" + DateTime.Now.Minute.ToString() + "_" + DateTime.Now.Second.ToString() + "_" + "ExportCount.csv";
-                // The writer is replaced only when the file does not exist yet. When the name
-                // already exists, the earlier writer stays in use.
+                // The writer is replaced only when the file does not exist yet, and the earlier
+                // user's writer is closed first, so its rows reach its file. When the name already
+                // exists, the earlier writer stays in use.
                 if (!System.IO.File.Exists(ReportPath))
                 {
+                    if (m_objExportTextWriter != null)
+                        m_objExportTextWriter.Close();
                     m_objExportTextWriter = new StreamWriter(new FileStream(ReportPath, FileMode.Create), System.Text.Encoding.UTF8);
                     m_objExportTextWriter.WriteLine("UserName, FolderName,TotalCount,SuccessCount,FailCount");
                 }
@@ -1693,6 +1698,8 @@ namespace GoogleAppsToOffice365.Model
                 m_strReportPath = m_strReportPath + "\\" + UserName + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Hour.ToString() + "_" + DateTime.Now.Minute.ToString() + "_" + DateTime.Now.Second.ToString() + "_" + "SkipReport.csv";
                 if (!System.IO.File.Exists(m_strReportPath))
                 {
+                    if (m_objTextWriter != null)
+                        m_objTextWriter.Close();
                     m_objTextWriter = new StreamWriter(new FileStream(m_strReportPath, FileMode.Create), System.Text.Encoding.UTF8);
                     m_objTextWriter.WriteLine("UserName,Document Name,Reason");
                 }
@@ -2077,13 +2084,14 @@ namespace GoogleAppsToOffice365.Model
                         {
                             p_destPath_serilized = recpath + "\\cal_Big_path.ics";
                         }
-                        if ((recpath + "\\" + p_destPath_serilized).Length > 244)
+                        if (p_destPath_serilized.Length > 244)
                         {
                             p_destPath_serilized = recpath + "\\cal_Big_path.ics";
                         }
 
                         // An existing file gets numbered names. Example: "Work.ics" exists, so
-                        // "Work(1).ics" is tried, then "Work(2).ics".
+                        // "Work(1).ics" is tried, then "Work(2).ics"; the fallback name is numbered
+                        // the same way ("cal_Big_path(1).ics").
                         while (System.IO.File.Exists(p_destPath_serilized))
                         {
                             var temp = p_serEntry + "(" + occnce++ + ")";
@@ -2095,11 +2103,11 @@ namespace GoogleAppsToOffice365.Model
                             }
                             else
                             {
-                                p_destPath_serilized = recpath + "\\cal_Big_path.ics";
+                                p_destPath_serilized = recpath + "\\cal_Big_path(" + (occnce - 1) + ").ics";
                             }
                             if (p_destPath_serilized.Length > 244)
                             {
-                                p_destPath_serilized = recpath + "\\cal_Big_path.ics";
+                                p_destPath_serilized = recpath + "\\cal_Big_path(" + (occnce - 1) + ").ics";
                             }
                         }                       
 
@@ -2127,16 +2135,17 @@ namespace GoogleAppsToOffice365.Model
 
                         var folderoccnce = 1;
                         string folderpath = p_strdestpath;
-                        // Probes for a free folder name by adding "(n)".
+                        // Probes for a free folder name by adding "(n)", beside the first, and
+                        // splits the calendar into the folder found.
                         while (Directory.Exists(folderpath))
                         {
                             var temp = p_serEntry + "(" + folderoccnce + ")";
-                            folderpath = temp;
+                            folderpath = p_docName + "\\" + temp;
                             folderoccnce++;
                         }
                         Directory.CreateDirectory(folderpath);
                         /////////To extract ics
-                        var reslt = readICS(p_destPath_serilized, p_strdestpath);
+                        var reslt = readICS(p_destPath_serilized, folderpath);
                         bflag1 = m_objWriterManager.writeFolder(objSysFolderUid);
                         foreach (string files in reslt)
                         {
@@ -2221,15 +2230,15 @@ namespace GoogleAppsToOffice365.Model
                         temp = string.Empty;
                         ret = string.Empty;
                         ret = f_DestPath + "\\" + icsCOunt + ".ics";
-                        vcWriter = new StreamWriter(ret);
                         temp2 = string.Empty;
                         temp = temp + "BEGIN:VCALENDAR" + Environment.NewLine;
                         temp = temp + "VERSION:2.0" + Environment.NewLine;
                         temp = temp + "PRODID:-//ddaysoftware.com//NONSGML DDay.iCal 1.0//EN)" + Environment.NewLine;
                         temp2 += reader.ReadLine();
-                        // A later block stops at END:VEVENT or END:VCALENDAR. A trailing
-                        // END:VCALENDAR line therefore still produces one more file, with no event
-                        // in it.
+                        // The calendar's closing END:VCALENDAR line ends the split and makes no
+                        // file. A later block stops at END:VEVENT or END:VCALENDAR.
+                        if (temp2.Equals("END:VCALENDAR"))
+                            break;
                         while (!temp2.Equals("END:VEVENT")&& !temp2.Equals("END:VCALENDAR"))
                         {
                             temp = temp + temp2 + Environment.NewLine;
@@ -2237,6 +2246,7 @@ namespace GoogleAppsToOffice365.Model
                         }
                         temp = temp + "END:VEVENT" + Environment.NewLine;
                         temp = temp + "END:VCALENDAR" + Environment.NewLine;
+                        vcWriter = new StreamWriter(ret);
                         vcWriter.WriteLine(temp);
                         vcWriter.Flush();
                         vcWriter.Close();
@@ -2288,9 +2298,10 @@ namespace GoogleAppsToOffice365.Model
                             InputDetails.m_UserList.Add(Row.Cells[0].Value.ToString());
                         }
                     }
-                    // ExportRemainingAccounts is started through Invoke on the form's thread, and
-                    // Invoke waits for it to finish.
-                    m_objExportReport.Invoke(new StartExportingProcess(ExportRemainingAccounts));
+                    // ExportRemainingAccounts runs on a pool thread, as the filter screen's export
+                    // runs on a worker, since the migrations it waits for update the form through
+                    // Invoke.
+                    ThreadPool.QueueUserWorkItem(delegate { ExportRemainingAccounts(); });
                 }
             }
             catch (Exception ex)
