@@ -247,12 +247,14 @@ namespace TORTEZA.WebMailReader
 							catch (System.IO.IOException ex)
 							{
 								// Only this specific timeout message gets one second read. Any
-								// other IOException, or a failure on the retry, leaves readsize
-								// unchanged from the previous pass.
+								// other IOException, or a failure on the retry, fails the request
+								// through the catch below.
 								if (ex.Message.ToString().Contains("Unable to read data from the transport connection: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond"))
 								{
 									readsize = param.ssl.Read(buffer, 0, BufferLength);
 								}
+								else
+									throw;
 							}
 						}
 					}
@@ -387,6 +389,9 @@ namespace TORTEZA.WebMailReader
                 strData = null;
                 buffer = null;
                 replyString = null; 
+                // A write that failed leaves the writer open; it is closed here.
+                if (w != null)
+                    w.Dispose();
                 w = null;
             }
 			m_objLogFile.LogInformation("Out GetDownloadString1 :: ");
@@ -824,13 +829,13 @@ namespace TORTEZA.WebMailReader
 				if (m_tcpClient !=null)
 					if (!m_tcpClient.Connected || bAuthenticated == false || ssl.CanRead == false || ssl.CanWrite == false)
 					{
-						m_objLogFile.LogInformation("tcpClient.Connected :" + m_tcpClient.Connected + " Authenticated:" + bAuthenticated + " sslstream.CanRead:" + ssl.CanRead + " sslstream.CanWrite  : " + ssl.CanWrite);
+						m_objLogFile.LogInformation("tcpClient.Connected :" + m_tcpClient.Connected + " Authenticated:" + bAuthenticated + " sslstream.CanRead:" + (ssl != null && ssl.CanRead) + " sslstream.CanWrite  : " + (ssl != null && ssl.CanWrite));
 						m_objLogFile.LogInformation("disconnected");
 						bNetowrkIssue = true;
 					}
-				// This condition is always true, since the error code cannot equal both values at
-				// once. The branch below therefore always runs.
-				if (LastErrorCode != ErrorCode_Messages.AuthenticationFailed || LastErrorCode != ErrorCode_Messages.NetworkFaulty || m_bInternetConnection)
+				// A failed sign-in or a network fault keeps its error code, and so does a download
+				// cut short by a lost network; only otherwise is the code set below.
+				if (LastErrorCode != ErrorCode_Messages.AuthenticationFailed && LastErrorCode != ErrorCode_Messages.NetworkFaulty && m_bInternetConnection)
 				{
 					// Lost connections trigger a reconnect. Otherwise the folder is marked either
 					// DownloadCompleted or stopped.

@@ -369,16 +369,17 @@ namespace TORTEZA.WebMailReader
                                     objMailManipulator.m_objMail = new Mail();
                                     // This branch runs for unread mail. Fetching body[] sets \Seen
                                     // on the server, so the flag is removed again to keep the
-                                    // mailbox state as it was before the download.
+                                    // mailbox state as it was before the download. The store has
+                                    // its own reply, so the fetch's result is kept for the checks
+                                    // below.
                                     if (!bUnReadMail)
                                     {
                                         objMailManipulator.m_objMail.UnRead = true;
-                                        responseParams = null;
-                                        responseParams = new ReceiveResponseParams();
-                                        responseParams.command = "$ UID STORE " + iUid + " -FLAGS (\\Seen)\r\n";
-                                        responseParams.ssl = sslStream;
-                                        responseParams.bAppendDataTofile = false;
-                                        responseParams.fileName = mailFilePath;
+                                        ReceiveResponseParams storeParams = new ReceiveResponseParams();
+                                        storeParams.command = "$ UID STORE " + iUid + " -FLAGS (\\Seen)\r\n";
+                                        storeParams.ssl = sslStream;
+                                        storeParams.bAppendDataTofile = false;
+                                        storeParams.fileName = mailFilePath;
                                         if (!InternetConnectionCheck())
                                         {
                                             if (ah != null)
@@ -388,7 +389,7 @@ namespace TORTEZA.WebMailReader
                                             return;
                                         }
 
-                                        receiveResponseForEmail(ref tcpClient, responseParams);
+                                        receiveResponseForEmail(ref tcpClient, storeParams);
                                     }
                                     else
                                         objMailManipulator.m_objMail.UnRead = false;
