@@ -52,7 +52,7 @@ namespace Office365EWSWriter
 
                 objOffice365EWSWriter = new Office365EWSWriter();
                 // The cast assumes userInfo holds ExchangeUserCredentials; any other type throws
-                // here and the caller gets a writer with no services set.
+                // here and the caller gets null, as for a failed login.
                 ExchangeUserCredentials objAdmin = (ExchangeUserCredentials)p_objCreateParam.userInfo;
 
                 // Both branches fill two slots because the writer alternates every item between
@@ -92,9 +92,9 @@ namespace Office365EWSWriter
             }
             catch (Exception exception)
             {
-                // After a catch the half-built writer is still returned, possibly with empty
-                // thread slots.
+                // A half-built writer, with empty thread slots, is not returned.
                 m_objLogFile.LogError("Office365EWSFactory", "CreateInstance", exception);
+                objOffice365EWSWriter = null;
             }
 
             return objOffice365EWSWriter;

@@ -309,8 +309,9 @@ namespace Office365EWSWriter
                     Thread.Sleep(50);
                 if (m_isItemSerialised)
                 {
-                    // Each call adds one more handler, so calling Resume twice exports every
-                    // stored item twice.
+                    // The handler is taken off before it is added, so a later Resume still
+                    // exports each stored item once.
+                    m_objOffice365Engine.eve_ExportDeserialisedObj -= new Office365Engine.ExportDeserialisedObj(ExportSerializdsItem);
                     m_objOffice365Engine.eve_ExportDeserialisedObj += new Office365Engine.ExportDeserialisedObj(ExportSerializdsItem);
                     // The expected count is copied before replay starts; ThreadPoolCallBack raises
                     // completion when the exported count reaches it.
@@ -346,11 +347,12 @@ namespace Office365EWSWriter
                         try
                         {
                             //Gets the export file and write to temp folder
-                            FileStream fs = new FileStream(((Mail)msgItem).m_strEMLFilePath, FileMode.Create, FileAccess.Write);
-                            // The saved bytes are written back to the item's own EML path because
-                            // the worker deleted that file after storing the failure.
-                            fs.Write(p_objSerializeParams.TempEmlBytes, 0, p_objSerializeParams.TempEmlBytes.Length);
-                            fs.Close();
+                            using (FileStream fs = new FileStream(((Mail)msgItem).m_strEMLFilePath, FileMode.Create, FileAccess.Write))
+                            {
+                                // The saved bytes are written back to the item's own EML path
+                                // because the worker deleted that file after storing the failure.
+                                fs.Write(p_objSerializeParams.TempEmlBytes, 0, p_objSerializeParams.TempEmlBytes.Length);
+                            }
                         }
                         catch (Exception ex)
                         {
@@ -479,6 +481,7 @@ namespace Office365EWSWriter
             catch (Exception exception)
             {
                 m_objLogFile.LogError("Office365EWSWriter", strfunctionname, exception);
+                blretVal = false;
             }
 
             return blretVal;
@@ -538,9 +541,9 @@ namespace Office365EWSWriter
                     // The EML is read into memory before being deleted just below, so the stored
                     // copy is the only one left.
                     serializeParams.TempEmlBytes = File.ReadAllBytes(((Mail)objGenericItem).m_strEMLFilePath);
-                    // Takes the result of the latest save, so one failed save after earlier good
-                    // ones can hide the stored items from Resume.
-                    m_isItemSerialised = m_objOffice365Engine.SeriliazeFailedObject(SerializeobjPath, serializeParams);
+                    // Stays true once any save succeeded, so a later failed save doesn't hide the
+                    // stored items from Resume.
+                    m_isItemSerialised |= m_objOffice365Engine.SeriliazeFailedObject(SerializeobjPath, serializeParams);
                     if (File.Exists(((Mail)objGenericItem).m_strEMLFilePath))
                     {
                         File.Delete(((Mail)objGenericItem).m_strEMLFilePath);

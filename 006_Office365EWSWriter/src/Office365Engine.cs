@@ -340,6 +340,16 @@ namespace Office365EWSWriter
                                 // attendees listed on it.
                                 aAppointment.Save(f_tempFolderID, SendInvitationsMode.SendToNone);
                                 _isMiailItemSave = true;
+                                // The ICS file is deleted only after a confirmed save, so a failed
+                                // save keeps it.
+                                try
+                                {
+                                    if (!string.IsNullOrEmpty(aAppointmentItem.ICSPath))
+                                        File.Delete(aAppointmentItem.ICSPath);
+                                }
+                                catch (Exception)
+                                {
+                                }
                             }
                            
                             break;
@@ -669,7 +679,7 @@ namespace Office365EWSWriter
             try
             {
                 // The root is bound before the name check, so a failed bind leaves objFolderRoot
-                // null. The catch below then fails again when it uses objFolderRoot.Id.
+                // null and the catch below returns null without searching it.
                 objFolderRoot = Folder.Bind(p_objExchangeService, WellKnownFolderName.MsgFolderRoot);
                 if (!string.IsNullOrEmpty(p_FolderName))
                 {
@@ -697,6 +707,8 @@ namespace Office365EWSWriter
             }
             catch (Exception esx)
             {
+                if (null == objFolderRoot)
+                    return _objFolder;
                 List<SearchFilter> searchCollection = new List<SearchFilter>();
                 searchCollection.Add(new SearchFilter.ContainsSubstring(FolderSchema.DisplayName, p_FolderName));
                 SearchFilter.SearchFilterCollection searchFilter = new SearchFilter.SearchFilterCollection(LogicalOperator.Or, searchCollection.ToArray());
@@ -863,18 +875,21 @@ namespace Office365EWSWriter
                                     _strMessageBody = System.Text.Encoding.Default.GetString(HTMLBodyInByte1);
 
                                 // An HTML charset declaration overrides the code page. The bytes
-                                // are decoded a second time using the name found between
-                                // "charset=" and the next ">".
+                                // are decoded a second time using the name that follows
+                                // "charset=".
                                 if (_strMessageBody.Contains("charset="))
                                 {
                                     int Index = _strMessageBody.IndexOf("charset=");
                                     String tempBody = _strMessageBody.Substring(Index, _strMessageBody.Length - Index);
                                     // 8 is the length of "charset=". Index moves past it, and len
-                                    // is the distance to ">" minus those 8 characters. For
-                                    // example, charset=utf-8> gives Index+8 and len 5, so the name
-                                    // read is utf-8.
+                                    // is the distance to the first space, "/", ";" or ">" after it
+                                    // (or to the end) minus those 8 characters. For example,
+                                    // charset="utf-8" /> gives Index+8 and len 7, so the name read
+                                    // is "utf-8".
                                     Index = Index + 8;
-                                    int len = tempBody.IndexOf(">");
+                                    int len = tempBody.IndexOfAny(new char[] { ' ', '\t', '\r', '\n', '/', ';', '>' }, 8);
+                                    if (len < 0)
+                                        len = tempBody.Length;
                                     len = len - 8;
                                     string charSetValue = _strMessageBody.Substring(Index, len);
                                     if (charSetValue.Contains(@"""")) //NOTE this steps eliminte (""") if the charset=""UTF-8""
@@ -931,15 +946,16 @@ namespace Office365EWSWriter
                         else if (p_tempMail.RTFBody != null)
                         {
                             #region RTFBody
-                            // RTF goes through a RichTextBox and the Rtf property is read back.
-                            // The body therefore stores RTF markup text, not converted HTML.
+                            // RTF goes through a RichTextBox and its Text property is read back,
+                            // so the body stores the readable text as plain text.
                             if (p_tempMail.RTFBody!=null && p_tempMail.RTFBody!="" && aEmailMessage.Body==null)
                             {
                                 RichTextBox rt = new RichTextBox();
                                 rt.Rtf = p_tempMail.RTFBody;
-                                if (!String.IsNullOrEmpty(rt.Rtf))
+                                if (!String.IsNullOrEmpty(rt.Text))
                                 {
-                                    aEmailMessage.Body = rt.Rtf;
+                                    aEmailMessage.Body = rt.Text;
+                                    aEmailMessage.Body.BodyType = Microsoft.Exchange.WebServices.Data.BodyType.Text;
                                 }
                                 rt.Dispose();
                             }
@@ -1091,14 +1107,16 @@ namespace Office365EWSWriter
                 if (f_sysContactItem != null)
                 {
                     #region mandetory fields
-                    // The body source order is HTML, then RTF, then plain text. The RTF text is
-                    // stored as is, and the RichTextBox created here is never used.
+                    // The body source order is HTML, then RTF, then plain text. The RTF goes
+                    // through a RichTextBox and is stored as its plain text.
                     if (f_sysContactItem.HTMLBody!=null)
                         aContact.Body = f_sysContactItem.HTMLBody;
                     else if(f_sysContactItem.RTFBody!=null)
                     {
                         objRichTextBox = new RichTextBox();
-                        aContact.Body = f_sysContactItem.RTFBody;
+                        objRichTextBox.Rtf = f_sysContactItem.RTFBody;
+                        aContact.Body = objRichTextBox.Text;
+                        aContact.Body.BodyType = BodyType.Text;
                     }
                     else
                     {
@@ -1339,7 +1357,7 @@ namespace Office365EWSWriter
                         aContact.EmailAddresses[EmailAddressKey.EmailAddress3] = address3;
 
                     /*Categories not include inc and outgoing contact items*/
-                    if (aContact.Attachments != null && aContact.Attachments.Count > 0)                     
+                    if (f_sysContactItem.Attachments != null && f_sysContactItem.Attachments.Count > 0)
                     {
                         foreach (TORTEZA.SysMessagingItems.Attachment aAttachment in f_sysContactItem.Attachments)
                         {
@@ -1378,8 +1396,7 @@ namespace Office365EWSWriter
                         aContactGroup.DisplayName = p_sysDistListItem.DLName;
                     }
 
-                    // RTF text is stored marked as HTML, so RTF markup appears as text inside the
-                    // body.
+                    // RTF goes through a RichTextBox and is stored as its plain text.
                     if(p_sysDistListItem.HTMLBody!=null && p_sysDistListItem.HTMLBody !="")
                     {
                         aContactGroup.Body = p_sysDistListItem.HTMLBody;
@@ -1387,8 +1404,11 @@ namespace Office365EWSWriter
                     }
                     else if (p_sysDistListItem.RTFBody!=null && p_sysDistListItem.RTFBody!="")
                     {
-                        aContactGroup.Body = p_sysDistListItem.RTFBody;
-                        aContactGroup.Body.BodyType = BodyType.HTML;
+                        RichTextBox objRichTextBox = new RichTextBox();
+                        objRichTextBox.Rtf = p_sysDistListItem.RTFBody;
+                        aContactGroup.Body = objRichTextBox.Text;
+                        aContactGroup.Body.BodyType = BodyType.Text;
+                        objRichTextBox.Dispose();
                     }
                     else
                     {
@@ -1476,17 +1496,7 @@ namespace Office365EWSWriter
                             fileStreams.Read(bytes, 0, bytes.Length);
                         }
                         aAppointment.MimeContent = new MimeContent("UTF8", bytes); //for MIMEContent
-                        
-                        //file deleted after reading the ics file
-                        try
-                        {
-                            // The ICS file is deleted as soon as it has been read, before the
-                            // save, so a failed save cannot use it again.
-                            File.Delete(p_sysAppointmentItem.ICSPath);
-                        }
-                        catch (Exception)
-                        {
-                        }
+                        // The ICS file is kept here; addItem deletes it after the save.
                         #endregion to set the MIM Properties
                     }
                     
@@ -1505,7 +1515,9 @@ namespace Office365EWSWriter
                         else if (p_sysAppointmentItem.RTFBody!=null && p_sysAppointmentItem.RTFBody != "")
                         {
                             objRichTextBox = new RichTextBox();
-                            aAppointment.Body = p_sysAppointmentItem.RTFBody;
+                            objRichTextBox.Rtf = p_sysAppointmentItem.RTFBody;
+                            aAppointment.Body = objRichTextBox.Text;
+                            aAppointment.Body.BodyType = BodyType.Text;
                         }
                         else
                         {
@@ -1774,9 +1786,12 @@ namespace Office365EWSWriter
                     }
                     else if (p_sysTaskItem.RTFBody!=null && p_sysTaskItem.RTFBody !="")
                     {
-                        // RTF is stored marked as HTML, the same as for contact groups.
-                        aTask.Body = p_sysTaskItem.RTFBody;
-                        aTask.Body.BodyType = BodyType.HTML;
+                        // RTF goes through a RichTextBox and is stored as its plain text.
+                        RichTextBox objRichTextBox = new RichTextBox();
+                        objRichTextBox.Rtf = p_sysTaskItem.RTFBody;
+                        aTask.Body = objRichTextBox.Text;
+                        aTask.Body.BodyType = BodyType.Text;
+                        objRichTextBox.Dispose();
 
                     }
                     else
@@ -2601,12 +2616,15 @@ namespace Office365EWSWriter
 			}
 			finally
 			{
-				// The file is closed and deleted on every path, including after a failed
-				// deserialize. The caller cannot replay the same file twice.
-				objStream.Close();
-				if (System.IO.File.Exists(SerializeobjPath))
+				// An opened file is closed and deleted, also after a failed deserialize, so the
+				// caller cannot replay the same file twice; a file that could not be opened stays.
+				if (objStream != null)
 				{
-					System.IO.File.Delete(SerializeobjPath);
+					objStream.Close();
+					if (System.IO.File.Exists(SerializeobjPath))
+					{
+						System.IO.File.Delete(SerializeobjPath);
+					}
 				}
 			}
 			return enmResult;
