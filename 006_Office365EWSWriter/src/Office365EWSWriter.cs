@@ -255,10 +255,9 @@ namespace Office365EWSWriter
             string strfunctionname = "Serialize";
             try
             {
-                // Resume reports true whenever DeSerialize does not throw, even if DeSerialize
-                // itself returns false.
-                DeSerialize(SerializeobjPath);
-                return true;
+                // Resume reports what DeSerialize returns: false when the stored items could not
+                // be replayed.
+                return DeSerialize(SerializeobjPath);
             }
             catch (Exception ex)
             {
@@ -319,7 +318,10 @@ namespace Office365EWSWriter
                     res = m_objOffice365Engine.DeSerializeObjects(SerializeobjPath);
                 }
                 else
+                {
                     RaiseExportCompleted();
+                    res = true;
+                }
             }
             catch (Exception ex)
             {
