@@ -20,10 +20,15 @@ namespace GAppsToOffice365.Tests
         /// <summary>
         /// Runs p_objTest on the main window's input screen, under the UI's synchronization context
         /// (a sign-in worker completes on the UI thread, as in the program), answering every message.
+        /// Mono's WindowsFormsSynchronizationContext posts through one control, made on the thread
+        /// that first used it; it is made anew on this test's thread, the program's one UI thread.
         /// </summary>
         static void OnInputScreen(Action<InputUserControl, MessageBoxAnswerer> p_objTest)
         {
             GAppsToOffice365.CommonUtils.AppSingleton.Initialize();
+            Control l_objInvokeControl = new Control();
+            l_objInvokeControl.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, l_objInvokeControl);
             SynchronizationContext l_objContext = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
