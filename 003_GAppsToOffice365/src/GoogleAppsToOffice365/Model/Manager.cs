@@ -343,7 +343,6 @@ namespace GoogleAppsToOffice365.Model
             }
         }
 
-        delegate void StartExportingProcess();
         private void ExportRemainingAccounts()
         {
             string MethodName = "ExportRemainingAccounts";
