@@ -24,10 +24,7 @@ namespace GAppsToOffice365.Tests
         [Fact]
         public void CompletionComesAfterTheItemsAlreadyHandedOn()
         {
-            CreateMailboxWriterParams l_objParams = new CreateMailboxWriterParams { tempPath = Path.GetTempPath() };
-            l_objParams.userInfo = new ExchangeUserCredentials { UserAdmin = new Credentials("alice@example.onmicrosoft.com", "alice-o365-pass") };
-            IWriter l_objWriter = (IWriter)((IMailboxWriterFactory)Activator.CreateInstanceFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Office365EWSWriter.dll"),
-                "Office365EWSWriter.Office365EWSFactory").Unwrap()).CreateInstance(l_objParams);
+            IWriter l_objWriter = CreateAliceWriter();
             Folder l_objFolder = new Folder { m_FolderType = FolderType.CONTACT, m_folderPath = "\\\\Contact\\alice@example.com" };
             Assert.True(l_objWriter.AddFolder(l_objFolder));
             int l_iWritten = 0, l_iWrittenAtCompletion = -1;
