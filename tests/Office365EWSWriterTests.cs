@@ -18,6 +18,15 @@ namespace GAppsToOffice365.Tests
     public class Office365EWSWriterTests : SampleTests
     {
         /// <summary>
+        /// Windows Forms starts on the test's thread, as it does on the program's window before its
+        /// writer runs: the writer reads an RTF body through a RichTextBox on a thread of its own.
+        /// </summary>
+        public Office365EWSWriterTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(System.Windows.Forms.WindowsFormsSynchronizationContext).TypeHandle);
+        }
+
+        /// <summary>
         /// Resume at the end of a scan raises completion only once the items already handed to
         /// the writer's threads are written.
         /// </summary>
