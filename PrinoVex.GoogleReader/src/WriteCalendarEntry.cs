@@ -16,11 +16,6 @@ namespace PrinoVex.GoogleReader
         internal bool m_IsPst;
         internal WriteCalendarEntry(string p_strFileName, string p_strDestinationPath, DDay.iCal.iCalendar p_objcalenderEntry, bool p_IsPst)
         {
-            // These defaults are overwritten immediately below, so null arguments stay null.
-            m_strFileName = string.Empty;
-            m_strDestinationPath = string.Empty;
-            m_objCalenderEntry = null;
-            m_IsPst = false;
             this.m_strFileName = p_strFileName;
             this.m_strDestinationPath = p_strDestinationPath;
             this.m_objCalenderEntry = p_objcalenderEntry;
