@@ -384,14 +384,14 @@ namespace Office365EWSWriter
         public bool AddFolder(TORTEZA.SysMessagingItems.Folder p_objFolder)
         {
             string strFunctionName = "AddFolder";
-            bool strReturnMessage = false;
+            bool blFolderCreated = false;
             Microsoft.Exchange.WebServices.Data.Folder objEWSFloder = null;
             char[] chars = { '\\' };
             string[] folderTree = null;
             try
             {
                 if (string.IsNullOrEmpty(p_objFolder.m_folderPath))
-                    return strReturnMessage;
+                    return blFolderCreated;
 
                 // Empty entries are removed, so "\\Inbox\\Sub" and "Inbox\\Sub" give the same
                 // tree.
@@ -429,14 +429,14 @@ namespace Office365EWSWriter
                // True only when this call created at least one level; a path whose every level is
                // already cached returns false.
                if(null != objEWSFloder )
-                    strReturnMessage = true;
+                    blFolderCreated = true;
             }
             catch (Exception exception)
             {
                 m_objLogFile.LogError("Office365EWSWriter", strFunctionName, exception);
             }
 
-            return strReturnMessage;
+            return blFolderCreated;
         }
 
         /// <summary>
@@ -506,20 +506,20 @@ namespace Office365EWSWriter
                 if (m_objOffice365Engine.m_CurrentFolderID == null)
                     m_objOffice365Engine.m_CurrentFolderID = FolderID;
 
-                ItemInfo pObjItemInfo = new ItemInfo();
-                pObjItemInfo.ReaderID = this.m_writerGUID.ToString();
+                ItemInfo objItemInfo = new ItemInfo();
+                objItemInfo.ReaderID = this.m_writerGUID.ToString();
                 TORTEZA.SysMessagingItems.GenericMessageItem objGenericItem = objThreadParams.f_objCreateParams.objGenericMsgItem;
                 // A failure is reported with the item's subject, also when its folder is missing.
-                pObjItemInfo.Subject = objGenericItem.Subject;
+                objItemInfo.Subject = objGenericItem.Subject;
                 if (FolderID != null)
                 {
                     // Each slot holds its own ExchangeService, so the two alternating threads send
                     // requests on separate connections.
-                    blresult = this.m_objOffice365Engine.addItem(FolderID, objGenericItem, ref pObjItemInfo, objThreadParams.f_objExchangeService);
+                    blresult = this.m_objOffice365Engine.addItem(FolderID, objGenericItem, ref objItemInfo, objThreadParams.f_objExchangeService);
                 }
                 if (blresult == true)
                 {
-                    RaiseOnExportSuccess(pObjItemInfo);
+                    RaiseOnExportSuccess(objItemInfo);
                     // Each replayed item, written or not, counts once; the one counted last
                     // raises completion.
                     if (m_objOffice365Engine.m_isItemDeSerialised && Interlocked.Increment(ref m_noOfExpoertedSerItem) == m_noOfSerItem)
@@ -531,7 +531,7 @@ namespace Office365EWSWriter
                 {
                     if (m_objOffice365Engine.m_isItemDeSerialised)
                     {
-                        RaiseOnExportFailure(pObjItemInfo);
+                        RaiseOnExportFailure(objItemInfo);
                     }
 
                     // Any failure, including a folder path missing from the cache, stores the item
