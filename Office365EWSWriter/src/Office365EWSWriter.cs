@@ -141,7 +141,6 @@ namespace Office365EWSWriter
         public Office365EWSWriter()
         {
             this.m_objFolderColl = new Dictionary<string, FolderId>();
-            this.m_objResetEvent = null;
             this.m_intThreadCount = 0;
             this.m_intFlag = 0;
             // Exactly two slots; AddItem toggles between them and CreateInstance must fill both
@@ -455,7 +454,6 @@ namespace Office365EWSWriter
             {
                 if (null != p_objFolder && null != p_objParams)
                 {
-                    TORTEZA.Writer.CreateParams objParams = (TORTEZA.Writer.CreateParams)p_objParams;
                     // The counter goes up before the wait, so it counts both running and waiting
                     // items; a worker's Set in its finally releases one waiter.
                     if (Interlocked.Increment(ref m_intThreadCount) >= m_MaxThreadCount)
@@ -474,7 +472,7 @@ namespace Office365EWSWriter
                         ThreadParams objThreadParams = new ThreadParams();
                         objThreadParams.f_objExchangeService = this.m_objArrParams[this.m_intFlag].f_objExchangeService;
                         objThreadParams.f_Folder = p_objFolder;
-                        objThreadParams.f_objCreateParams = objParams;
+                        objThreadParams.f_objCreateParams = p_objParams;
                         ThreadPool.QueueUserWorkItem(new WaitCallback(this.ThreadPoolCallBack), objThreadParams);
                         this.m_intFlag = 1 - this.m_intFlag;
                     }
@@ -539,7 +537,6 @@ namespace Office365EWSWriter
                     SerializeParams serializeParams = new SerializeParams();
                     serializeParams.SysFolderObj = objThreadParams.f_Folder;
                     serializeParams.GenericMessageItem = objGenericItem;
-                    serializeParams.TempEmlBytes = null;
                     // The EML is read into memory before being deleted just below, so the stored
                     // copy is the only one left.
                     serializeParams.TempEmlBytes = File.ReadAllBytes(((Mail)objGenericItem).m_strEMLFilePath);
