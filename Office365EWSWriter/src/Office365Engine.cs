@@ -44,8 +44,8 @@ namespace Office365EWSWriter
         /// <summary>
         /// Delegate event to be thrown in case of serialize and deserialize object
         /// </summary>
-        /// <param name="m_objSerializeParams"></param>
-        public delegate void ExportDeserialisedObj(SerializeParams m_objSerializeParams);
+        /// <param name="p_objSerializeParams"></param>
+        public delegate void ExportDeserialisedObj(SerializeParams p_objSerializeParams);
         public event ExportDeserialisedObj eve_ExportDeserialisedObj;
 
         
@@ -259,7 +259,7 @@ namespace Office365EWSWriter
             //NOTE: To add o365 item need to pass ExchangeServce Object ,not to consume deafult one
             bool _isMiailItemSave = false;
             string step = "addItem";
-            string EWSitem = "";
+            string strItemType = "";
             EmailMessage aEmailMessage = null;
             Contact aConatct = null;
             Appointment aAppointment = null;
@@ -275,8 +275,8 @@ namespace Office365EWSWriter
                 {
                     // Dispatch uses the runtime type's full name in upper case. A subclass or a
                     // renamed type falls through to default and counts as not saved.
-                    EWSitem = f_genMsgItem.GetType().ToString().ToUpperInvariant();
-                    switch (EWSitem)
+                    strItemType = f_genMsgItem.GetType().ToString().ToUpperInvariant();
+                    switch (strItemType)
                     {
                         case ("TORTEZA.SYSMESSAGINGITEMS.MAIL"):
 
@@ -851,10 +851,10 @@ namespace Office365EWSWriter
                             string[] _categories = p_tempMail.Categories.Split(trimChar, StringSplitOptions.RemoveEmptyEntries);
                             foreach (string _tempString in _categories)
                             {
-                                string ss = _tempString.Trim();
-                                if (ss != "")
+                                string aCategory = _tempString.Trim();
+                                if (aCategory != "")
                                 {
-                                    aEmailMessage.Categories.Add(ss);
+                                    aEmailMessage.Categories.Add(aCategory);
                                 }
                             }
                             #endregion Categories
@@ -950,14 +950,14 @@ namespace Office365EWSWriter
                             // so the body stores the readable text as plain text.
                             if (p_tempMail.RTFBody!=null && p_tempMail.RTFBody!="" && aEmailMessage.Body==null)
                             {
-                                RichTextBox rt = new RichTextBox();
-                                rt.Rtf = p_tempMail.RTFBody;
-                                if (!String.IsNullOrEmpty(rt.Text))
+                                RichTextBox objRichTextBox = new RichTextBox();
+                                objRichTextBox.Rtf = p_tempMail.RTFBody;
+                                if (!String.IsNullOrEmpty(objRichTextBox.Text))
                                 {
-                                    aEmailMessage.Body = rt.Text;
+                                    aEmailMessage.Body = objRichTextBox.Text;
                                     aEmailMessage.Body.BodyType = Microsoft.Exchange.WebServices.Data.BodyType.Text;
                                 }
-                                rt.Dispose();
+                                objRichTextBox.Dispose();
                             }
 							#endregion RTFBody
 						}//end of HTMLBody = null or else
@@ -1446,9 +1446,9 @@ namespace Office365EWSWriter
                         {
                             if (!string.IsNullOrEmpty(category))
                             {
-                                string ss = category.Trim();
+                                string aCategory = category.Trim();
 
-                                aContactGroup.Categories.Add(ss);
+                                aContactGroup.Categories.Add(aCategory);
                             }
                         }
                     }
@@ -1883,10 +1883,10 @@ namespace Office365EWSWriter
                             string[] _categories = p_sysTaskItem.Categories.Split(trimChar);
                             foreach (string _tempString in _categories)
                             {
-                                string ss = _tempString.Trim();
-                                if (ss != "")
+                                string aCategory = _tempString.Trim();
+                                if (aCategory != "")
                                 {
-                                    aTask.Categories.Add(ss);
+                                    aTask.Categories.Add(aCategory);
                                 }
                             }
                             #endregion Categories
@@ -2555,7 +2555,7 @@ namespace Office365EWSWriter
 			string step = "DeSerializeObjects";
 			BinaryFormatter objBinaryFormat = null;
 			System.IO.Stream objStream = null;
-			bool enmResult = false;
+			bool blResult = false;
 			try
 			{
 				objBinaryFormat = new BinaryFormatter();
@@ -2607,7 +2607,7 @@ namespace Office365EWSWriter
 				}
 				// This is true whenever the loop ends without an exception, including when the
 				// stop flag cut it short.
-				enmResult = true;
+				blResult = true;
 			}
 			catch (Exception Unknown)
 			{
@@ -2627,7 +2627,7 @@ namespace Office365EWSWriter
 					}
 				}
 			}
-			return enmResult;
+			return blResult;
 
 		}
 
@@ -2647,7 +2647,7 @@ namespace Office365EWSWriter
 			System.IO.Stream objStream = null;
 			objBinaryFormat = null;
 			objBinaryFormat = new BinaryFormatter();
-			bool enmResult = false;
+			bool blResult = false;
 			try
 			{
 				if (string.IsNullOrEmpty(SerializeobjPath))
@@ -2678,7 +2678,7 @@ namespace Office365EWSWriter
 				// The counter goes up only after Serialize returns. It is the only source of the
 				// number of records that DeSerializeObjects reads.
 				m_noOfSerItem++;
-				enmResult = true;
+				blResult = true;
 				m_isItemSerialised = true;
 			}
 			catch (Exception Unknown)
@@ -2691,7 +2691,7 @@ namespace Office365EWSWriter
 					objStream.Close();
 
 			}
-			return enmResult;
+			return blResult;
 		}
 
 		/// <summary>
@@ -2700,7 +2700,7 @@ namespace Office365EWSWriter
 		internal bool StopExportProcess()
 		{
 			string step = "StopExportProcess";
-			bool enmResult = false;
+			bool blResult = false;
 			try
 			{
 				// Only a flag is set here. Work already under way finishes, and the deserialize
@@ -2712,7 +2712,7 @@ namespace Office365EWSWriter
 				m_objLogFile.LogError("Office365Engine", step, Unknown);
 			}
 			// This always returns false, whether or not the flag was set.
-			return enmResult;
+			return blResult;
 		}
 		#endregion 
 
