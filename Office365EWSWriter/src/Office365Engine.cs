@@ -143,7 +143,7 @@ namespace Office365EWSWriter
                             aService.TraceEnabled = false;
                         }
                         //trying to get root folder for conforming the EWS has created or not
-                        Folder aCalFolder = Folder.Bind(aService, WellKnownFolderName.MsgFolderRoot);
+                        Folder.Bind(aService, WellKnownFolderName.MsgFolderRoot);
                     }
                 }
 
@@ -233,7 +233,7 @@ namespace Office365EWSWriter
                             aService.TraceEnabled = false;
                         }
                         //trying to get root folder for conforming the EWS has created or not
-                        Folder aCalFolder = Folder.Bind(aService, WellKnownFolderName.MsgFolderRoot);
+                        Folder.Bind(aService, WellKnownFolderName.MsgFolderRoot);
                     }
 
                     
@@ -1727,10 +1727,9 @@ namespace Office365EWSWriter
                         string[] optAttendees = p_sysAppointmentItem.OptionalAttendees.Split(';');
                         foreach (string optAttendName in optAttendees)
                         {
-                            string _tempAttendName = optAttendName;
-                            if (!string.IsNullOrEmpty(_tempAttendName))
+                            if (!string.IsNullOrEmpty(optAttendName))
                             {
-                                aAppointment.OptionalAttendees.Add(_tempAttendName);
+                                aAppointment.OptionalAttendees.Add(optAttendName);
                             }
                         }
                     }
@@ -1739,10 +1738,9 @@ namespace Office365EWSWriter
                         string[] reqAttendees = p_sysAppointmentItem.RequiredAttendees.Split(';');
                         foreach (string reqAttendName in reqAttendees)
                         {
-                            string _tempAttendName = reqAttendName;
-                            if (!string.IsNullOrEmpty(_tempAttendName))
+                            if (!string.IsNullOrEmpty(reqAttendName))
                             {
-                                aAppointment.RequiredAttendees.Add(_tempAttendName);
+                                aAppointment.RequiredAttendees.Add(reqAttendName);
                             }
                         }
                     }
@@ -2087,8 +2085,7 @@ namespace Office365EWSWriter
                             }
                             break;
                         case TORTEZA.SysMessagingItems.RecType.YEARLY:
-                            Month _tempMonth = new Month();
-                            _tempMonth = setMonthForAppointment(p_sysAppointmentItem.RecurrenceObject.YearlyRecurrence.MonthOfYearEnum);
+                            Month _tempMonth = setMonthForAppointment(p_sysAppointmentItem.RecurrenceObject.YearlyRecurrence.MonthOfYearEnum);
                             if (p_sysAppointmentItem.RecurrenceObject.YearlyRecurrence.RecSubType == TORTEZA.SysMessagingItems.RecSubType.TypeDayOfMonth)
                             {
                                 aRecurrence = new Recurrence.YearlyPattern(p_sysAppointmentItem.RecurrenceObject.RecurrenceStartDate, _tempMonth,
@@ -2258,8 +2255,7 @@ namespace Office365EWSWriter
                             }
                             break;
                         case TORTEZA.SysMessagingItems.RecType.YEARLY:
-                            Month _tempMonth = new Month();
-                            _tempMonth = setMonthForAppointment(p_sysTaskItem.ObjectRecurrence.YearlyRecurrence.MonthOfYearEnum);
+                            Month _tempMonth = setMonthForAppointment(p_sysTaskItem.ObjectRecurrence.YearlyRecurrence.MonthOfYearEnum);
                             if (p_sysTaskItem.ObjectRecurrence.YearlyRecurrence.RecSubType == TORTEZA.SysMessagingItems.RecSubType.TypeDayOfMonth)
                             {
                                 aRecurrence = new Recurrence.YearlyPattern(p_sysTaskItem.ObjectRecurrence.RecurrenceStartDate, _tempMonth,
@@ -2425,7 +2421,7 @@ namespace Office365EWSWriter
                 // length always equals the number of parts.
                 for (int i = 0; i < intTimes; i++)
                 {
-                    switch (_WeekDaysNoArray[i].ToString())
+                    switch (_WeekDaysNoArray[i])
                     {
                         case "1":
                         case "Monday":
@@ -2645,7 +2641,6 @@ namespace Office365EWSWriter
 			m_IsPaused = true;//NOTE IsPaused will be true only when we call this function
 			BinaryFormatter objBinaryFormat;
 			System.IO.Stream objStream = null;
-			objBinaryFormat = null;
 			objBinaryFormat = new BinaryFormatter();
 			bool blResult = false;
 			try
