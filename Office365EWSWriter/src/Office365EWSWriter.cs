@@ -141,7 +141,6 @@ namespace Office365EWSWriter
         public Office365EWSWriter()
         {
             this.m_objFolderColl = new Dictionary<string, FolderId>();
-            this.m_objResetEvent = null;
             this.m_intThreadCount = 0;
             this.m_intFlag = 0;
             // Exactly two slots; AddItem toggles between them and CreateInstance must fill both
@@ -384,14 +383,14 @@ namespace Office365EWSWriter
         public bool AddFolder(TORTEZA.SysMessagingItems.Folder p_objFolder)
         {
             string strFunctionName = "AddFolder";
-            bool strReturnMessage = false;
+            bool blFolderCreated = false;
             Microsoft.Exchange.WebServices.Data.Folder objEWSFloder = null;
             char[] chars = { '\\' };
             string[] folderTree = null;
             try
             {
                 if (string.IsNullOrEmpty(p_objFolder.m_folderPath))
-                    return strReturnMessage;
+                    return blFolderCreated;
 
                 // Empty entries are removed, so "\\Inbox\\Sub" and "Inbox\\Sub" give the same
                 // tree.
@@ -429,14 +428,14 @@ namespace Office365EWSWriter
                // True only when this call created at least one level; a path whose every level is
                // already cached returns false.
                if(null != objEWSFloder )
-                    strReturnMessage = true;
+                    blFolderCreated = true;
             }
             catch (Exception exception)
             {
                 m_objLogFile.LogError("Office365EWSWriter", strFunctionName, exception);
             }
 
-            return strReturnMessage;
+            return blFolderCreated;
         }
 
         /// <summary>
@@ -455,7 +454,6 @@ namespace Office365EWSWriter
             {
                 if (null != p_objFolder && null != p_objParams)
                 {
-                    TORTEZA.Writer.CreateParams objParams = (TORTEZA.Writer.CreateParams)p_objParams;
                     // The counter goes up before the wait, so it counts both running and waiting
                     // items; a worker's Set in its finally releases one waiter.
                     if (Interlocked.Increment(ref m_intThreadCount) >= m_MaxThreadCount)
@@ -474,7 +472,7 @@ namespace Office365EWSWriter
                         ThreadParams objThreadParams = new ThreadParams();
                         objThreadParams.f_objExchangeService = this.m_objArrParams[this.m_intFlag].f_objExchangeService;
                         objThreadParams.f_Folder = p_objFolder;
-                        objThreadParams.f_objCreateParams = objParams;
+                        objThreadParams.f_objCreateParams = p_objParams;
                         ThreadPool.QueueUserWorkItem(new WaitCallback(this.ThreadPoolCallBack), objThreadParams);
                         this.m_intFlag = 1 - this.m_intFlag;
                     }
@@ -506,20 +504,20 @@ namespace Office365EWSWriter
                 if (m_objOffice365Engine.m_CurrentFolderID == null)
                     m_objOffice365Engine.m_CurrentFolderID = FolderID;
 
-                ItemInfo pObjItemInfo = new ItemInfo();
-                pObjItemInfo.ReaderID = this.m_writerGUID.ToString();
+                ItemInfo objItemInfo = new ItemInfo();
+                objItemInfo.ReaderID = this.m_writerGUID.ToString();
                 TORTEZA.SysMessagingItems.GenericMessageItem objGenericItem = objThreadParams.f_objCreateParams.objGenericMsgItem;
                 // A failure is reported with the item's subject, also when its folder is missing.
-                pObjItemInfo.Subject = objGenericItem.Subject;
+                objItemInfo.Subject = objGenericItem.Subject;
                 if (FolderID != null)
                 {
                     // Each slot holds its own ExchangeService, so the two alternating threads send
                     // requests on separate connections.
-                    blresult = this.m_objOffice365Engine.addItem(FolderID, objGenericItem, ref pObjItemInfo, objThreadParams.f_objExchangeService);
+                    blresult = this.m_objOffice365Engine.addItem(FolderID, objGenericItem, ref objItemInfo, objThreadParams.f_objExchangeService);
                 }
                 if (blresult == true)
                 {
-                    RaiseOnExportSuccess(pObjItemInfo);
+                    RaiseOnExportSuccess(objItemInfo);
                     // Each replayed item, written or not, counts once; the one counted last
                     // raises completion.
                     if (m_objOffice365Engine.m_isItemDeSerialised && Interlocked.Increment(ref m_noOfExpoertedSerItem) == m_noOfSerItem)
@@ -531,7 +529,7 @@ namespace Office365EWSWriter
                 {
                     if (m_objOffice365Engine.m_isItemDeSerialised)
                     {
-                        RaiseOnExportFailure(pObjItemInfo);
+                        RaiseOnExportFailure(objItemInfo);
                     }
 
                     // Any failure, including a folder path missing from the cache, stores the item
@@ -539,7 +537,6 @@ namespace Office365EWSWriter
                     SerializeParams serializeParams = new SerializeParams();
                     serializeParams.SysFolderObj = objThreadParams.f_Folder;
                     serializeParams.GenericMessageItem = objGenericItem;
-                    serializeParams.TempEmlBytes = null;
                     // The EML is read into memory before being deleted just below, so the stored
                     // copy is the only one left.
                     serializeParams.TempEmlBytes = File.ReadAllBytes(((Mail)objGenericItem).m_strEMLFilePath);
