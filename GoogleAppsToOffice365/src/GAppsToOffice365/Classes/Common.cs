@@ -429,7 +429,7 @@ namespace GAppsToOffice365.Classes
 				System.Windows.Forms.Application.DoEvents();
 				// The returned entry is never used; only whether GetHostEntry throws decides the
 				// result.
-				System.Net.IPHostEntry objEntery = System.Net.Dns.GetHostEntry("www.google.com");
+				System.Net.Dns.GetHostEntry("www.google.com");
 				return true;
 			}
 			catch (Exception)
@@ -695,7 +695,6 @@ namespace GAppsToOffice365.Classes
 							 DataSourceCommon.DOWNLOAD_TYPE p_objDownLoadType,
 									string p_strEntryBelongingUser)
 		{
-			m_strEntryBelongingUser = string.Empty;
 			m_iEntryCount = p_iEntryCount;
 			m_objDownLoadType = p_objDownLoadType;
 			m_strEntryBelongingUser = p_strEntryBelongingUser;
@@ -754,7 +753,7 @@ namespace GAppsToOffice365.Classes
             /// Defaults to MSG format, although both constructors overwrite it with the format they
             /// are given.
             /// </summary>
-            private DataSourceCommon.OUTPUT_MAILSTORE_TYPE m_strEmlFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG;
+            private DataSourceCommon.OUTPUT_MAILSTORE_TYPE m_objEmlFormat = DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG;
             private TORTEZA.Writer.CreateParams m_objCreateParamForSigleItem = null;
             private TORTEZA.SysMessagingItems.GenericMessageItem m_objGenericMessageForSingleItem = null;
             /// <summary>
@@ -816,7 +815,7 @@ namespace GAppsToOffice365.Classes
                     m_objItemsCollection = value;
                 }
             }
-            public Chilkat.Email OBJ_CHILKUT_MAIL
+            public Chilkat.Email OBJ_CHILKAT_MAIL
             {
                 get
                 {
@@ -864,34 +863,34 @@ namespace GAppsToOffice365.Classes
             {
                 get
                 {
-                    return m_strEmlFormat;
+                    return m_objEmlFormat;
                 }
                 set
                 {
-                    m_strEmlFormat = value;
+                    m_objEmlFormat = value;
                 }
             }
             /// <summary>
             /// Each constructor fills only one of the two mail objects. This one sets
-            /// OBJ_CHILKUT_MAIL and leaves GENERIC_MESSAGE_FOR_SINGLE_ITEM null; the other
+            /// OBJ_CHILKAT_MAIL and leaves GENERIC_MESSAGE_FOR_SINGLE_ITEM null; the other
             /// constructor does the reverse. Consumers must check which of the two is present.
             /// </summary>
-            public OnWriteEmailEntry(Chilkat.Email p_objEmailToWrite, string p_strDestinationPath, DataSourceCommon.OUTPUT_MAILSTORE_TYPE p_strEmlFormat)
+            public OnWriteEmailEntry(Chilkat.Email p_objEmailToWrite, string p_strDestinationPath, DataSourceCommon.OUTPUT_MAILSTORE_TYPE p_objEmlFormat)
             {
                 m_objEmailToWrite = p_objEmailToWrite;
                 m_strDestinationPath = p_strDestinationPath;
-                m_strEmlFormat = p_strEmlFormat;
+                m_objEmlFormat = p_objEmlFormat;
             }
 
             /// <summary>
-            /// Leaves OBJ_CHILKUT_MAIL, SYS_MESSAGING_MAIL, both collections and the single create
+            /// Leaves OBJ_CHILKAT_MAIL, SYS_MESSAGING_MAIL, both collections and the single create
             /// params null until they are set through the properties.
             /// </summary>
-            public OnWriteEmailEntry(TORTEZA.SysMessagingItems.GenericMessageItem p_objEmailToWrite, string p_strDestinationPath, DataSourceCommon.OUTPUT_MAILSTORE_TYPE p_strEmlFormat)
+            public OnWriteEmailEntry(TORTEZA.SysMessagingItems.GenericMessageItem p_objEmailToWrite, string p_strDestinationPath, DataSourceCommon.OUTPUT_MAILSTORE_TYPE p_objEmlFormat)
             {
                 m_objGenericMessageForSingleItem = p_objEmailToWrite;
                 m_strDestinationPath = p_strDestinationPath;
-                m_strEmlFormat = p_strEmlFormat;
+                m_objEmlFormat = p_objEmlFormat;
             }
         }
         public class OnUserCompletionEventArgs
@@ -935,7 +934,6 @@ namespace GAppsToOffice365.Classes
 			{
 				m_strUserName = string.Empty;
 				m_strDestinationPath = string.Empty;
-				m_strUserName = string.Empty;
 			}
 
 			/// <summary>
@@ -943,8 +941,6 @@ namespace GAppsToOffice365.Classes
 			/// </summary>
 			public OnUserCompletionEventArgs(string p_strEntryBelongingUser, string p_strDestinationPath)
 			{
-				m_strUserName = string.Empty;
-				m_strDestinationPath = string.Empty;
 				m_strUserName = p_strEntryBelongingUser;
 				m_strDestinationPath = p_strDestinationPath;
 			}
