@@ -257,7 +257,7 @@ namespace GAppsToOffice365.Model
             {
                 m_manager.WaitTillNetworkAvailable();
             }
-            string StrTempDir = "IntializOauthReader";
+            string strMethodName = "IntializOauthReader";
             string strErrorMessage = string.Empty;
             CreateCloudParams objCreateCloudParam = new CreateCloudParams();
             object[] objAarry = new object[2];
@@ -266,7 +266,7 @@ namespace GAppsToOffice365.Model
             m_objiContactCount = 0;
             try
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : In IntializOauthReader");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : In IntializOauthReader");
                 CheckItemType ct = new CheckItemType();
 
                 DocumentFormat objDocFormat = new DocumentFormat();
@@ -300,7 +300,7 @@ namespace GAppsToOffice365.Model
 
                   m_Reader2Obj = CreateReaderObject(objAarry);
                   if (m_Reader2Obj != null)
-                      m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : reader obj not null");   
+                      m_objLogFile.Error("ReaderManager->" + strMethodName + "() : reader obj not null");   
                 RegisterReaderEvents();
 
                 TORTEZA.MailExaminerCommon.DownloadParams objDownloadParams = new TORTEZA.MailExaminerCommon.DownloadParams();
@@ -417,9 +417,9 @@ namespace GAppsToOffice365.Model
                 if (OnStatus != null)
                     OnStatus("Downloading Started...");
 
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : ============= Exporting Started =============");
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : ============= Exporting Started =============");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
                 m_Reader2Obj.Scan(objDownloadParams);
                 int iErrorCode = m_Reader2Obj.GetLastErrorCode(out strErrorMessage);
                 this.m_iErrorCode = iErrorCode;
@@ -430,9 +430,9 @@ namespace GAppsToOffice365.Model
                 {
                     m_isScanCompleted = true;
                     m_manager.m_objWriterManager.ResumeExporting();
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : ============= Exporting Finished =============");
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : ============= Exporting Finished =============");
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
                 }
 
                 // Set after every scan, whatever its result, so waiters are released even when the
@@ -485,14 +485,14 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.StackTrace);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.StackTrace);
             }
         }
         private void RegisterReaderEvents()
         {
 
-            string StrTempDir = "RegisterReaderEvents";
+            string strMethodName = "RegisterReaderEvents";
             try
             {
                 // Each handler is removed before it is added, so registering again on the same
@@ -542,13 +542,13 @@ namespace GAppsToOffice365.Model
             }
             catch (System.Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
         private void m_objProcess_eFolderItemsCompletion(ClsFolderCompletion p_ClsFolderCompletion)
         {
-            string StrTempDir = "m_objProcess_eFolderItemsCompletion";
+            string strMethodName = "m_objProcess_eFolderItemsCompletion";
             try
             {
                 // Adds up the items of the folders completed since the manager last started the
@@ -557,7 +557,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
@@ -671,7 +671,7 @@ namespace GAppsToOffice365.Model
 
         private void m_Reader2Obj_eventDocumentFound(DocumentItem p_objDocItem)
         {
-            string StrTempDir = "m_Reader2Obj_eventDocumentFound";
+            string strMethodName = "m_Reader2Obj_eventDocumentFound";
             try
             {
 
@@ -693,7 +693,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
@@ -704,7 +704,7 @@ namespace GAppsToOffice365.Model
 
         private void OnUserComplete(string p_UserName, int p_ErrorCode)
         {
-            string StrTempDir = "OnUserComplete";
+            string strMethodName = "OnUserComplete";
             TORTEZA.Writer.IWriter writer = null;
             try
             {
@@ -730,7 +730,7 @@ namespace GAppsToOffice365.Model
 
                     progressUpdate(p_UserName, m_manager.m_DestinationFolderPath);
 
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : UserComplete" + p_UserName);
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : UserComplete" + p_UserName);
                 }
                 else
                 {
@@ -742,7 +742,7 @@ namespace GAppsToOffice365.Model
             }
             catch (System.Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
@@ -793,7 +793,7 @@ namespace GAppsToOffice365.Model
 
         private void m_Reader2Obj_eventContactFound(TORTEZA.SysMessagingItems.ContactItem p_objContact)
         {
-            string StrTempDir = "m_Reader2Obj_eventContactFound";
+            string strMethodName = "m_Reader2Obj_eventContactFound";
             bool blnIsSuccess = false;
 
             // Contact writes share lockobj with mailbox setup and writer disposal, so a writer is
@@ -809,7 +809,7 @@ namespace GAppsToOffice365.Model
                 }
                 catch (System.Exception e)
                 {
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
                 }
             }
         }
@@ -831,7 +831,7 @@ namespace GAppsToOffice365.Model
         }
         private void m_Reader2Obj_eventCalendarFound(TORTEZA.SysMessagingItems.AppointmentItem p_objAppointment)
         {
-            string StrTempDir = "m_Reader2Obj_eventCalendarFound";
+            string strMethodName = "m_Reader2Obj_eventCalendarFound";
 
             try
             {
@@ -843,13 +843,13 @@ namespace GAppsToOffice365.Model
             }
             catch (System.Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
         private void f_Reader2Obj_eGetMail(object p_MessageObj)
         {
-            string StrTempDir = "f_Reader2Obj_eGetMail";
+            string strMethodName = "f_Reader2Obj_eGetMail";
 
             try
             {
@@ -876,12 +876,12 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
         private Mail DequeueMailObj()
         {
-            string StrTempDir = "DequeueMailObj";
+            string strMethodName = "DequeueMailObj";
             Mail myMailObj = null;
 
             try
@@ -906,13 +906,13 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
             return myMailObj;
         }
         private void EnqueueMailObj(Mail p_objMail)
         {
-            string StrTempDir = "EnqueueMailObj";
+            string strMethodName = "EnqueueMailObj";
 
             try
             {
@@ -937,14 +937,14 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
         private void f_Reader2Obj_eGetFolder(object p_FolderObj)
         {
 
-            string StrTempDir = "f_Reader2Obj_eGetFolder";
+            string strMethodName = "f_Reader2Obj_eGetFolder";
             try
             {
                 Folder rsObj = (Folder)p_FolderObj;
@@ -1005,7 +1005,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
         private bool m_objEmail_OnWriteFolder(object p_FolderObj)
@@ -1122,7 +1122,7 @@ namespace GAppsToOffice365.Model
         }
         private void DocumentEntryFound(int iCount, double rate)
         {
-            string StrTempDir = "DocumentEntryFound";
+            string strMethodName = "DocumentEntryFound";
             try
             {
                 if (OnEntryFound != null)
@@ -1133,7 +1133,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
         /// <summary>
@@ -1143,7 +1143,7 @@ namespace GAppsToOffice365.Model
         /// </summary>
         private string getFileName(string p_FilePath)
         {
-            string StrTempDir = "getFileName";
+            string strMethodName = "getFileName";
             int k = 1;
 
             string p_filePath = p_FilePath;
@@ -1171,7 +1171,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
             return p_filePath;
         }
@@ -1182,7 +1182,7 @@ namespace GAppsToOffice365.Model
         /// </summary>
         private string changeFilepath(string f_File_Desti_Path, string f_FileExtenstion)
         {
-            string StrTempDir = "changeFilepath";
+            string strMethodName = "changeFilepath";
             try
             {
                 string p_DestFilePath = f_File_Desti_Path;
@@ -1212,7 +1212,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
             return f_File_Desti_Path;
 
@@ -1220,7 +1220,7 @@ namespace GAppsToOffice365.Model
 
         private void m_Reader2Obj_eGetMailbox(object p_obj)
         {
-            string StrTempDir = "m_Reader2Obj_eGetMailbox";
+            string strMethodName = "m_Reader2Obj_eGetMailbox";
             try
             {
                 // A new stopwatch is started for each mailbox found.
@@ -1266,13 +1266,13 @@ namespace GAppsToOffice365.Model
             }
             catch (System.Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
         private void CalculatePercentage()
         {
-            string StrTempDir = "CalculatePercentage";
+            string strMethodName = "CalculatePercentage";
             try
             {
                 // Integer percentage. Example: 37 of 120 items gives 3700 / 120 = 30. A total of 0
@@ -1282,8 +1282,8 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.StackTrace);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.StackTrace);
             }
         }
 
@@ -1293,7 +1293,7 @@ namespace GAppsToOffice365.Model
             {
                 m_manager.WaitTillNetworkAvailable();
             }
-            string StrTempDir = "IntializeReader";
+            string strMethodName = "IntializeReader";
             string strErrorMessage = string.Empty;
             bool blnIsSuccess = false;
             string strReaderGuid = string.Empty;
@@ -1413,9 +1413,9 @@ namespace GAppsToOffice365.Model
                 if (OnStatus != null)
                     OnStatus("Downloading Started...");
 
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : ============= Exporting Started =============");
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : ============= Exporting Started =============");
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
                 blnIsSuccess = m_Reader2Obj.Scan(objDownloadParams);
               
                 int iErrorCode = m_Reader2Obj.GetLastErrorCode(out strErrorMessage);
@@ -1424,9 +1424,9 @@ namespace GAppsToOffice365.Model
                 {
                     m_isScanCompleted = true;
                     m_manager.m_objWriterManager.ResumeExporting();
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : ============= Exporting Finished =============");
-                    m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : ============= Exporting Finished =============");
+                    m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
                 }
 
                 m_CompletedEvent.Set();
@@ -1469,7 +1469,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
             // m_SingleUserCalConCompled is only set by m_Reader2Obj_MailboxCompletion. The
             // completion step below runs only when that handler has run and the code is 2.
@@ -1483,7 +1483,7 @@ namespace GAppsToOffice365.Model
 
         private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            string StrTempDir = "Timer_Elapsed";
+            string strMethodName = "Timer_Elapsed";
             try
             {
                 // When the connection is back, the reader resumes; otherwise the action is shown
@@ -1501,7 +1501,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception ex)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + ex.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + ex.Message);
             }
         }
         private void m_NetworkFailure(string p_uerName, string p_ErrorMess)
@@ -1522,7 +1522,7 @@ namespace GAppsToOffice365.Model
         }
         private void m_Reader2Obj_eGetPercentage(int p_iPercentatge)
         {
-            string StrTempDir = "m_Reader2Obj_eGetPercentage";
+            string strMethodName = "m_Reader2Obj_eGetPercentage";
             try
             {
                 // Reader progress is capped at 98, so 100 is only reached when the user completes.
@@ -1534,19 +1534,19 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
         private void m_Reader2Obj_MailboxCompletion(TORTEZA.MailExaminerCommon.ClsMailboxCompletion p_MailboxComplParams)
         {
-            string StrTempDir = "m_Reader2Obj_MailboxCompletion";
+            string strMethodName = "m_Reader2Obj_MailboxCompletion";
             try
             {
                 m_SingleUserCalConCompled = true;
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
 
@@ -1620,7 +1620,7 @@ namespace GAppsToOffice365.Model
 
         internal void stop()
         {
-            string StrTempDir = "stop";
+            string strMethodName = "stop";
             try
             {
                 if (!Constants.InternetConnectionCheck())
@@ -1635,13 +1635,13 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
         }
        
         internal void ResumeReader(object state)
         {
-            string StrTempDir = "ResumeReader";
+            string strMethodName = "ResumeReader";
             try
             {
                 // Blocks until the network is back before the reader is touched.
@@ -1678,9 +1678,9 @@ namespace GAppsToOffice365.Model
                             m_manager.WaitTillNetworkAvailable();
                         }
                         m_manager.m_objWriterManager.ResumeExporting();
-                        m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
-                        m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : ============= Exporting Finished =============");
-                        m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : \n\n");
+                        m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
+                        m_objLogFile.Error("ReaderManager->" + strMethodName + "() : ============= Exporting Finished =============");
+                        m_objLogFile.Error("ReaderManager->" + strMethodName + "() : \n\n");
                     }
                     else
                     {
@@ -1698,7 +1698,7 @@ namespace GAppsToOffice365.Model
             }
             catch (Exception e)
             {
-                m_objLogFile.Error("ReaderManager->" + StrTempDir + "() : " + e.Message);
+                m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
 
         }
