@@ -99,8 +99,8 @@ namespace GAppsToOffice365.Model
             this.m_filterOptionsCommon = filterOptionsCommon;
             // MaxQueueSize is read before the try block, so a missing setting throws out of the
             // constructor. A value that does not parse leaves m_MaxQueueSize at 0.
-            string ss = ConfigurationSettings.AppSettings["MaxQueueSize"].ToString();
-            int.TryParse(ss, out this.m_MaxQueueSize);
+            string strMaxQueueSize = ConfigurationSettings.AppSettings["MaxQueueSize"].ToString();
+            int.TryParse(strMaxQueueSize, out this.m_MaxQueueSize);
             m_manager = manager;
             try
             {
@@ -267,7 +267,7 @@ namespace GAppsToOffice365.Model
             try
             {
                 m_objLogFile.Error("ReaderManager->" + strMethodName + "() : In IntializOauthReader");
-                CheckItemType ct = new CheckItemType();
+                CheckItemType objCheckItemType = new CheckItemType();
 
                 DocumentFormat objDocFormat = new DocumentFormat();
                 objDocFormat = getDocFormat();
@@ -402,17 +402,17 @@ namespace GAppsToOffice365.Model
                     itm.Docdemolimit = 25;
                     objDownloadParams.demolimit = itm;
                 }
-                ct.bCkhMail = m_manager.m_objClassDownLoadOptions.ISEMAIL;
-                ct.bCkhContact = m_manager.m_objClassDownLoadOptions.ISCONTACT;
-                ct.bChkDoc = m_manager.m_objClassDownLoadOptions.ISDOCUMENT;
-                ct.bCkhCalendar = m_manager.m_objClassDownLoadOptions.ISCALENDER;
+                objCheckItemType.bCkhMail = m_manager.m_objClassDownLoadOptions.ISEMAIL;
+                objCheckItemType.bCkhContact = m_manager.m_objClassDownLoadOptions.ISCONTACT;
+                objCheckItemType.bChkDoc = m_manager.m_objClassDownLoadOptions.ISDOCUMENT;
+                objCheckItemType.bCkhCalendar = m_manager.m_objClassDownLoadOptions.ISCALENDER;
                 // bChkAll is set only when mail, contacts and documents are all selected. The
                 // calendar choice does not affect it.
                 if (m_manager.m_objClassDownLoadOptions.ISEMAIL &&
                     m_manager.m_objClassDownLoadOptions.ISCONTACT &&
                     m_manager.m_objClassDownLoadOptions.ISDOCUMENT)
-                    ct.bChkAll = true;
-                objDownloadParams.m_ObjScanObjectList = ct;
+                    objCheckItemType.bChkAll = true;
+                objDownloadParams.m_ObjScanObjectList = objCheckItemType;
 
                 if (OnStatus != null)
                     OnStatus("Downloading Started...");
@@ -719,7 +719,7 @@ namespace GAppsToOffice365.Model
                 {
                     // The per-user writer is disposed only for MSG output. The lock keeps this
                     // from overlapping contact writes and mailbox setup.
-                    if (((DataSourceCommon.OUTPUT_MAILSTORE_TYPE)m_manager.m_objClassDownLoadOptions.EMLFORMAT).Equals(DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG))
+                    if (m_manager.m_objClassDownLoadOptions.EMLFORMAT.Equals(DataSourceCommon.OUTPUT_MAILSTORE_TYPE.MSG))
                     {
                         lock (lockobj)
                         {
@@ -1051,8 +1051,8 @@ namespace GAppsToOffice365.Model
                 // user name.
                 string strDestinationFile = m_manager.m_DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + p_UserName + "\\Contacts";
                 m_UserName = p_UserName;
-                OnWriteContactEntry p_objWriteCalenderEntry = new OnWriteContactEntry(p_strFileName, strDestinationFile, p_objContactDataTable, m_isPST);
-                WriteContactEntry(p_objWriteCalenderEntry);
+                OnWriteContactEntry objWriteContactEntry = new OnWriteContactEntry(p_strFileName, strDestinationFile, p_objContactDataTable, m_isPST);
+                WriteContactEntry(objWriteContactEntry);
                  ContactFound(m_objiContactCount = m_objiContactCount + 1);
             }
             catch (System.Exception e)
@@ -1060,12 +1060,12 @@ namespace GAppsToOffice365.Model
                 m_objLogFile.Error("ReaderManager->m_Reader2Obj_eveContactEntry() : " + e.Message);
             }
         }
-        private void WriteContactEntry(OnWriteContactEntry p_objWriteCalenderEntry)
+        private void WriteContactEntry(OnWriteContactEntry p_objWriteContactEntry)
         {
             try
             {
-                m_manager.WriteContactEntry(p_objWriteCalenderEntry);
-                DataTable dt = p_objWriteCalenderEntry.CONTACT_ENTRY_DATA;
+                m_manager.WriteContactEntry(p_objWriteContactEntry);
+                DataTable dt = p_objWriteContactEntry.CONTACT_ENTRY_DATA;
             }
             catch (System.Exception e)
             {
@@ -1146,7 +1146,7 @@ namespace GAppsToOffice365.Model
             string strMethodName = "getFileName";
             int k = 1;
 
-            string p_filePath = p_FilePath;
+            string newFilePath = p_FilePath;
 
             try
             {
@@ -1158,22 +1158,22 @@ namespace GAppsToOffice365.Model
                 fileExtension = Path.GetExtension(p_FilePath);
                 directoryName = Path.GetDirectoryName(p_FilePath);
 
-                if (File.Exists(p_filePath))
+                if (File.Exists(newFilePath))
                 {
-                    string p_fileName = p_FilePath;
-                    while (File.Exists(p_fileName))
+                    string tempFileName = p_FilePath;
+                    while (File.Exists(tempFileName))
                     {
-                        p_fileName = directoryName + "\\" + fileName + "(" + k + ")" + fileExtension;
+                        tempFileName = directoryName + "\\" + fileName + "(" + k + ")" + fileExtension;
                         k++;
                     }
-                    p_filePath = p_fileName;
+                    newFilePath = tempFileName;
                 }
             }
             catch (Exception e)
             {
                 m_objLogFile.Error("ReaderManager->" + strMethodName + "() : " + e.Message);
             }
-            return p_filePath;
+            return newFilePath;
         }
         /// <summary>
         /// Cuts the path to 250 characters and appends the extension. On a clash it adds "_i"
@@ -1186,7 +1186,7 @@ namespace GAppsToOffice365.Model
             try
             {
                 string p_DestFilePath = f_File_Desti_Path;
-                var tempFilePath = (string)null;
+                string tempFilePath = null;
                 int i = 1;
                 tempFilePath = f_File_Desti_Path.Substring(0, 250);
                 int iExtenLength = f_FileExtenstion.Length;
@@ -1402,7 +1402,7 @@ namespace GAppsToOffice365.Model
                     Directory.CreateDirectory(myDocs2);
                 }
                 m_StrSerializePath = myDocs2 + "\\" + Guid.NewGuid().ToString() + ".dat";
-                m_Reader2Obj = (ICloudReader)CreateReaderObject(parms);
+                m_Reader2Obj = CreateReaderObject(parms);
                 RegisterReaderEvents();
 
                 strReaderGuid = m_Reader2Obj.GetReaderGuid().ToString();

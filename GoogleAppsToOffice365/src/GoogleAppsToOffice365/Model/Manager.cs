@@ -1440,7 +1440,7 @@ namespace GoogleAppsToOffice365.Model
             return blflag;
         }
 
-        internal void WriteContactEntry(OnWriteContactEntry p_objWriteCalenderEntry)
+        internal void WriteContactEntry(OnWriteContactEntry p_objWriteContactEntry)
         {
             try
             {
