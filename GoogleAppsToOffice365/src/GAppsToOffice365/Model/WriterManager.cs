@@ -319,13 +319,13 @@ namespace GAppsToOffice365.Model
                 Type[] objTypes = objLoadedDLL.GetTypes();
                 foreach (Type objType in objTypes)
                 {
-                    if (objType.Name.ToString().Equals(p_strFactoryClassName))
+                    if (objType.Name.Equals(p_strFactoryClassName))
                     {
                         if (objType.IsInterface == false && objType.IsClass)
                         {
                             if (checkBaseType(objType))
                             {
-                                if (((System.Type)null) != objType.BaseType)
+                                if (null != objType.BaseType)
                                 {
                                     if (objType.BaseType.IsAbstract)
                                     {
@@ -457,23 +457,23 @@ namespace GAppsToOffice365.Model
             bool objisFolWrite = false;
 
             // A clone is changed so the caller's folder keeps its unmodified path.
-            Folder iSysMsg = new Folder();
-            iSysMsg.Clone(p_objSysMessagingFolder);
+            Folder objFolderClone = new Folder();
+            objFolderClone.Clone(p_objSysMessagingFolder);
 
             try
             {
                 // The path is cleaned before the check, as it is stored cleaned.
-                if (iSysMsg.m_folderPath.Contains("/")) iSysMsg.m_folderPath = iSysMsg.m_folderPath.Replace("/", "\\");
-                iSysMsg.m_folderPath = iSysMsg.m_folderPath.Replace("\"", "");
-                iSysMsg.m_folderPath = RemoveInvalidCharsFromFileName(iSysMsg.m_folderPath);
+                if (objFolderClone.m_folderPath.Contains("/")) objFolderClone.m_folderPath = objFolderClone.m_folderPath.Replace("/", "\\");
+                objFolderClone.m_folderPath = objFolderClone.m_folderPath.Replace("\"", "");
+                objFolderClone.m_folderPath = RemoveInvalidCharsFromFileName(objFolderClone.m_folderPath);
                 //maintain folder mapping to avoid duplicate folders
-                if (!(manager.m_objAddedFolderList.Contains(iSysMsg.m_folderPath)))
+                if (!(manager.m_objAddedFolderList.Contains(objFolderClone.m_folderPath)))
                 {
-                    objisFolWrite = ((TORTEZA.Writer.IWriter)m_WriterObj).AddFolder(iSysMsg);
+                    objisFolWrite = ((TORTEZA.Writer.IWriter)m_WriterObj).AddFolder(objFolderClone);
 
                     // Recorded even when AddFolder returns false, so a failed folder is never
                     // retried and items still map to it.
-                    manager.m_objAddedFolderList.Add(iSysMsg.m_folderPath, iSysMsg);
+                    manager.m_objAddedFolderList.Add(objFolderClone.m_folderPath, objFolderClone);
                     objisFolWrite = true;
                 }
                 else
@@ -532,7 +532,7 @@ namespace GAppsToOffice365.Model
             Folder objFolder = null;
             try
             {
-                string p_folderPath = string.Empty;
+                string strFolderPath = string.Empty;
                 //Check for internet connectivity
                 if (!Constants.InternetConnectionCheck())
                 {
@@ -544,10 +544,10 @@ namespace GAppsToOffice365.Model
                     case IPMClassType.CALENDAR:
                         // Calendar and contact paths are used as given. Only mail paths go through
                         // the same cleaning as writeFolder, so they match its keys.
-                        p_folderPath = @ee.SYS_FOLDER.m_folderPath;
+                        strFolderPath = ee.SYS_FOLDER.m_folderPath;
                         break;
                     case IPMClassType.CONTACT:
-                        p_folderPath = @ee.SYS_FOLDER.m_folderPath;
+                        strFolderPath = ee.SYS_FOLDER.m_folderPath;
                         break;
                     case IPMClassType.MAIL:
                         if (manager.m_isDemoVersion)
@@ -555,10 +555,10 @@ namespace GAppsToOffice365.Model
                             GenericMessageItem gmsg = ee.CREATE_PARAMS_FOR_SINGLE_ITEM.objGenericMsgItem;
                             ee.CREATE_PARAMS_FOR_SINGLE_ITEM.objGenericMsgItem = gmsg;
                         }
-                        p_folderPath = ((Mail)(ee.GENERIC_MESSAGE_FOR_SINGLE_ITEM)).m_strFolderPath;
-                        if (p_folderPath.Contains("/")) p_folderPath = p_folderPath.Replace("/", "\\");
-                        p_folderPath = p_folderPath.Replace("\"", "");
-                        p_folderPath = RemoveInvalidCharsFromFileName(p_folderPath);
+                        strFolderPath = ((Mail)(ee.GENERIC_MESSAGE_FOR_SINGLE_ITEM)).m_strFolderPath;
+                        if (strFolderPath.Contains("/")) strFolderPath = strFolderPath.Replace("/", "\\");
+                        strFolderPath = strFolderPath.Replace("\"", "");
+                        strFolderPath = RemoveInvalidCharsFromFileName(strFolderPath);
                         break;
                 }
 
@@ -569,11 +569,11 @@ namespace GAppsToOffice365.Model
                     // and the writer calls must not interleave.
                     lock (lockobj)
                     {
-                        if (manager.m_objAddedFolderList.ContainsKey(p_folderPath))
+                        if (manager.m_objAddedFolderList.ContainsKey(strFolderPath))
                         {
-                            objFolder = (Folder)manager.m_objAddedFolderList[p_folderPath];
+                            objFolder = (Folder)manager.m_objAddedFolderList[strFolderPath];
                             //PerUser Email to define destpath
-                            objFolder.m_folderPath = p_folderPath;
+                            objFolder.m_folderPath = strFolderPath;
                             if (m_UserNWriterObj.ContainsKey(objFolder.m_strMailboxName))
                                 m_WriterObj = (TORTEZA.Writer.IMailboxWriter.ImailBoxWriter2)m_UserNWriterObj[objFolder.m_strMailboxName];
 
@@ -649,7 +649,7 @@ namespace GAppsToOffice365.Model
         {
 
             int filenumber = 1;
-            ArrayList a = new ArrayList();
+            ArrayList objFilePaths = new ArrayList();
 
             StreamReader icsFile = null;
             StreamWriter icsWrite = null;
@@ -684,7 +684,7 @@ namespace GAppsToOffice365.Model
                 icsWrite.Close();
                 output = string.Empty;
 
-                a.Add(temppath);
+                objFilePaths.Add(temppath);
                 filenumber++;
 
                 while (!icsFile.EndOfStream)
@@ -719,7 +719,7 @@ namespace GAppsToOffice365.Model
                         icsWrite.Flush();
                         icsWrite.Close();
 
-                        a.Add(temppath);
+                        objFilePaths.Add(temppath);
                         filenumber++;
                     }
                     catch (Exception ex)
@@ -747,7 +747,7 @@ namespace GAppsToOffice365.Model
                 }
             }
 
-            return a;
+            return objFilePaths;
         }
 
 
