@@ -112,9 +112,9 @@ namespace GoogleAppsToOffice365.Model
         {
         }
 
-        public Manager(ExportReport m_objExportReport)
+        public Manager(ExportReport p_objExportReport)
         {
-            this.m_objExportReport = m_objExportReport;
+            this.m_objExportReport = p_objExportReport;
             // The stopwatch starts at construction, so the elapsed time shown covers everything
             // from the creation of this Manager.
             m_objStopWatch = Stopwatch.StartNew();
@@ -389,19 +389,19 @@ namespace GoogleAppsToOffice365.Model
 
                 // The list is copied, so the parallel loop below indexes a snapshot of
                 // InputDetails.m_UserList.
-                ArrayList m_Users = new ArrayList(InputDetails.m_UserList);
-                int p_MaximumThread = 2;
+                ArrayList objUsers = new ArrayList(InputDetails.m_UserList);
+                int iMaximumThread = 2;
                 var options = new ParallelOptions
                 {
-                    MaxDegreeOfParallelism = p_MaximumThread
+                    MaxDegreeOfParallelism = iMaximumThread
                 };
-                var range = Enumerable.Range(0, m_Users.Count);
+                var range = Enumerable.Range(0, objUsers.Count);
                 // Runs StartMigration for each user with at most two at a time, each on a Manager
                 // of its own (as the filter screen's Start does), since a Manager's fields, counters,
                 // reader and writer belong to one user.
                 Parallel.ForEach(range, options, (jobNr, state) =>
                 {
-                    new Manager(m_objExportReport).StartMigration(m_filterOptionsCommon, m_Users[jobNr].ToString());
+                    new Manager(m_objExportReport).StartMigration(m_filterOptionsCommon, objUsers[jobNr].ToString());
                 });
             }
             catch (Exception Ex)
@@ -1021,7 +1021,7 @@ namespace GoogleAppsToOffice365.Model
                 {
                     ArryThreads.Clear();
 
-                    ClsSourceCredentials m_objSourceCredentials = p_Fileparms.m_objSourceCredentials;
+                    ClsSourceCredentials objSourceCredentials = p_Fileparms.m_objSourceCredentials;
                     m_objClassDownLoadOptions = p_Fileparms.m_objGMailDownLoadOptions;
 
                     if (!Constants.InternetConnectionCheck())
@@ -1065,11 +1065,11 @@ namespace GoogleAppsToOffice365.Model
 
         public uint GetItems(ClsGetFileParam p_objFileParam)
         {
-            ClsSourceCredentials m_objSourceCredentials = null;
+            ClsSourceCredentials objSourceCredentials = null;
             ClsGMailDownLoadOptions objClassDownLoadOptions = null;
             try
             {
-                m_objSourceCredentials = p_objFileParam.m_objSourceCredentials;
+                objSourceCredentials = p_objFileParam.m_objSourceCredentials;
                 objClassDownLoadOptions = p_objFileParam.m_objGMailDownLoadOptions;
                 //Should not change the ret file size limit..!
 
@@ -1082,8 +1082,7 @@ namespace GoogleAppsToOffice365.Model
                     FILE_SIZE_LIMIT = objClassDownLoadOptions.FILE_SIZE_LIMIT;
                 }
 
-                OUTPUT_MAILSTORE_TYPE OUTPUT_TYPE = OUTPUT_MAILSTORE_TYPE.Office365;
-                IntializeWriter(m_DestinationFolderPath, OUTPUT_TYPE, m_objSourceCredentials.STR_USER_NAME);
+                IntializeWriter(m_DestinationFolderPath, OUTPUT_MAILSTORE_TYPE.Office365, objSourceCredentials.STR_USER_NAME);
                 // For OAuth credentials only the writer is set up here. Reading is driven by
                 // MigrateOauthUsers.
                 if (m_objClassDownLoadOptions.IsOauthCredential)
@@ -1103,16 +1102,16 @@ namespace GoogleAppsToOffice365.Model
                     {
                         #region Removing Previous Batch Mails...
 
-                        string g_sDestPath = m_objSourceCredentials.STR_DESTPATH;
+                        string g_sDestPath = objSourceCredentials.STR_DESTPATH;
                         if (Directory.Exists(g_sDestPath))
                         {
-                            g_sDestPath = m_objSourceCredentials.STR_DESTPATH + "\\" + m_objSourceCredentials.STR_USER_NAME + "\\Calendars";
+                            g_sDestPath = objSourceCredentials.STR_DESTPATH + "\\" + objSourceCredentials.STR_USER_NAME + "\\Calendars";
                             if (Directory.Exists(g_sDestPath))
                             {
                                 Directory.Delete(g_sDestPath, true);
                             }
 
-                            g_sDestPath = m_objSourceCredentials.STR_DESTPATH + "\\" + m_objSourceCredentials.STR_USER_NAME + "\\Contacts";
+                            g_sDestPath = objSourceCredentials.STR_DESTPATH + "\\" + objSourceCredentials.STR_USER_NAME + "\\Contacts";
                             if (Directory.Exists(g_sDestPath))
                             {
                                 Directory.Delete(g_sDestPath, true);
@@ -1235,8 +1234,8 @@ namespace GoogleAppsToOffice365.Model
         {
             string MethodName = "CreateWriterObject";
             bool bRetStatus = false;
-            string p_WriterDLL = string.Empty;
-            string p_WriterClassName = string.Empty;
+            string strWriterName = string.Empty;
+            string strWriterDllPath = string.Empty;
 
             m_WriterObj = null;
             m_objAddedFolderList.Clear();
@@ -1244,17 +1243,17 @@ namespace GoogleAppsToOffice365.Model
             IWriter objIwriter = null;
             try
             {
-                p_WriterDLL = "Office365";
+                strWriterName = "Office365";
                 // When no writer is registered under "Office365", no writer is created and
                 // m_WriterObj stays null.
-                if (!m_objWriterDLLList.Contains(p_WriterDLL))
+                if (!m_objWriterDLLList.Contains(strWriterName))
                 {
                     return false;
                 }
 
-                p_WriterClassName = m_objWriterDLLList[p_WriterDLL].ToString();
-                p_WriterClassName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + p_WriterClassName;
-                objIwriter = (IWriter)m_objWriterManager.CreateWriterObject(f_objMailboxWriterParams, p_WriterClassName);
+                strWriterDllPath = m_objWriterDLLList[strWriterName].ToString();
+                strWriterDllPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + strWriterDllPath;
+                objIwriter = (IWriter)m_objWriterManager.CreateWriterObject(f_objMailboxWriterParams, strWriterDllPath);
                 m_WriterObj = objIwriter;
             }
 
@@ -1312,7 +1311,7 @@ namespace GoogleAppsToOffice365.Model
                 {
                     #region Writting Entry
                     {
-                        ContactItem objMail = null;
+                        ContactItem objContact = null;
                         Folder objSysFolderUid = null;
                         bool bflag1 = false;
                         CreateParams objCreatParam = new CreateParams();
@@ -1330,13 +1329,13 @@ namespace GoogleAppsToOffice365.Model
                         objSysFolderUid.m_strFolderName = contactname;
                         objSysFolderUid.m_strMailboxName = m_UserName;
 
-                        objMail = p_Conatct;
+                        objContact = p_Conatct;
                         objCreatParam.DestinationFileNameWithoutExtension = p_destpath;
-                        objCreatParam.objGenericMsgItem = objMail;
+                        objCreatParam.objGenericMsgItem = objContact;
                         objCreatParam.objGenericMsgItem.m_objIPMClassType = IPMClassType.CONTACT;
                         //writer creating folder
                         bflag = m_objWriterManager.writeFolder(objSysFolderUid);
-                        OnWriteEmailEntry p_objOnWriteEmailEntry = new OnWriteEmailEntry(objMail,
+                        OnWriteEmailEntry p_objOnWriteEmailEntry = new OnWriteEmailEntry(objContact,
                              objCreatParam.DestinationFileNameWithoutExtension, OUTPUT_MAILSTORE_TYPE.Office365);
                         p_objOnWriteEmailEntry.CREATE_PARAMS_FOR_SINGLE_ITEM = objCreatParam;
                         p_objOnWriteEmailEntry.SYS_FOLDER = objSysFolderUid;
@@ -1604,7 +1603,7 @@ namespace GoogleAppsToOffice365.Model
             }
         }
 
-        public void CreateExportCountCSV(string UserName, string FolderName, int m_Total_Count, int m_Success_Count, int m_Fail_Count)
+        public void CreateExportCountCSV(string UserName, string FolderName, int p_TotalCount, int p_SuccessCount, int p_FailCount)
         {
             string MethodName = "CreateExportCountCSV";
             try
@@ -1623,17 +1622,17 @@ namespace GoogleAppsToOffice365.Model
                 }
                 // Success is capped at the total. Example: total 3 and success 5 is written as
                 // 3,3.
-                if (m_Total_Count < m_Success_Count)
+                if (p_TotalCount < p_SuccessCount)
                 {
-                    m_Success_Count = m_Total_Count;
+                    p_SuccessCount = p_TotalCount;
                 }
                 StringBuilder sb = null;
                 sb = new StringBuilder();
                 sb.Append(UserName + ",");
                 sb.Append(FolderName + ",");
-                sb.Append(m_Total_Count + ",");
-                sb.Append(m_Success_Count + ",");
-                sb.Append(m_Fail_Count + ",");
+                sb.Append(p_TotalCount + ",");
+                sb.Append(p_SuccessCount + ",");
+                sb.Append(p_FailCount + ",");
                 m_objExportTextWriter.WriteLine(sb);
             }
             catch (Exception ex)
@@ -1980,7 +1979,7 @@ namespace GoogleAppsToOffice365.Model
             {
                 #region Writting Entry
                 {
-                    AppointmentItem objMail = null;
+                    AppointmentItem objAppointment = null;
                     Folder objSysFolderUid = null;
                     bool bflag1 = false;
                     CreateParams objCreatParam = new CreateParams();
@@ -2000,15 +1999,15 @@ namespace GoogleAppsToOffice365.Model
                         string p_destpath = m_DestinationFolderPath.TrimEnd('\\') + @"\" + "Calendar"+"\\"+ p_Summary;
                         
                        
-                        objMail = f_objWriteCal;
+                        objAppointment = f_objWriteCal;
 
                         objCreatParam.DestinationFileNameWithoutExtension = m_DestinationFolderPath.TrimEnd('\\') + "\\" + p_UserName + "\\" + "Calendar";
-                        objCreatParam.objGenericMsgItem = objMail;
+                        objCreatParam.objGenericMsgItem = objAppointment;
                         objCreatParam.objGenericMsgItem.m_objIPMClassType = IPMClassType.CALENDAR;
                         //writer creating folder
                         bflag1 = m_objWriterManager.writeFolder(objSysFolderUid);
 
-                        OnWriteEmailEntry p_objOnWriteEmailEntry = new OnWriteEmailEntry(objMail,
+                        OnWriteEmailEntry p_objOnWriteEmailEntry = new OnWriteEmailEntry(objAppointment,
                              objCreatParam.DestinationFileNameWithoutExtension, OUTPUT_MAILSTORE_TYPE.Office365);
                         p_objOnWriteEmailEntry.CREATE_PARAMS_FOR_SINGLE_ITEM = objCreatParam;
                         p_objOnWriteEmailEntry.SYS_FOLDER = objSysFolderUid;
@@ -2050,63 +2049,63 @@ namespace GoogleAppsToOffice365.Model
                 #region Writting Entry
                 {                   
                     bool bflag1 = false;
-                    string p_serEntry = string.Empty;
-                    string p_docName = string.Empty;
-                    string p_destPath_serilized = string.Empty;
+                    string strFileName = string.Empty;
+                    string strDestinationPath = string.Empty;
+                    string strIcsFilePath = string.Empty;
                     string recpath = string.Empty;
-                    iCalendar p_certEntry = null;
-                    p_certEntry = f_objWriteCal.m_Cal_Events;
+                    iCalendar objCalendar = null;
+                    objCalendar = f_objWriteCal.m_Cal_Events;
                     
-                    string p_strdestpath = string.Empty;
+                    string strCalendarFolderPath = string.Empty;
 
                     var occnce = 1;
                     Folder objSysFolderUid = null;
                     try
                     {
                         f_objAppointment = new AppointmentItem();
-                        p_serEntry = f_objWriteCal.m_strFileName;
-                        p_docName = f_objWriteCal.m_strDestinationPath;
+                        strFileName = f_objWriteCal.m_strFileName;
+                        strDestinationPath = f_objWriteCal.m_strDestinationPath;
 
-                        if (!Directory.Exists(p_docName)) Directory.CreateDirectory(p_docName);
+                        if (!Directory.Exists(strDestinationPath)) Directory.CreateDirectory(strDestinationPath);
 
                         var iCalSer = new iCalendarSerializer();
 
-                        p_destPath_serilized = p_serEntry;
-                        recpath = p_docName;
+                        strIcsFilePath = strFileName;
+                        recpath = strDestinationPath;
 
                         // A name under 230 characters gives "<dir>\\<name>.ics". A longer or empty
                         // name falls back to "cal_Big_path.ics", as does a combined length over
                         // 244.
-                        if (!string.IsNullOrEmpty(p_destPath_serilized) && p_destPath_serilized.Length < 230)
-                            p_destPath_serilized = recpath + "\\" + p_destPath_serilized + ".ics";
+                        if (!string.IsNullOrEmpty(strIcsFilePath) && strIcsFilePath.Length < 230)
+                            strIcsFilePath = recpath + "\\" + strIcsFilePath + ".ics";
                         else
                         {
-                            p_destPath_serilized = recpath + "\\cal_Big_path.ics";
+                            strIcsFilePath = recpath + "\\cal_Big_path.ics";
                         }
-                        if (p_destPath_serilized.Length > 244)
+                        if (strIcsFilePath.Length > 244)
                         {
-                            p_destPath_serilized = recpath + "\\cal_Big_path.ics";
+                            strIcsFilePath = recpath + "\\cal_Big_path.ics";
                         }
 
                         // An existing file gets numbered names. Example: "Work.ics" exists, so
                         // "Work(1).ics" is tried, then "Work(2).ics"; the fallback name is numbered
                         // the same way ("cal_Big_path(1).ics").
-                        while (System.IO.File.Exists(p_destPath_serilized))
+                        while (System.IO.File.Exists(strIcsFilePath))
                         {
-                            var temp = p_serEntry + "(" + occnce++ + ")";
-                            p_destPath_serilized = temp;
-                            recpath = p_docName;
-                            if (!string.IsNullOrEmpty(p_destPath_serilized) && p_destPath_serilized.Length < 230)
+                            var temp = strFileName + "(" + occnce++ + ")";
+                            strIcsFilePath = temp;
+                            recpath = strDestinationPath;
+                            if (!string.IsNullOrEmpty(strIcsFilePath) && strIcsFilePath.Length < 230)
                             {
-                                p_destPath_serilized = recpath + "\\" + p_destPath_serilized + ".ics";
+                                strIcsFilePath = recpath + "\\" + strIcsFilePath + ".ics";
                             }
                             else
                             {
-                                p_destPath_serilized = recpath + "\\cal_Big_path(" + (occnce - 1) + ").ics";
+                                strIcsFilePath = recpath + "\\cal_Big_path(" + (occnce - 1) + ").ics";
                             }
-                            if (p_destPath_serilized.Length > 244)
+                            if (strIcsFilePath.Length > 244)
                             {
-                                p_destPath_serilized = recpath + "\\cal_Big_path(" + (occnce - 1) + ").ics";
+                                strIcsFilePath = recpath + "\\cal_Big_path(" + (occnce - 1) + ").ics";
                             }
                         }                       
 
@@ -2114,7 +2113,7 @@ namespace GoogleAppsToOffice365.Model
                         {
                             // A failed serialization is not fatal. bflag records it and the
                             // splitting below still runs.
-                            iCalSer.Serialize(p_certEntry, p_destPath_serilized);
+                            iCalSer.Serialize(objCalendar, strIcsFilePath);
                             bflag = true;
                         }
                         catch
@@ -2127,24 +2126,24 @@ namespace GoogleAppsToOffice365.Model
                         objSysFolderUid.m_folderPath = "Calendar";
                         objSysFolderUid.m_strFolderName = "Calendar";
 
-                        objSysFolderUid.m_folderPath = "\\\\Calendar" + "\\" + p_serEntry;
-                        objSysFolderUid.m_strFolderName = p_serEntry;
+                        objSysFolderUid.m_folderPath = "\\\\Calendar" + "\\" + strFileName;
+                        objSysFolderUid.m_strFolderName = strFileName;
 
-                        p_strdestpath = p_docName+"\\"+p_serEntry;
+                        strCalendarFolderPath = strDestinationPath+"\\"+strFileName;
 
                         var folderoccnce = 1;
-                        string folderpath = p_strdestpath;
+                        string folderpath = strCalendarFolderPath;
                         // Probes for a free folder name by adding "(n)", beside the first, and
                         // splits the calendar into the folder found.
                         while (Directory.Exists(folderpath))
                         {
-                            var temp = p_serEntry + "(" + folderoccnce + ")";
-                            folderpath = p_docName + "\\" + temp;
+                            var temp = strFileName + "(" + folderoccnce + ")";
+                            folderpath = strDestinationPath + "\\" + temp;
                             folderoccnce++;
                         }
                         Directory.CreateDirectory(folderpath);
                         /////////To extract ics
-                        var reslt = readICS(p_destPath_serilized, folderpath);
+                        var reslt = readICS(strIcsFilePath, folderpath);
                         bflag1 = m_objWriterManager.writeFolder(objSysFolderUid);
                         foreach (string files in reslt)
                         {
@@ -2153,7 +2152,7 @@ namespace GoogleAppsToOffice365.Model
                                 f_objAppointment.ICSPath = files;
                                 f_objAppointment.m_objIPMClassType = IPMClassType.CALENDAR;
                                 CreateParams objCreatParam2 = new CreateParams();
-                                objCreatParam2.DestinationFileNameWithoutExtension = p_serEntry;
+                                objCreatParam2.DestinationFileNameWithoutExtension = strFileName;
                                 objCreatParam2.objGenericMsgItem = f_objAppointment;
                                 OnWriteEmailEntry p_objOnWriteEmailEntry2 = new OnWriteEmailEntry(f_objAppointment,
                                     m_strDestinationFolderPathWithUser, OUTPUT_MAILSTORE_TYPE.Office365);
