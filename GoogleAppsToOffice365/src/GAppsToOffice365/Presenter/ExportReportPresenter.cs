@@ -73,25 +73,25 @@ namespace GAppsToOffice365.Presenter
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void LoadInputUserControl(InputUserControl f_objInputUserControl, MainForm m_objMainForm)
+        internal void LoadInputUserControl(InputUserControl f_objInputUserControl, MainForm p_objMainForm)
         {
             string strMethodName = "LoadInputUserControl";
             try
             {
-                m_objMainForm.toolStripHomeBtn.Enabled = false;
+                p_objMainForm.toolStripHomeBtn.Enabled = false;
                 // If controls are loaded in step panel
-                if (!(m_objMainForm.Main_Panel.Controls.Count < 0))
+                if (!(p_objMainForm.Main_Panel.Controls.Count < 0))
                 {
-                    m_objMainForm.Main_Panel.Controls.Clear();
+                    p_objMainForm.Main_Panel.Controls.Clear();
 
                 }
                 //Change the background image for Panel
-                m_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step1;
+                p_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step1;
 
                 // Add Input Page to the Main Panel
                 f_objInputUserControl.Dock = DockStyle.Fill;
-                m_objMainForm.Main_Panel.Controls.Add(f_objInputUserControl);
-                m_objMainForm.Main_Panel.Dock = DockStyle.Fill;
+                p_objMainForm.Main_Panel.Controls.Add(f_objInputUserControl);
+                p_objMainForm.Main_Panel.Dock = DockStyle.Fill;
 
 
 
@@ -109,9 +109,8 @@ namespace GAppsToOffice365.Presenter
             System.IO.StreamWriter sw = null;
             try
             {
-                string newFullPath = p_FilePath;
                 // FileMode.Create overwrites an existing report of the same name.
-                sw = new System.IO.StreamWriter(new System.IO.FileStream(newFullPath, System.IO.FileMode.Create), System.Text.Encoding.UTF8);
+                sw = new System.IO.StreamWriter(new System.IO.FileStream(p_FilePath, System.IO.FileMode.Create), System.Text.Encoding.UTF8);
                 sw.WriteLine("G Suite Id, Office 365 Id, Mails , Calendars, Contacts, Time, Status");
                 // The failure CSVs are copied next to the report before the rows are written.
                 CopyFailReport(p_FilePath);
