@@ -57,11 +57,11 @@ namespace GAppsToOffice365.Presenter
 
             FindFolderResponse folderResponse = null;
             String UPN = p_AdminEmailID;
-            String oDlg = p_AdminCredentials;
+            String strPassword = p_AdminCredentials;
             String f_strUser365EmailID = p_samAccountName;
             GetUserSettingsResponse response = null;
 
-            NetworkCredential cred = new NetworkCredential(UPN, oDlg);
+            NetworkCredential cred = new NetworkCredential(UPN, strPassword);
             // Autodiscover and EWS both use the same admin credential. A wrong password fails here
             // and is logged, and the method returns false.
             AutodiscoverService service = new AutodiscoverService("https://autodiscover-s.outlook.com/Autodiscover/Autodiscover.xml", cred);
@@ -158,8 +158,8 @@ namespace GAppsToOffice365.Presenter
                 list.Add(UserSettingName.ExternalMailboxServer);
                 String UPN = p_UserEmailID;
                 FindFolderResponse folderResponse = null;
-                String oDlg = p_UserCredentials;
-                cred = new NetworkCredential(UPN, oDlg);
+                String strPassword = p_UserCredentials;
+                cred = new NetworkCredential(UPN, strPassword);
 
                 // The user's own credentials are checked here without impersonation, against the
                 // user's own mailbox root.
@@ -212,25 +212,25 @@ namespace GAppsToOffice365.Presenter
         /// <summary>
         /// loading export screen after migration
         /// </summary>
-        /// <param name="m_objExportReport"></param>
-        /// <param name="m_objMainForm"></param>
-        internal void LoadExportReportScreen(GoogleAppsToOffice365.View.ExportReport m_objExportReport, View.MainForm m_objMainForm)
+        /// <param name="p_objExportReport"></param>
+        /// <param name="p_objMainForm"></param>
+        internal void LoadExportReportScreen(GoogleAppsToOffice365.View.ExportReport p_objExportReport, View.MainForm p_objMainForm)
         {
             string f_strFunName = "LoadExportReportScreen";
             try
             {
                 // The home button stays disabled while the export report is shown.
-                m_objMainForm.toolStripHomeBtn.Enabled = false;               
-                m_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step3;
+                p_objMainForm.toolStripHomeBtn.Enabled = false;               
+                p_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step3;
                 // Count is never negative, so the panel is always cleared before the export screen
                 // is added.
-                if (!(m_objMainForm.Main_Panel.Controls.Count < 0))
+                if (!(p_objMainForm.Main_Panel.Controls.Count < 0))
                 {
-                    m_objMainForm.Main_Panel.Controls.Clear();
+                    p_objMainForm.Main_Panel.Controls.Clear();
                 }
-                m_objExportReport.Dock = DockStyle.Fill;
-                m_objMainForm.Main_Panel.Controls.Add(m_objExportReport);
-                m_objMainForm.Main_Panel.Dock = DockStyle.Fill;
+                p_objExportReport.Dock = DockStyle.Fill;
+                p_objMainForm.Main_Panel.Controls.Add(p_objExportReport);
+                p_objMainForm.Main_Panel.Dock = DockStyle.Fill;
             }
             catch (Exception ex)
             {
@@ -243,23 +243,23 @@ namespace GAppsToOffice365.Presenter
         /// loaded input screen through navigation clicks.
         /// </summary>
         /// <param name="f_objInputUserControl"></param>
-        /// <param name="m_objMainForm"></param>
-        internal void LoadInputUserControl(InputUserControl f_objInputUserControl, View.MainForm m_objMainForm)
+        /// <param name="p_objMainForm"></param>
+        internal void LoadInputUserControl(InputUserControl f_objInputUserControl, View.MainForm p_objMainForm)
         {
             try
             {                
-                m_objMainForm.toolStripHomeBtn.Enabled = false;                
+                p_objMainForm.toolStripHomeBtn.Enabled = false;                
                 // Count is never negative, so the panel is always cleared before the input screen
                 // is added.
-                if (!(m_objMainForm.Main_Panel.Controls.Count < 0))
+                if (!(p_objMainForm.Main_Panel.Controls.Count < 0))
                 {
-                    m_objMainForm.Main_Panel.Controls.Clear();
+                    p_objMainForm.Main_Panel.Controls.Clear();
                 }
                 f_objInputUserControl.Dock = DockStyle.Fill;
-                m_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step1;
+                p_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step1;
                 f_objInputUserControl.Dock = System.Windows.Forms.DockStyle.Fill;
-                m_objMainForm.Main_Panel.Controls.Add(f_objInputUserControl);
-                m_objMainForm.Main_Panel.Dock = System.Windows.Forms.DockStyle.Fill;
+                p_objMainForm.Main_Panel.Controls.Add(f_objInputUserControl);
+                p_objMainForm.Main_Panel.Dock = System.Windows.Forms.DockStyle.Fill;
             }
             catch (Exception ex)
             {
@@ -432,18 +432,18 @@ namespace GAppsToOffice365.Presenter
                 // Takes a copy of the user list, so the jobs index a fixed snapshot. Users added
                 // to or removed from InputDetails.m_UserList after this point do not change this
                 // run.
-                var m_Users = new ArrayList(InputDetails.m_UserList);
+                var objUsers = new ArrayList(InputDetails.m_UserList);
 
                 // Runs one migration per user, at most two at a time, and each job gets its own
                 // Manager. Both shared fields are overwritten by every job, so they hold only the
                 // most recently started manager. With 5 users, jobs 0 to 4 run in pairs and the
                 // fields end up pointing at whichever job started last.
-                Parallel.ForEach(Enumerable.Range(0, m_Users.Count), new ParallelOptions { MaxDegreeOfParallelism = 2 }, delegate (int jobNr, ParallelLoopState state)
+                Parallel.ForEach(Enumerable.Range(0, objUsers.Count), new ParallelOptions { MaxDegreeOfParallelism = 2 }, delegate (int jobNr, ParallelLoopState state)
                 {
                     var f_objManager = new GoogleAppsToOffice365.Model.Manager(m_objExportReport);
                     m_objManager = f_objManager;
                     InputDetails.m_objManager = f_objManager;     // adding this for Interrupting migration process
-                    f_objManager.StartMigration(filterOptions.m_objFilterOptionsCommon, m_Users[jobNr].ToString());
+                    f_objManager.StartMigration(filterOptions.m_objFilterOptionsCommon, objUsers[jobNr].ToString());
 
                 });
             }
