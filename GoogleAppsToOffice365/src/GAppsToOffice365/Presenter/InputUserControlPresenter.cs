@@ -89,7 +89,7 @@ namespace GAppsToOffice365.Presenter
         {
             string METHOD_NAME = "Authenticate";
             ExchangeService exchangeService = null;
-            string m_UserCanonicalEmailAddress = p_GAppsUserID;
+            string strUserCanonicalEmailAddress = p_GAppsUserID;
             bool isAuthenticationSuccess = false;
 
             
@@ -114,12 +114,12 @@ namespace GAppsToOffice365.Presenter
                         // The token folder is named after the part of the address before the last
                         // '@'. An address with no '@' makes LastIndexOf return -1 and Substring
                         // throw, which lands in the catch and returns false.
-                        m_TokenResponsePath = Application.StartupPath + "\\" + MessageClass.GoogleApiAuth + "\\" + m_UserCanonicalEmailAddress.Substring(0, m_UserCanonicalEmailAddress.LastIndexOf('@'));
+                        m_TokenResponsePath = Application.StartupPath + "\\" + MessageClass.GoogleApiAuth + "\\" + strUserCanonicalEmailAddress.Substring(0, strUserCanonicalEmailAddress.LastIndexOf('@'));
 
                         // When no stored token file exists yet, the browser consent step is about
                         // to start. The timer bounds how long the processing view waits for it:
                         // 180000 ms is 180 s.
-                        if(!File.Exists(m_TokenResponsePath+ "\\Google.Apis.Auth.OAuth2.Responses.TokenResponse-" + m_UserCanonicalEmailAddress))
+                        if(!File.Exists(m_TokenResponsePath+ "\\Google.Apis.Auth.OAuth2.Responses.TokenResponse-" + strUserCanonicalEmailAddress))
                         {
                             if(SysFramework.Tools.SysUtil.ShowAlert("PrinoVex G Suite to Office 365 Migrator",MessageClass.RedirectBrowser,SysFramework.Tools.Choice.OK,SysFramework.Tools.IconType.Info)==DialogResult.OK)
                             {
@@ -144,12 +144,12 @@ namespace GAppsToOffice365.Presenter
                         // never answers in the browser, this call waits until the timer cancels it
                         // and closes the processing view.
                         m_userCredentials = GoogleWebAuthorizationBroker.AuthorizeAsync(clientSecrets, scopes,
-                            m_UserCanonicalEmailAddress, m_objConsentCancel.Token, storageObj).Result; 
+                            strUserCanonicalEmailAddress, m_objConsentCancel.Token, storageObj).Result; 
 
                         
 
                         //Not Used
-                        IDataStore m_dataStoreObj = m_userCredentials.Flow.DataStore;
+                        IDataStore objDataStore = m_userCredentials.Flow.DataStore;
 
                         // Success requires a refresh with the stored refresh token. Then the
                         // consent timer is stopped so it cannot cancel the finished sign-in.
@@ -517,28 +517,28 @@ namespace GAppsToOffice365.Presenter
         internal bool AuthenticateUsingIMAP(string p_strUserName, string p_strPassword)
         {
             string METHOD_NAME = "AuthenticateUsingIMAP";
-            bool m_blnMailboxAccess = false;
+            bool blnMailboxAccess = false;
             bool isValidEmailId = false;
-            Chilkat.Imap m_imap = null;
+            Chilkat.Imap objImap = null;
 
             if (Constants.InternetConnectionCheck())
             {
                 try
                 {
-                    m_imap = new Chilkat.Imap();
+                    objImap = new Chilkat.Imap();
                     // Implicit TLS on port 993. PeekMode keeps reads from setting the \Seen flag
                     // on messages.
-                    m_imap.Ssl = true;
-                    m_imap.Port = 993;
-                    m_imap.PeekMode = true;
+                    objImap.Ssl = true;
+                    objImap.Port = 993;
+                    objImap.PeekMode = true;
 
                     // The return value of the unlock is not checked before connecting.
-                    bool success = m_imap.UnlockComponent("CHILKAT_UNLOCK_CODE");
+                    bool success = objImap.UnlockComponent("CHILKAT_UNLOCK_CODE");
                 
                 string imapHostname = "imap.gmail.com";
-                m_blnMailboxAccess = m_imap.Connect(imapHostname);
+                blnMailboxAccess = objImap.Connect(imapHostname);
 
-                if (m_blnMailboxAccess)
+                if (blnMailboxAccess)
                 {
                     // A null user name or password after a successful connect falls through to the
                     // final return, which yields true from the connect alone.
@@ -547,14 +547,14 @@ namespace GAppsToOffice365.Presenter
                         isValidEmailId = IsValidEmail(p_strUserName);
                         if (isValidEmailId)
                         {
-                            m_blnMailboxAccess = m_imap.Login(p_strUserName, p_strPassword);
+                            blnMailboxAccess = objImap.Login(p_strUserName, p_strPassword);
 
-                            if (m_blnMailboxAccess)
+                            if (blnMailboxAccess)
                             {
-                                m_imap.Logout();
-                                return m_blnMailboxAccess;
+                                objImap.Logout();
+                                return blnMailboxAccess;
                             }
-                            return m_blnMailboxAccess;
+                            return blnMailboxAccess;
 
                         }
                         return false;
@@ -564,7 +564,7 @@ namespace GAppsToOffice365.Presenter
                 }
                 else
                 {
-                    return m_blnMailboxAccess;
+                    return blnMailboxAccess;
                 }
                 }
                 catch (Exception ex)
@@ -574,19 +574,19 @@ namespace GAppsToOffice365.Presenter
                 }
                 finally
                 {
-                    if (m_imap != null)
-                        m_imap.Disconnect();
+                    if (objImap != null)
+                        objImap.Disconnect();
                 }
             }
 
-            return m_blnMailboxAccess;
+            return blnMailboxAccess;
         }
 
         /// <summary>
         /// The parameter is ignored; rows come from the control's own m_SingleUser list. Each entry
         /// must hold at least two elements, or the index throws and the remaining rows are skipped.
         /// </summary>
-        internal void FillDataGridView(List<string[]> m_SingleUser)
+        internal void FillDataGridView(List<string[]> p_SingleUser)
         {
             string METHOD_NAME = "FillDataGridView";
             try
@@ -695,7 +695,7 @@ namespace GAppsToOffice365.Presenter
               
                 var credential = GoogleWebAuthorizationBroker.AuthorizeAsync(clientSecrets, scopes,
                        f_AdminID, m_objConsentCancel.Token, storageObj).Result;
-                IDataStore m_dataStoreObj = credential.Flow.DataStore;
+                IDataStore objDataStore = credential.Flow.DataStore;
 
                 if (null != credential)
                 {
@@ -741,7 +741,7 @@ namespace GAppsToOffice365.Presenter
 
         #region INPUTUSERCONTROL - used for multi user
 
-        internal void createDataTableForCSV(ref DataTable m_CSVDataTable,string f_CSVpath)
+        internal void createDataTableForCSV(ref DataTable p_CSVDataTable,string f_CSVpath)
         {
             string METHOD_NAME = "createDataTableForCSV";
 
@@ -871,15 +871,15 @@ namespace GAppsToOffice365.Presenter
                             // and two or three fields add four. The table must accept both shapes.
                             if (splitter.Length==1)
                             {
-                                m_CSVDataTable.Rows.Add(true, recordSplit[0], null);
+                                p_CSVDataTable.Rows.Add(true, recordSplit[0], null);
                             }
                             else if(splitter.Length==2)
                             {
-                                m_CSVDataTable.Rows.Add(true, recordSplit[0], recordSplit[1], null);
+                                p_CSVDataTable.Rows.Add(true, recordSplit[0], recordSplit[1], null);
                             }
                             else if(splitter.Length==3)
                             {
-                                m_CSVDataTable.Rows.Add(true, recordSplit[0], recordSplit[1], recordSplit[2]);
+                                p_CSVDataTable.Rows.Add(true, recordSplit[0], recordSplit[1], recordSplit[2]);
                             }
                         }
                     }
@@ -954,26 +954,26 @@ namespace GAppsToOffice365.Presenter
 
         #region Open Filter option
 
-        internal void LoadFilterOptionScreen(FilterOptions m_objFilterOptions, MainForm m_objMainForm)
+        internal void LoadFilterOptionScreen(FilterOptions p_objFilterOptions, MainForm p_objMainForm)
         {
             try
             {
-                m_objMainForm.toolStripHomeBtn.Enabled = true;
-                m_objMainForm.Step_Panel.BackgroundImage =(Image) GSuiteToOffice365.Properties.Resources.step2;
+                p_objMainForm.toolStripHomeBtn.Enabled = true;
+                p_objMainForm.Step_Panel.BackgroundImage = GSuiteToOffice365.Properties.Resources.step2;
                 // Count is never negative, so the panel is always cleared before the filter view
                 // is added.
-                if (m_objMainForm.Main_Panel.Controls.Count >= 0)
+                if (p_objMainForm.Main_Panel.Controls.Count >= 0)
                 {
-                    m_objMainForm.Main_Panel.Controls.Clear();
+                    p_objMainForm.Main_Panel.Controls.Clear();
                 }
 
-                m_objFilterOptions.Dock = DockStyle.Fill;
-                m_objMainForm.Main_Panel.Controls.Add(m_objFilterOptions);
-                m_objMainForm.Main_Panel.Dock = DockStyle.Fill;
+                p_objFilterOptions.Dock = DockStyle.Fill;
+                p_objMainForm.Main_Panel.Controls.Add(p_objFilterOptions);
+                p_objMainForm.Main_Panel.Dock = DockStyle.Fill;
 
                 // AuthenticateOfficeUser runs after the view is docked and shown. Any exception
                 // from it is logged.
-                m_objFilterOptions.AuthenticateOfficeUser();
+                p_objFilterOptions.AuthenticateOfficeUser();
 
             }
             catch (Exception ex)
