@@ -82,8 +82,8 @@ namespace TORTEZA.WebMailReader
 				}
 				if (!InternetConnectionCheck())
 				{
-					if (ah !=null)
-					ah("", LastErrorCode.ToString());
+					if (eveNetworkFailure !=null)
+					eveNetworkFailure("", LastErrorCode.ToString());
 					return null;
 				}
 				if (responseParams.command != "")
@@ -149,8 +149,8 @@ namespace TORTEZA.WebMailReader
 								LastErrorCode = ErrorCode_Messages.NetworkNorAvaliable;
 							// Listeners get flag 1 while the network is down and flag 0 once it
 							// has been restored.
-							if (ag !=null)
-							ag(nFlag);
+							if (eGetPercentage !=null)
+							eGetPercentage(nFlag);
 							// Waits 10 seconds between checks, for at most three checks, so the
 							// wait lasts about 30 seconds before giving up with
 							// NetworkNorAvaliable still set.
@@ -162,8 +162,8 @@ namespace TORTEZA.WebMailReader
 								nFlag = 0;
 								if (nFlag == 0)
 									LastErrorCode = ErrorCode_Messages.Other;
-								if (ag !=null)
-								ag(nFlag);
+								if (eGetPercentage !=null)
+								eGetPercentage(nFlag);
 								break;
 							}
 							nLoopCount++;
@@ -211,8 +211,8 @@ namespace TORTEZA.WebMailReader
 				}
 				if (!InternetConnectionCheck())
 				{
-					if (ah!=null)
-					ah("", LastErrorCode.ToString());
+					if (eveNetworkFailure!=null)
+					eveNetworkFailure("", LastErrorCode.ToString());
 					return;
 				}
                 // The buffer is about 1 MB, so a large message arrives over several reads and is
@@ -234,8 +234,8 @@ namespace TORTEZA.WebMailReader
 					{
 						if (!InternetConnectionCheck())
 						{
-							if (ah !=null)
-								ah("", LastErrorCode.ToString());
+							if (eveNetworkFailure !=null)
+								eveNetworkFailure("", LastErrorCode.ToString());
 							break;
 						}
 						lock (lockThis)
@@ -679,9 +679,9 @@ namespace TORTEZA.WebMailReader
 							objMailId = null;
 							objMailId = MailID.GetMailIDObject(strUid);
 							objMail = ProcessMAIL(p_objGetParams, objMailId);
-							if (objMail !=null && v !=null)
+							if (objMail !=null && eGetMail !=null)
 							{
-								v(objMail);
+								eGetMail(objMail);
 								nTotalMailCnt++;
 							}
 						}
@@ -714,8 +714,8 @@ namespace TORTEZA.WebMailReader
 			{
 				if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
 				{
-					if (r !=null)
-					r(objFolderComple);
+					if (eFolderItemsCompletion !=null)
+					eFolderItemsCompletion(objFolderComple);
 					if (m_downLoadParams.IsDeleteTheServerMails == false)
 						if (m_folderList[p_objFolderIds.m_strFolderID].MailList != null)
 							m_folderList[p_objFolderIds.m_strFolderID].MailList.Clear();
@@ -726,8 +726,8 @@ namespace TORTEZA.WebMailReader
 			{
 				if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
 				{
-					if (r !=null)
-					r(objFolderComple);
+					if (eFolderItemsCompletion !=null)
+					eFolderItemsCompletion(objFolderComple);
 				}
 			}
 
@@ -757,8 +757,8 @@ namespace TORTEZA.WebMailReader
                 }
 				if (!InternetConnectionCheck())
 				{
-					if (ah != null)
-						ah("", LastErrorCode.ToString());
+					if (eveNetworkFailure != null)
+						eveNetworkFailure("", LastErrorCode.ToString());
 					m_objLogFile.LogInformation("DownloadSelectedFolderMails ::::Error Set as ::: ErrorCode_Messages.NetworkNorAvaliable");
 					LastErrorCode = ErrorCode_Messages.NetworkNorAvaliable;
 					bNetowrkIssue = true;

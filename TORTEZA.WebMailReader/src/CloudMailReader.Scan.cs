@@ -192,17 +192,10 @@ namespace TORTEZA.WebMailReader
 
         #region Events
 
-        // The code raises mails, network failures, folder completions and the network flag through
-        // these fields; the interface's events add their handlers onto them.
-        private MailFound v;
-        private NetworkFailure ah;
-        private FolderItemsCompletion r;
-        private UpdatePercentage ag;
-
-        public event MailFound eGetMail { add { v += value; } remove { v -= value; } }
-        public event NetworkFailure eveNetworkFailure { add { ah += value; } remove { ah -= value; } }
-        public event FolderItemsCompletion eFolderItemsCompletion { add { r += value; } remove { r -= value; } }
-        public event UpdatePercentage eGetPercentage { add { ag += value; } remove { ag -= value; } }
+        public event MailFound eGetMail;
+        public event NetworkFailure eveNetworkFailure;
+        public event FolderItemsCompletion eFolderItemsCompletion;
+        public event UpdatePercentage eGetPercentage;
         public event MailboxFound eGetMailbox;
         public event FolderFound eGetFolder;
         public event CalendarFound eventCalendarFound;
@@ -924,8 +917,8 @@ namespace TORTEZA.WebMailReader
                         LastErrorCode = ErrorCode_Messages.NetworkFaulty;
                     else
                     {
-                        if (ah != null)
-                            ah(m_sUserName, LastErrorCode.ToString());
+                        if (eveNetworkFailure != null)
+                            eveNetworkFailure(m_sUserName, LastErrorCode.ToString());
                         LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     }
                 }
@@ -1052,8 +1045,8 @@ namespace TORTEZA.WebMailReader
                     }
                     if (!InternetConnectionCheck())
                     {
-                        if (ah != null)
-                            ah("", LastErrorCode.ToString());
+                        if (eveNetworkFailure != null)
+                            eveNetworkFailure("", LastErrorCode.ToString());
                         param.result = false;
                         break;
                     }

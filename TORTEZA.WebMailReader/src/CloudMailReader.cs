@@ -61,8 +61,8 @@ namespace TORTEZA.WebMailReader
                     }
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     m_objLogFile.LogInformation(CLASS_NAME + " iterateMailIDList : :: NetworkNotAvaliable");
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return;
@@ -176,8 +176,8 @@ namespace TORTEZA.WebMailReader
 
                                 if (!InternetConnectionCheck())
                                 {
-                                    if (ah != null)
-                                        ah("", LastErrorCode.ToString());
+                                    if (eveNetworkFailure != null)
+                                        eveNetworkFailure("", LastErrorCode.ToString());
                                     break;
                                 }
 
@@ -311,8 +311,8 @@ namespace TORTEZA.WebMailReader
                                         {
                                             if (!InternetConnectionCheck())
                                             {
-                                                if (ah != null)
-                                                    ah("", LastErrorCode.ToString());
+                                                if (eveNetworkFailure != null)
+                                                    eveNetworkFailure("", LastErrorCode.ToString());
                                                 m_objLogFile.LogInformation(CLASS_NAME + " iterateMailIDList : :: NetworkNotAvaliable");
                                                 LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                                                 return;
@@ -382,8 +382,8 @@ namespace TORTEZA.WebMailReader
                                         storeParams.fileName = mailFilePath;
                                         if (!InternetConnectionCheck())
                                         {
-                                            if (ah != null)
-                                                ah("", LastErrorCode.ToString());
+                                            if (eveNetworkFailure != null)
+                                                eveNetworkFailure("", LastErrorCode.ToString());
                                             m_objLogFile.LogInformation(CLASS_NAME + " iterateMailIDList : :: NetworkNotAvaliable");
                                             LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                                             return;
@@ -406,11 +406,11 @@ namespace TORTEZA.WebMailReader
                                     // it into m_strFolderPath.
                                     item = ProcessMail(mailFilePath, folderPath, mailId, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out bResult);
 
-                                    // A mail is delivered only when a handler v is attached,
+                                    // A mail is delivered only when a handler of eGetMail is attached,
                                     // parsing succeeded and both the fetch and the file check
                                     // passed; otherwise bResult is cleared and the mail goes to
                                     // the improper list.
-                                    if (v != null && bResult && item != null && responseParams.isMailProper && responseParams.result)
+                                    if (eGetMail != null && bResult && item != null && responseParams.isMailProper && responseParams.result)
                                     {
                                         if (m_IsDemo)
                                             if (m_DemoMailCount >= 100)
@@ -435,7 +435,7 @@ namespace TORTEZA.WebMailReader
                                                 break;
                                             }
 
-                                        if (v != null)
+                                        if (eGetMail != null)
                                         {
                                             // The counter goes up before the check, so the event
                                             // for the 101st mail is not raised. It counts
@@ -449,7 +449,7 @@ namespace TORTEZA.WebMailReader
                                                     LastErrorCode = ErrorCode_Messages.Demo_Download_Completed;
                                                     break;
                                                 }
-                                            v(item);
+                                            eGetMail(item);
                                         }
 
                                         #endregion
@@ -657,8 +657,8 @@ namespace TORTEZA.WebMailReader
 
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     return null;
                 }
 
@@ -699,8 +699,8 @@ namespace TORTEZA.WebMailReader
 
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return;
                 }
@@ -763,8 +763,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return retVal;
                 }
@@ -848,8 +848,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return;
                 }
@@ -880,8 +880,8 @@ namespace TORTEZA.WebMailReader
 
                     if (!InternetConnectionCheck())
                     {
-                        if (ah != null)
-                            ah("", LastErrorCode.ToString());
+                        if (eveNetworkFailure != null)
+                            eveNetworkFailure("", LastErrorCode.ToString());
                         LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                         return null;
                     }
