@@ -28,11 +28,11 @@ namespace TORTEZA.WebMailReader
 			{
                 // The validation delegate is created once and reused, and is then installed
                 // process-wide through ServicePointManager.
-                if (ai == null)
+                if (m_objCertValidationCallback == null)
                 {
-                    ai = ValidateServerCertificate;
+                    m_objCertValidationCallback = ValidateServerCertificate;
                 }
-                ServicePointManager.ServerCertificateValidationCallback = ai;
+                ServicePointManager.ServerCertificateValidationCallback = m_objCertValidationCallback;
                 
 				m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- In AuthenticateASClient method.");
 				if (m_bStopProcess)

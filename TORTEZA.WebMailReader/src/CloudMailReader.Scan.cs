@@ -181,7 +181,7 @@ namespace TORTEZA.WebMailReader
         private ManualResetEvent m_StopingEvent;
         private TcpClient m_tcpClient;
         private SslStream sslGlobalStream;
-        private RemoteCertificateValidationCallback ai;
+        private RemoteCertificateValidationCallback m_objCertValidationCallback;
         private Mailbox m_objMailbox;
         private Dictionary<string, FolderContainEntry> m_folderList = new Dictionary<string, FolderContainEntry>();
         private Dictionary<string, ImproperMailInfo> m_InvalidMailList = new Dictionary<string, ImproperMailInfo>();
