@@ -190,7 +190,7 @@ namespace TORTEZA.WebMailReader
 			string strProcedureName = "[ GetDownloadedString1 ] ";
 			byte[] buffer;
 			string replyString = null;
-            System.IO.StreamWriter w = null;
+            System.IO.StreamWriter writer = null;
             int readsize = -1;
 			ReadMore = false;
 			int BufferLength = 0;
@@ -353,14 +353,14 @@ namespace TORTEZA.WebMailReader
 
                     // The writer opens in append mode, so an existing file keeps its earlier
                     // content.
-                    w = new System.IO.StreamWriter(param.fileName, true);
-                    w.Write(strData.ToString());
-                    w.Flush();
-                    w.BaseStream.Flush();
-                    w.Close();
-                    w.Dispose();
+                    writer = new System.IO.StreamWriter(param.fileName, true);
+                    writer.Write(strData.ToString());
+                    writer.Flush();
+                    writer.BaseStream.Flush();
+                    writer.Close();
+                    writer.Dispose();
                     fInfo = null;
-                    w = null;
+                    writer = null;
 
                     // Forces a collection once managed memory passes 500 MB. This matters because
                     // each response may build up large strings from the 1,024,000-byte reads.
@@ -390,9 +390,9 @@ namespace TORTEZA.WebMailReader
                 buffer = null;
                 replyString = null; 
                 // A write that failed leaves the writer open; it is closed here.
-                if (w != null)
-                    w.Dispose();
-                w = null;
+                if (writer != null)
+                    writer.Dispose();
+                writer = null;
             }
 			m_objLogFile.LogInformation("Out GetDownloadString1 :: ");
 		}
@@ -744,7 +744,7 @@ namespace TORTEZA.WebMailReader
 			CloudGetParams objCloudGetParams = null;
 			bool bNetowrkIssue = false;
 			bool bAuthenticated = false;
-			bool IsLastUidEmpty = false;
+			bool bHasLastUid = false;
 			try
 			{
 				m_objLogFile.LogInformation("DownloadSelectedFolderMails ::::Error Set as : :: Other");
@@ -797,14 +797,13 @@ namespace TORTEZA.WebMailReader
 					strFolderName = fContEntry.DownloadFolderName;
 					strLastDownloadUID = fContEntry.LastDownloadedUID;
 					strMailBoxName = fContEntry.foder.m_folderPath;
-					// IsLastUidEmpty is actually true when a last UID exists, despite its name.
 					if (string.IsNullOrEmpty(strLastDownloadUID))
-						IsLastUidEmpty = false;
+						bHasLastUid = false;
 					else
-						IsLastUidEmpty = true;
+						bHasLastUid = true;
 					// "COMPLETED" is the marker written by processFolderItems once a folder has
 					// been fully downloaded.
-					if (IsLastUidEmpty == true && strLastDownloadUID == "COMPLETED")
+					if (bHasLastUid == true && strLastDownloadUID == "COMPLETED")
 					{
 						LastErrorCode = ErrorCode_Messages.DownloadCompleted;
 						return true;
@@ -815,7 +814,7 @@ namespace TORTEZA.WebMailReader
                         LastErrorCode = ErrorCode_Messages.DownloadingStopExplicitly;
                         return false;
                     }
-					DownloadFolderMails(strFolderName, ssl, p_objFolderID, IsLastUidEmpty, strLastDownloadUID, strMailBoxName);
+					DownloadFolderMails(strFolderName, ssl, p_objFolderID, bHasLastUid, strLastDownloadUID, strMailBoxName);
 				}
 
 			}

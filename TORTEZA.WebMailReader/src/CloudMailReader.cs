@@ -41,7 +41,7 @@ namespace TORTEZA.WebMailReader
             MailManipulator objMailManipulator = null;
             MailID mailId = null;
             Dictionary<string, string> mailIDDictionary = new Dictionary<string, string>();
-            bool bDownloading = false;
+            bool bResumeDownload = false;
             try
             {
                 folderId = ((ThreadData)p_ThreadObj).folderId;
@@ -50,7 +50,7 @@ namespace TORTEZA.WebMailReader
                 m_DestinationPath = ((ThreadData)p_ThreadObj).destinationPath;
                 m_downLoadParams = ((ThreadData)p_ThreadObj).downLoadParams;
                 mailIDDictionary = ((ThreadData)p_ThreadObj).mailIDDictionary;
-                bDownloading = ((ThreadData)p_ThreadObj).ResumeDownload;
+                bResumeDownload = ((ThreadData)p_ThreadObj).ResumeDownload;
                 // The demo limit is checked before any network work so a finished demo run opens
                 // no connection.
                 if (m_IsDemo)
@@ -200,10 +200,10 @@ namespace TORTEZA.WebMailReader
                                 }
                                 try
                                 {
-                                    string logMessage = null;
-                                    string outputUid = null;
+                                    string uniqueMailId = null;
+                                    string listKey = null;
                                     string uidWithFlag = null;
-                                    bool bUnReadMail = false;
+                                    bool bReadMail = false;
                                     bool blnDownload = false;
                                     bool bIsImproperMailId = false;
                                     bool bResult = false;
@@ -231,18 +231,17 @@ namespace TORTEZA.WebMailReader
                                         {
                                         }
                                     }
-                                    // The dictionary value is compared with Flags.Unread; a match
-                                    // sets bUnReadMail to false, so the name holds the reverse of
-                                    // its meaning: true means the mail was already read.
+                                    // The dictionary value is compared with Flags.Unread; any
+                                    // other value counts as read.
                                     if (mailIDDictionary[iUid].Equals(Flags.Unread.ToString()))
-                                        bUnReadMail = false;
+                                        bReadMail = false;
                                     else
-                                        bUnReadMail = true;
+                                        bReadMail = true;
                                     // The suffix "-1" marks a read mail and "-0" an unread one;
                                     // for UID 42 read, the id becomes "42-1". The suffix is part
                                     // of the unique id, so the same UID with a changed read state
                                     // is not matched by the MailList check below.
-                                    if (bUnReadMail)
+                                    if (bReadMail)
                                     {
                                         uidWithFlag = iUid + "-1";
                                     }
@@ -251,16 +250,16 @@ namespace TORTEZA.WebMailReader
                                         uidWithFlag = iUid + "-0";
                                     }
                                     mailId = new MailID(m_objMailbox.m_objMailboxID.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID, folderId.m_strFolderID, uidWithFlag);
-                                    logMessage = mailId.GetUniqueID();
-                                    outputUid = mailId.m_objFolderID.m_strFolderID;
+                                    uniqueMailId = mailId.GetUniqueID();
+                                    listKey = mailId.m_objFolderID.m_strFolderID;
 
                                     // A mail with this unique id already in MailList was
                                     // downloaded before and is skipped; this is what lets a
                                     // resumed download continue without duplicates.
-                                    if (m_folderList != null && m_folderList.ContainsKey(outputUid))
+                                    if (m_folderList != null && m_folderList.ContainsKey(listKey))
                                     {
-                                        if (m_folderList[outputUid].MailList != null)
-                                            if (m_folderList[outputUid].MailList.ContainsKey(logMessage))
+                                        if (m_folderList[listKey].MailList != null)
+                                            if (m_folderList[listKey].MailList.ContainsKey(uniqueMailId))
                                             {
                                                 continue;
                                             }
@@ -372,7 +371,7 @@ namespace TORTEZA.WebMailReader
                                     // mailbox state as it was before the download. The store has
                                     // its own reply, so the fetch's result is kept for the checks
                                     // below.
-                                    if (!bUnReadMail)
+                                    if (!bReadMail)
                                     {
                                         objMailManipulator.m_objMail.UnRead = true;
                                         ReceiveResponseParams storeParams = new ReceiveResponseParams();
@@ -474,18 +473,18 @@ namespace TORTEZA.WebMailReader
                                         #endregion
 
                                         {
-                                            outputUid = mailId.GetUniqueID();
+                                            listKey = mailId.GetUniqueID();
                                             // A mail that was listed as invalid in an earlier pass
                                             // and now succeeded is taken off that list. The lock
                                             // guards the list shared between download threads.
                                             lock (m_InvalidMailList)
                                             {
-                                                if (m_InvalidMailList != null && m_InvalidMailList.ContainsKey(outputUid))
+                                                if (m_InvalidMailList != null && m_InvalidMailList.ContainsKey(listKey))
                                                 {
-                                                    m_InvalidMailList.Remove(outputUid);
+                                                    m_InvalidMailList.Remove(listKey);
                                                 }
                                             }
-                                            outputUid = null;
+                                            listKey = null;
                                         }
 
                                         m_iLimitReach_MailCount = 0;
@@ -500,7 +499,7 @@ namespace TORTEZA.WebMailReader
                                     if ((!responseParams.isMailProper || (!bResult)) && null != item)
                                     {
                                         ImproperMailInfo improperMailInfo = new ImproperMailInfo();
-                                        outputUid = null;
+                                        listKey = null;
                                         try
                                         {
                                             //Create Improper mail object
@@ -512,16 +511,16 @@ namespace TORTEZA.WebMailReader
                                             improperMailInfo.FolderId = folderId;
                                             improperMailInfo.FolderPath = item.m_strFolderPath;
                                             improperMailInfo.Unread = item.UnRead;
-                                            outputUid = mailId.GetUniqueID();
+                                            listKey = mailId.GetUniqueID();
                                             lock (m_InvalidMailList)
                                             {
-                                                if (!m_InvalidMailList.ContainsKey(outputUid))
+                                                if (!m_InvalidMailList.ContainsKey(listKey))
                                                 {
-                                                    m_InvalidMailList.Add(outputUid, improperMailInfo);
+                                                    m_InvalidMailList.Add(listKey, improperMailInfo);
                                                 }
                                             }
                                             improperMailInfo = null;
-                                            outputUid = null;
+                                            listKey = null;
                                         }
                                         catch (Exception ex)
                                         {
