@@ -249,7 +249,7 @@ namespace TORTEZA.WebMailReader
 								// Only this specific timeout message gets one second read. Any
 								// other IOException, or a failure on the retry, fails the request
 								// through the catch below.
-								if (ex.Message.ToString().Contains("Unable to read data from the transport connection: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond"))
+								if (ex.Message.Contains("Unable to read data from the transport connection: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond"))
 								{
 									readsize = param.ssl.Read(buffer, 0, BufferLength);
 								}
@@ -651,7 +651,7 @@ namespace TORTEZA.WebMailReader
 				objFolderComple = new ClsFolderCompletion();
 				// Setup scans download from the server. Other scans replay UIDs already collected
 				// in m_folderList.
-				if (((ScanParams)m_downLoadParams).m_objScanType.Equals(ScanType.S_E_T_U_P))
+				if (m_downLoadParams.m_objScanType.Equals(ScanType.S_E_T_U_P))
 				{
 					// The folder's count is the mails delivered while it downloads.
 					nTotalMailCnt = (uint)m_DemoMailCount;
@@ -710,7 +710,7 @@ namespace TORTEZA.WebMailReader
 			objFolderComple.m_uiFolderItemsCnt = nTotalMailCnt;
 			// A setup folder that has finished is marked "COMPLETED" so that later runs return at
 			// once. Its UID list is cleared only when server mails are not being deleted.
-			if (((ScanParams)m_downLoadParams).m_objScanType.Equals(ScanType.S_E_T_U_P))
+			if (m_downLoadParams.m_objScanType.Equals(ScanType.S_E_T_U_P))
 			{
 				if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
 				{

@@ -89,8 +89,7 @@ namespace TORTEZA.WebMailReader
                                     break;
                                 }
 
-                            string messageLog = " DownloadFolderMails Current UID IS --->" + iUid;
-                            m_objLogFile.LogInformation(CLASS_NAME + messageLog);
+                            m_objLogFile.LogInformation(CLASS_NAME + " DownloadFolderMails Current UID IS --->" + iUid);
                             if (m_bStopProcess)
                             {
                                 LastErrorCode = ErrorCode_Messages.StopProcessing;
