@@ -784,7 +784,7 @@ namespace TORTEZA.WebMailReader
 					m_tcpClient.ReceiveTimeout = RECEIVE_tIMEOUT;
 				ssl = new SslStream(m_tcpClient.GetStream());
                
-				ssl.ReadTimeout = 120000;
+				ssl.ReadTimeout = RECEIVE_tIMEOUT;
 				if (AuthenticateAndLogin(ref ssl))
 				{
 					bAuthenticated = true;

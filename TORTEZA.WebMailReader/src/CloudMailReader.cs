@@ -108,7 +108,7 @@ namespace TORTEZA.WebMailReader
                                 sslStream = new SslStream(tcpClient.GetStream());
                                 // The read timeout is 120000 ms, two minutes, so a stalled server
                                 // read fails instead of blocking the thread.
-                                sslStream.ReadTimeout = 120000;
+                                sslStream.ReadTimeout = RECEIVE_tIMEOUT;
                                 AuthenticateAndLoginforEmail(ref tcpClient, ref sslStream);
                             }
 
@@ -141,7 +141,7 @@ namespace TORTEZA.WebMailReader
                                 responseParams.command = "$ SELECT " + folderName + "\r\n";
                                 responseParams.ssl = sslStream;
                                 responseParams.bAppendDataTofile = false;
-                                responseParams.ssl.ReadTimeout = 120000;
+                                responseParams.ssl.ReadTimeout = RECEIVE_tIMEOUT;
 
                                 receiveResponseForEmail(ref tcpClient, responseParams);
                                 if (!responseParams.result)
