@@ -41,7 +41,7 @@ namespace TORTEZA.WebMailReader
             MailManipulator objMailManipulator = null;
             MailID mailId = null;
             Dictionary<string, string> mailIDDictionary = new Dictionary<string, string>();
-            bool bDownloading = false;
+            bool bResumeDownload = false;
             try
             {
                 folderId = ((ThreadData)p_ThreadObj).folderId;
@@ -50,7 +50,7 @@ namespace TORTEZA.WebMailReader
                 m_DestinationPath = ((ThreadData)p_ThreadObj).destinationPath;
                 m_downLoadParams = ((ThreadData)p_ThreadObj).downLoadParams;
                 mailIDDictionary = ((ThreadData)p_ThreadObj).mailIDDictionary;
-                bDownloading = ((ThreadData)p_ThreadObj).ResumeDownload;
+                bResumeDownload = ((ThreadData)p_ThreadObj).ResumeDownload;
                 // The demo limit is checked before any network work so a finished demo run opens
                 // no connection.
                 if (m_IsDemo)
@@ -61,8 +61,8 @@ namespace TORTEZA.WebMailReader
                     }
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     m_objLogFile.LogInformation(CLASS_NAME + " iterateMailIDList : :: NetworkNotAvaliable");
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return;
@@ -89,8 +89,7 @@ namespace TORTEZA.WebMailReader
                                     break;
                                 }
 
-                            string messageLog = " DownloadFolderMails Current UID IS --->" + iUid;
-                            m_objLogFile.LogInformation(CLASS_NAME + messageLog);
+                            m_objLogFile.LogInformation(CLASS_NAME + " DownloadFolderMails Current UID IS --->" + iUid);
                             if (m_bStopProcess)
                             {
                                 LastErrorCode = ErrorCode_Messages.StopProcessing;
@@ -109,7 +108,7 @@ namespace TORTEZA.WebMailReader
                                 sslStream = new SslStream(tcpClient.GetStream());
                                 // The read timeout is 120000 ms, two minutes, so a stalled server
                                 // read fails instead of blocking the thread.
-                                sslStream.ReadTimeout = 120000;
+                                sslStream.ReadTimeout = RECEIVE_tIMEOUT;
                                 AuthenticateAndLoginforEmail(ref tcpClient, ref sslStream);
                             }
 
@@ -142,7 +141,7 @@ namespace TORTEZA.WebMailReader
                                 responseParams.command = "$ SELECT " + folderName + "\r\n";
                                 responseParams.ssl = sslStream;
                                 responseParams.bAppendDataTofile = false;
-                                responseParams.ssl.ReadTimeout = 120000;
+                                responseParams.ssl.ReadTimeout = RECEIVE_tIMEOUT;
 
                                 receiveResponseForEmail(ref tcpClient, responseParams);
                                 if (!responseParams.result)
@@ -176,8 +175,8 @@ namespace TORTEZA.WebMailReader
 
                                 if (!InternetConnectionCheck())
                                 {
-                                    if (ah != null)
-                                        ah("", LastErrorCode.ToString());
+                                    if (eveNetworkFailure != null)
+                                        eveNetworkFailure("", LastErrorCode.ToString());
                                     break;
                                 }
 
@@ -200,10 +199,10 @@ namespace TORTEZA.WebMailReader
                                 }
                                 try
                                 {
-                                    string logMessage = null;
-                                    string outputUid = null;
+                                    string uniqueMailId = null;
+                                    string listKey = null;
                                     string uidWithFlag = null;
-                                    bool bUnReadMail = false;
+                                    bool bReadMail = false;
                                     bool blnDownload = false;
                                     bool bIsImproperMailId = false;
                                     bool bResult = false;
@@ -231,18 +230,17 @@ namespace TORTEZA.WebMailReader
                                         {
                                         }
                                     }
-                                    // The dictionary value is compared with Flags.Unread; a match
-                                    // sets bUnReadMail to false, so the name holds the reverse of
-                                    // its meaning: true means the mail was already read.
+                                    // The dictionary value is compared with Flags.Unread; any
+                                    // other value counts as read.
                                     if (mailIDDictionary[iUid].Equals(Flags.Unread.ToString()))
-                                        bUnReadMail = false;
+                                        bReadMail = false;
                                     else
-                                        bUnReadMail = true;
+                                        bReadMail = true;
                                     // The suffix "-1" marks a read mail and "-0" an unread one;
                                     // for UID 42 read, the id becomes "42-1". The suffix is part
                                     // of the unique id, so the same UID with a changed read state
                                     // is not matched by the MailList check below.
-                                    if (bUnReadMail)
+                                    if (bReadMail)
                                     {
                                         uidWithFlag = iUid + "-1";
                                     }
@@ -251,16 +249,16 @@ namespace TORTEZA.WebMailReader
                                         uidWithFlag = iUid + "-0";
                                     }
                                     mailId = new MailID(m_objMailbox.m_objMailboxID.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID, folderId.m_strFolderID, uidWithFlag);
-                                    logMessage = mailId.GetUniqueID();
-                                    outputUid = mailId.m_objFolderID.m_strFolderID;
+                                    uniqueMailId = mailId.GetUniqueID();
+                                    listKey = mailId.m_objFolderID.m_strFolderID;
 
                                     // A mail with this unique id already in MailList was
                                     // downloaded before and is skipped; this is what lets a
                                     // resumed download continue without duplicates.
-                                    if (m_folderList != null && m_folderList.ContainsKey(outputUid))
+                                    if (m_folderList != null && m_folderList.ContainsKey(listKey))
                                     {
-                                        if (m_folderList[outputUid].MailList != null)
-                                            if (m_folderList[outputUid].MailList.ContainsKey(logMessage))
+                                        if (m_folderList[listKey].MailList != null)
+                                            if (m_folderList[listKey].MailList.ContainsKey(uniqueMailId))
                                             {
                                                 continue;
                                             }
@@ -311,8 +309,8 @@ namespace TORTEZA.WebMailReader
                                         {
                                             if (!InternetConnectionCheck())
                                             {
-                                                if (ah != null)
-                                                    ah("", LastErrorCode.ToString());
+                                                if (eveNetworkFailure != null)
+                                                    eveNetworkFailure("", LastErrorCode.ToString());
                                                 m_objLogFile.LogInformation(CLASS_NAME + " iterateMailIDList : :: NetworkNotAvaliable");
                                                 LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                                                 return;
@@ -372,7 +370,7 @@ namespace TORTEZA.WebMailReader
                                     // mailbox state as it was before the download. The store has
                                     // its own reply, so the fetch's result is kept for the checks
                                     // below.
-                                    if (!bUnReadMail)
+                                    if (!bReadMail)
                                     {
                                         objMailManipulator.m_objMail.UnRead = true;
                                         ReceiveResponseParams storeParams = new ReceiveResponseParams();
@@ -382,8 +380,8 @@ namespace TORTEZA.WebMailReader
                                         storeParams.fileName = mailFilePath;
                                         if (!InternetConnectionCheck())
                                         {
-                                            if (ah != null)
-                                                ah("", LastErrorCode.ToString());
+                                            if (eveNetworkFailure != null)
+                                                eveNetworkFailure("", LastErrorCode.ToString());
                                             m_objLogFile.LogInformation(CLASS_NAME + " iterateMailIDList : :: NetworkNotAvaliable");
                                             LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                                             return;
@@ -406,11 +404,11 @@ namespace TORTEZA.WebMailReader
                                     // it into m_strFolderPath.
                                     item = ProcessMail(mailFilePath, folderPath, mailId, true, null, m_downLoadParams.DownloadOnlyHeaders, objMailManipulator, out bResult);
 
-                                    // A mail is delivered only when a handler v is attached,
+                                    // A mail is delivered only when a handler of eGetMail is attached,
                                     // parsing succeeded and both the fetch and the file check
                                     // passed; otherwise bResult is cleared and the mail goes to
                                     // the improper list.
-                                    if (v != null && bResult && item != null && responseParams.isMailProper && responseParams.result)
+                                    if (eGetMail != null && bResult && item != null && responseParams.isMailProper && responseParams.result)
                                     {
                                         if (m_IsDemo)
                                             if (m_DemoMailCount >= 100)
@@ -435,7 +433,7 @@ namespace TORTEZA.WebMailReader
                                                 break;
                                             }
 
-                                        if (v != null)
+                                        if (eGetMail != null)
                                         {
                                             // The counter goes up before the check, so the event
                                             // for the 101st mail is not raised. It counts
@@ -449,7 +447,7 @@ namespace TORTEZA.WebMailReader
                                                     LastErrorCode = ErrorCode_Messages.Demo_Download_Completed;
                                                     break;
                                                 }
-                                            v(item);
+                                            eGetMail(item);
                                         }
 
                                         #endregion
@@ -474,18 +472,18 @@ namespace TORTEZA.WebMailReader
                                         #endregion
 
                                         {
-                                            outputUid = mailId.GetUniqueID();
+                                            listKey = mailId.GetUniqueID();
                                             // A mail that was listed as invalid in an earlier pass
                                             // and now succeeded is taken off that list. The lock
                                             // guards the list shared between download threads.
                                             lock (m_InvalidMailList)
                                             {
-                                                if (m_InvalidMailList != null && m_InvalidMailList.ContainsKey(outputUid))
+                                                if (m_InvalidMailList != null && m_InvalidMailList.ContainsKey(listKey))
                                                 {
-                                                    m_InvalidMailList.Remove(outputUid);
+                                                    m_InvalidMailList.Remove(listKey);
                                                 }
                                             }
-                                            outputUid = null;
+                                            listKey = null;
                                         }
 
                                         m_iLimitReach_MailCount = 0;
@@ -500,7 +498,7 @@ namespace TORTEZA.WebMailReader
                                     if ((!responseParams.isMailProper || (!bResult)) && null != item)
                                     {
                                         ImproperMailInfo improperMailInfo = new ImproperMailInfo();
-                                        outputUid = null;
+                                        listKey = null;
                                         try
                                         {
                                             //Create Improper mail object
@@ -512,16 +510,16 @@ namespace TORTEZA.WebMailReader
                                             improperMailInfo.FolderId = folderId;
                                             improperMailInfo.FolderPath = item.m_strFolderPath;
                                             improperMailInfo.Unread = item.UnRead;
-                                            outputUid = mailId.GetUniqueID();
+                                            listKey = mailId.GetUniqueID();
                                             lock (m_InvalidMailList)
                                             {
-                                                if (!m_InvalidMailList.ContainsKey(outputUid))
+                                                if (!m_InvalidMailList.ContainsKey(listKey))
                                                 {
-                                                    m_InvalidMailList.Add(outputUid, improperMailInfo);
+                                                    m_InvalidMailList.Add(listKey, improperMailInfo);
                                                 }
                                             }
                                             improperMailInfo = null;
-                                            outputUid = null;
+                                            listKey = null;
                                         }
                                         catch (Exception ex)
                                         {
@@ -657,8 +655,8 @@ namespace TORTEZA.WebMailReader
 
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     return null;
                 }
 
@@ -699,8 +697,8 @@ namespace TORTEZA.WebMailReader
 
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return;
                 }
@@ -763,8 +761,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return retVal;
                 }
@@ -848,8 +846,8 @@ namespace TORTEZA.WebMailReader
             {
                 if (!InternetConnectionCheck())
                 {
-                    if (ah != null)
-                        ah("", LastErrorCode.ToString());
+                    if (eveNetworkFailure != null)
+                        eveNetworkFailure("", LastErrorCode.ToString());
                     LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                     return;
                 }
@@ -880,8 +878,8 @@ namespace TORTEZA.WebMailReader
 
                     if (!InternetConnectionCheck())
                     {
-                        if (ah != null)
-                            ah("", LastErrorCode.ToString());
+                        if (eveNetworkFailure != null)
+                            eveNetworkFailure("", LastErrorCode.ToString());
                         LastErrorCode = ErrorCode_Messages.NetworkNotAvaliable;
                         return null;
                     }

@@ -28,11 +28,11 @@ namespace TORTEZA.WebMailReader
 			{
                 // The validation delegate is created once and reused, and is then installed
                 // process-wide through ServicePointManager.
-                if (ai == null)
+                if (m_objCertValidationCallback == null)
                 {
-                    ai = ValidateServerCertificate;
+                    m_objCertValidationCallback = ValidateServerCertificate;
                 }
-                ServicePointManager.ServerCertificateValidationCallback = ai;
+                ServicePointManager.ServerCertificateValidationCallback = m_objCertValidationCallback;
                 
 				m_objLogFile.LogInformation(CLASS_NAME + "  --AuthenticateASClient-- In AuthenticateASClient method.");
 				if (m_bStopProcess)
@@ -82,8 +82,8 @@ namespace TORTEZA.WebMailReader
 				}
 				if (!InternetConnectionCheck())
 				{
-					if (ah !=null)
-					ah("", LastErrorCode.ToString());
+					if (eveNetworkFailure !=null)
+					eveNetworkFailure("", LastErrorCode.ToString());
 					return null;
 				}
 				if (responseParams.command != "")
@@ -149,8 +149,8 @@ namespace TORTEZA.WebMailReader
 								LastErrorCode = ErrorCode_Messages.NetworkNorAvaliable;
 							// Listeners get flag 1 while the network is down and flag 0 once it
 							// has been restored.
-							if (ag !=null)
-							ag(nFlag);
+							if (eGetPercentage !=null)
+							eGetPercentage(nFlag);
 							// Waits 10 seconds between checks, for at most three checks, so the
 							// wait lasts about 30 seconds before giving up with
 							// NetworkNorAvaliable still set.
@@ -162,8 +162,8 @@ namespace TORTEZA.WebMailReader
 								nFlag = 0;
 								if (nFlag == 0)
 									LastErrorCode = ErrorCode_Messages.Other;
-								if (ag !=null)
-								ag(nFlag);
+								if (eGetPercentage !=null)
+								eGetPercentage(nFlag);
 								break;
 							}
 							nLoopCount++;
@@ -190,7 +190,7 @@ namespace TORTEZA.WebMailReader
 			string strProcedureName = "[ GetDownloadedString1 ] ";
 			byte[] buffer;
 			string replyString = null;
-            System.IO.StreamWriter w = null;
+            System.IO.StreamWriter writer = null;
             int readsize = -1;
 			ReadMore = false;
 			int BufferLength = 0;
@@ -211,8 +211,8 @@ namespace TORTEZA.WebMailReader
 				}
 				if (!InternetConnectionCheck())
 				{
-					if (ah!=null)
-					ah("", LastErrorCode.ToString());
+					if (eveNetworkFailure!=null)
+					eveNetworkFailure("", LastErrorCode.ToString());
 					return;
 				}
                 // The buffer is about 1 MB, so a large message arrives over several reads and is
@@ -234,8 +234,8 @@ namespace TORTEZA.WebMailReader
 					{
 						if (!InternetConnectionCheck())
 						{
-							if (ah !=null)
-								ah("", LastErrorCode.ToString());
+							if (eveNetworkFailure !=null)
+								eveNetworkFailure("", LastErrorCode.ToString());
 							break;
 						}
 						lock (lockThis)
@@ -249,7 +249,7 @@ namespace TORTEZA.WebMailReader
 								// Only this specific timeout message gets one second read. Any
 								// other IOException, or a failure on the retry, fails the request
 								// through the catch below.
-								if (ex.Message.ToString().Contains("Unable to read data from the transport connection: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond"))
+								if (ex.Message.Contains("Unable to read data from the transport connection: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond"))
 								{
 									readsize = param.ssl.Read(buffer, 0, BufferLength);
 								}
@@ -353,14 +353,14 @@ namespace TORTEZA.WebMailReader
 
                     // The writer opens in append mode, so an existing file keeps its earlier
                     // content.
-                    w = new System.IO.StreamWriter(param.fileName, true);
-                    w.Write(strData.ToString());
-                    w.Flush();
-                    w.BaseStream.Flush();
-                    w.Close();
-                    w.Dispose();
+                    writer = new System.IO.StreamWriter(param.fileName, true);
+                    writer.Write(strData.ToString());
+                    writer.Flush();
+                    writer.BaseStream.Flush();
+                    writer.Close();
+                    writer.Dispose();
                     fInfo = null;
-                    w = null;
+                    writer = null;
 
                     // Forces a collection once managed memory passes 500 MB. This matters because
                     // each response may build up large strings from the 1,024,000-byte reads.
@@ -390,9 +390,9 @@ namespace TORTEZA.WebMailReader
                 buffer = null;
                 replyString = null; 
                 // A write that failed leaves the writer open; it is closed here.
-                if (w != null)
-                    w.Dispose();
-                w = null;
+                if (writer != null)
+                    writer.Dispose();
+                writer = null;
             }
 			m_objLogFile.LogInformation("Out GetDownloadString1 :: ");
 		}
@@ -651,7 +651,7 @@ namespace TORTEZA.WebMailReader
 				objFolderComple = new ClsFolderCompletion();
 				// Setup scans download from the server. Other scans replay UIDs already collected
 				// in m_folderList.
-				if (((ScanParams)m_downLoadParams).m_objScanType.Equals(ScanType.S_E_T_U_P))
+				if (m_downLoadParams.m_objScanType.Equals(ScanType.S_E_T_U_P))
 				{
 					// The folder's count is the mails delivered while it downloads.
 					nTotalMailCnt = (uint)m_DemoMailCount;
@@ -679,9 +679,9 @@ namespace TORTEZA.WebMailReader
 							objMailId = null;
 							objMailId = MailID.GetMailIDObject(strUid);
 							objMail = ProcessMAIL(p_objGetParams, objMailId);
-							if (objMail !=null && v !=null)
+							if (objMail !=null && eGetMail !=null)
 							{
-								v(objMail);
+								eGetMail(objMail);
 								nTotalMailCnt++;
 							}
 						}
@@ -710,12 +710,12 @@ namespace TORTEZA.WebMailReader
 			objFolderComple.m_uiFolderItemsCnt = nTotalMailCnt;
 			// A setup folder that has finished is marked "COMPLETED" so that later runs return at
 			// once. Its UID list is cleared only when server mails are not being deleted.
-			if (((ScanParams)m_downLoadParams).m_objScanType.Equals(ScanType.S_E_T_U_P))
+			if (m_downLoadParams.m_objScanType.Equals(ScanType.S_E_T_U_P))
 			{
 				if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
 				{
-					if (r !=null)
-					r(objFolderComple);
+					if (eFolderItemsCompletion !=null)
+					eFolderItemsCompletion(objFolderComple);
 					if (m_downLoadParams.IsDeleteTheServerMails == false)
 						if (m_folderList[p_objFolderIds.m_strFolderID].MailList != null)
 							m_folderList[p_objFolderIds.m_strFolderID].MailList.Clear();
@@ -726,8 +726,8 @@ namespace TORTEZA.WebMailReader
 			{
 				if (LastErrorCode == ErrorCode_Messages.DownloadCompleted)
 				{
-					if (r !=null)
-					r(objFolderComple);
+					if (eFolderItemsCompletion !=null)
+					eFolderItemsCompletion(objFolderComple);
 				}
 			}
 
@@ -744,7 +744,7 @@ namespace TORTEZA.WebMailReader
 			CloudGetParams objCloudGetParams = null;
 			bool bNetowrkIssue = false;
 			bool bAuthenticated = false;
-			bool IsLastUidEmpty = false;
+			bool bHasLastUid = false;
 			try
 			{
 				m_objLogFile.LogInformation("DownloadSelectedFolderMails ::::Error Set as : :: Other");
@@ -757,8 +757,8 @@ namespace TORTEZA.WebMailReader
                 }
 				if (!InternetConnectionCheck())
 				{
-					if (ah != null)
-						ah("", LastErrorCode.ToString());
+					if (eveNetworkFailure != null)
+						eveNetworkFailure("", LastErrorCode.ToString());
 					m_objLogFile.LogInformation("DownloadSelectedFolderMails ::::Error Set as ::: ErrorCode_Messages.NetworkNorAvaliable");
 					LastErrorCode = ErrorCode_Messages.NetworkNorAvaliable;
 					bNetowrkIssue = true;
@@ -784,7 +784,7 @@ namespace TORTEZA.WebMailReader
 					m_tcpClient.ReceiveTimeout = RECEIVE_tIMEOUT;
 				ssl = new SslStream(m_tcpClient.GetStream());
                
-				ssl.ReadTimeout = 120000;
+				ssl.ReadTimeout = RECEIVE_tIMEOUT;
 				if (AuthenticateAndLogin(ref ssl))
 				{
 					bAuthenticated = true;
@@ -797,14 +797,13 @@ namespace TORTEZA.WebMailReader
 					strFolderName = fContEntry.DownloadFolderName;
 					strLastDownloadUID = fContEntry.LastDownloadedUID;
 					strMailBoxName = fContEntry.foder.m_folderPath;
-					// IsLastUidEmpty is actually true when a last UID exists, despite its name.
 					if (string.IsNullOrEmpty(strLastDownloadUID))
-						IsLastUidEmpty = false;
+						bHasLastUid = false;
 					else
-						IsLastUidEmpty = true;
+						bHasLastUid = true;
 					// "COMPLETED" is the marker written by processFolderItems once a folder has
 					// been fully downloaded.
-					if (IsLastUidEmpty == true && strLastDownloadUID == "COMPLETED")
+					if (bHasLastUid == true && strLastDownloadUID == "COMPLETED")
 					{
 						LastErrorCode = ErrorCode_Messages.DownloadCompleted;
 						return true;
@@ -815,7 +814,7 @@ namespace TORTEZA.WebMailReader
                         LastErrorCode = ErrorCode_Messages.DownloadingStopExplicitly;
                         return false;
                     }
-					DownloadFolderMails(strFolderName, ssl, p_objFolderID, IsLastUidEmpty, strLastDownloadUID, strMailBoxName);
+					DownloadFolderMails(strFolderName, ssl, p_objFolderID, bHasLastUid, strLastDownloadUID, strMailBoxName);
 				}
 
 			}
